@@ -1,0 +1,8 @@
+namespace ValreVia.UI.Models.Interfaces {
+    /// <summary>
+    /// Saves the pending changes and returns a string result.
+    /// </summary>
+    interface ISaveConfiguration {
+        string SaveChanges();
+    }
+}

@@ -1,0 +1,219 @@
+using Prism.Commands;
+using ValreVia.UI.Helpers;
+using RubiconServer.Configurations.Devices.Net;
+using RubiconServer.Configurations.RkLadoga;
+using RubiconServer.Devices;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using ResourceLibrary.Properties;
+
+namespace ValreVia.UI.Models.Objects.SU
+{
+    /// <summary>
+    /// Radio-channel controller. It manages sub-devices on addresses 1 to 31 and binds them to the
+    /// panel.
+    /// </summary>
+    internal sealed class RkLadogaVM : NetDeviceVM
+    {
+        private DelegateCommand _eraseCommand;
+
+        public ObservableCollection<RkDevice> RkDevices { get; private set; }
+
+        public override NetDevice CFG { get => _cfg; protected set => _cfg = (RkLadoga)value; }
+
+        /// <summary>
+        /// Holds the free addresses, kept in step with RkDevices as devices are added and removed.
+        /// </summary>
+        public SortedObservableCollection<byte> RkAddresses { get; set; }
+
+        private RkDevice _selectedDevice;
+        private bool _addingDevicePopupIsOpen;
+        private DelegateCommand _showAddingDevicePopup;
+        private DelegateCommand _addDeviceCommand;
+        private DelegateCommand<IList> _removeDeviceCommand;
+        private RkDeviceData _rkDeviceData;
+        private DelegateCommand _bindCommand;
+        private RkLadoga _cfg;
+
+        public RkDevice SelectedDevice { get => _selectedDevice; set => SetProperty(ref _selectedDevice, value); }
+
+        public bool AddingDevicePopupIsOpen { get => _addingDevicePopupIsOpen; set => SetProperty(ref _addingDevicePopupIsOpen, value); }
+
+        public RkDeviceData RkDeviceData => _rkDeviceData ?? (_rkDeviceData = new RkDeviceData());
+
+        public DelegateCommand EraseCommand => _eraseCommand ?? (_eraseCommand = new DelegateCommand(erase));
+        public DelegateCommand BindCommand => _bindCommand ?? (_bindCommand = new DelegateCommand(bind));
+
+        public DelegateCommand AddDeviceCommand => _addDeviceCommand ?? (_addDeviceCommand = new DelegateCommand(addDevice));
+
+        public DelegateCommand ShowAddingDevicePopup => _showAddingDevicePopup ?? (_showAddingDevicePopup = new DelegateCommand(showAddingDevicePopup));
+
+
+        public DelegateCommand<IList> RemoveDeviceCommand => _removeDeviceCommand ?? (_removeDeviceCommand = new DelegateCommand<IList>(removeDevice));
+
+        public RkLadogaVM(RkLadoga cfg, System.Guid ppkid) : base(cfg, ppkid)
+        {
+            init();
+        }       
+
+        private void init()
+        {
+            RkDevices = new ObservableCollection<RkDevice>(_cfg.Devices);
+            // Addresses 1 to 31 not taken by a loaded device are offered as free.
+            var tmpList = Enumerable.Range(1, 31).Select(d => (byte)d).Except(RkDevices.Select(d => d.Address));
+
+            RkAddresses = new SortedObservableCollection<byte>(tmpList);
+
+            UpdateNameInDictionary();
+        }
+
+        private void showAddingDevicePopup()
+        {
+            // Address 32 means the range is used up, so the popup does not open.
+            if(RkDeviceData.Address == 32)
+            {
+                return;
+            }
+
+            AddingDevicePopupIsOpen = !AddingDevicePopupIsOpen;
+            // First throws if no free address remains.
+            RkDeviceData.Address = RkAddresses.First();
+        }
+
+        private void addDevice()
+        {
+            bool exited = true;
+            // Count devices are added at consecutive addresses from the chosen one. The loop stops
+            // at the first address the config rejects.
+            for(int i = 0; i < RkDeviceData.Count; i++)
+            {
+                var device = _cfg.AddDevice(RkDeviceData.Address, RkDeviceData.Type, RkDeviceData.Interval, RkDeviceData.Retry);
+                if (device is null)
+                {
+                    if (i == 0)
+                    {
+                        // The state is left untouched only if not even the first device could be
+                        // added.
+                        exited = false;
+                    }
+
+                    break;
+                }
+
+                RkAddresses.Remove(device.Address);
+                RkDeviceData.Address++;
+                RkDevices.Add(device);
+            }
+
+            if (RkDeviceData.Address == 32)
+            {
+                return;
+            }
+
+            if (!exited)
+            {
+                return;
+            }
+
+            // The next address may already be taken, so it falls back to the lowest free one.
+            if (!RkAddresses.Contains(RkDeviceData.Address))
+            {
+                RkDeviceData.Address = RkAddresses.First();
+            }
+
+            RaiseChanges();
+            RaisePropertyChanged(nameof(RkAddresses));
+        }
+
+        private void removeDevice(IList selectedDevices)
+        {
+            if (selectedDevices is null)
+                return;
+
+            var devices = selectedDevices.Cast<RkDevice>().ToList();
+            
+            // The config is updated first, then the view collections, and the addresses go back to
+            // the free pool.
+            _cfg.DeleteDevice(devices.Select(d => d.Address).ToArray());
+
+            foreach (var device in devices)
+            {
+                RkDevices.Remove(device);
+                RkAddresses.Add(device.Address);
+            }
+
+            RaiseChanges();
+        }
+
+        private void bind()
+        {
+            // SelectedDevice must be set or this throws. An already bound device gets an error
+            // message instead.
+            if (!SelectedDevice.Binded)
+            {
+                DialogWindowService.ShowRkBindingDialog(SelectedDevice, _cfg, RubiconConnection, ValreVia.Helpers.RkBindingCmdType.Binding, res => 
+                {
+                    if (res.Result != Prism.Services.Dialogs.ButtonResult.OK)
+                        return;
+
+                    // The configuration is re-read only when the dialog reports that the binding
+                    // took effect.
+                    if (res.Parameters.GetValue<bool>("BindingState"))
+                        ReadConfiguration();
+                });
+                return;
+            }
+
+            MessageBox.Show(Notifications.DeviceAlreadyBinded, Notifications.Error, MessageBoxButton.OK);
+
+        }
+
+        private void erase()
+        {
+            try
+            {
+                if (MessageBox.Show("Внимание! Конфигурация устройств в приборе будет удалена. Продолжить?", "Title", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
+                    return;
+
+                DialogWindowService.ShowRkBindingDialog(SelectedDevice, _cfg, RubiconConnection, ValreVia.Helpers.RkBindingCmdType.Erashing, res =>
+                {
+                    if (res.Result != Prism.Services.Dialogs.ButtonResult.OK)
+                        return;
+
+                    if (res.Parameters.GetValue<bool>("BindingState"))
+                        ReadConfiguration();
+                });
+
+                BindError = string.Empty;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+
+        }
+
+        public override void GetHelp()
+        {
+            System.Diagnostics.Process.Start(Notifications.HelpLadoga);
+        }
+
+       
+
+        public string BindError { get; set; }
+
+        /// <summary>
+        /// Only the device list is refreshed. RkAddresses is not rebuilt from the new config.
+        /// </summary>
+        protected override void OnUpdate()
+        {
+            RkDevices.Clear();
+
+            RkDevices.AddRange(_cfg.Devices);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using RubiconServer.Configurations;
+using RubiconServer.Devices;
+using RubiconServer.Enums;
+using System;
+
+namespace RubiconServer.ConfigFiles
+{
+    /// <summary>
+    /// Per-device file; identifier and handler are read from the device object, so each unit keeps
+    /// its own file.
+    /// </summary>
+    [Serializable]
+    class PPOFile : AbstractFile<PPO>
+    {
+        public override FileType FileType => FileType.FILE_TYPE_DATA;
+
+        public override ushort FileVersion => 1;
+
+        public override FileID FileID => (FileID)ConfigObject.FileID;
+
+        public override ushort FileHID => ConfigObject.HandlerID;
+
+        /// <summary>
+        /// Файл ППО
+        /// </summary>
+        /// <param name="hw"></param>
+        public PPOFile(PPO hw) : base(hw)
+        {
+        }
+
+        /// <summary>
+        /// Файл ППО
+        /// </summary>
+        /// <param name="data"></param>
+        public PPOFile(byte[] data) : base(data)
+        {
+        }
+    }
+}

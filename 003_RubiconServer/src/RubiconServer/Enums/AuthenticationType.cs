@@ -1,0 +1,7 @@
+namespace RubiconServer.Enums
+{
+    public enum AuthenticationType
+    {
+        Open,
+    }
+}

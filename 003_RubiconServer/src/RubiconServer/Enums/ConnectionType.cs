@@ -1,0 +1,8 @@
+namespace RubiconServer.Enums
+{
+    public enum ConnectionType
+    {
+        RS485,
+        Ethernet,
+    }
+}

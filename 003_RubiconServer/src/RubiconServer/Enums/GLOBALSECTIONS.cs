@@ -1,0 +1,8 @@
+namespace RubiconServer.Enums
+{
+    public enum GLOBALSECTIONS
+    {
+        HIDE = 0,
+        SHOW = 1,
+    }
+}

@@ -1,0 +1,9 @@
+namespace RubiconServer.Enums
+{
+    public enum MsgType
+    {
+        Info,
+        Error,
+        Warning,
+    }
+}

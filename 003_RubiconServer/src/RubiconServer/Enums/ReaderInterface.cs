@@ -1,0 +1,9 @@
+namespace RubiconServer.Enums
+{
+    public enum ReaderInterface
+    {
+        TouchMemory_IButton,
+        Wiegand26,
+        TouchMemory_IButton26,
+    }
+}

@@ -1,0 +1,8 @@
+namespace RubiconServer.Enums
+{
+    public enum ReaderType
+    {
+        Wiegand = 0,
+        IButton = 1,
+    }
+}

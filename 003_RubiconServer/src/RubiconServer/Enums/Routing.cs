@@ -1,0 +1,8 @@
+namespace RubiconServer.Enums
+{
+    public enum Routing
+    {
+        DYNAMIC,
+        STATIC
+    }
+}

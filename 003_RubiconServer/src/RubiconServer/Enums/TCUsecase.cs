@@ -1,0 +1,35 @@
+namespace RubiconServer.Enums
+{
+    /// <summary>
+    /// Byte values match Protocol.TCUsecases one for one, so both enums must be changed together;
+    /// the numbering has gaps.
+    /// </summary>
+    public enum TCUsecase : byte
+    {
+        FAILURE_OUTPUT = 0x06,
+        TECHNO_INPUT = 0x09,
+        RESET_INPUT = 0x0E,
+        FIRE = 0x11,
+        MANUAL_FIRE = 0x12,
+        FIRE1_OUTPUT = 0x19,
+        FIRE2_OUTPUT = 0x1A,
+        ALARM_INPUT = 0x21,
+        BUTTON_ARM = 0x22,
+        BUTTON_DISARM = 0x23,
+        ALARM_OUTPUT = 0x27,
+        ARM_OUTPUT = 0x28,
+        DUTY_CONTROL_INPUT = 0x29,
+        EXTINGUISH_OUTPUT = 0x30,
+        EVACUATION_OUTPUT = 0x31,
+        DIRECTION = 0x33,
+        REMOTE_CONTROL_INPUT = 0x35,
+        LAUNCH_ENDS_INPUT = 0x36,
+        LAUNCH_CANCELED_INPUT = 0x37,
+        FAILURE_INPUT = 0x40,
+        ANNUNCIATOR = 0x50,
+        AREA_LINK = 0x60,
+        READER = 0x70,
+        ACCESS_POINT = 0x71,
+        UNIVERSAL_OUTPUT = 0x80
+    }
+}

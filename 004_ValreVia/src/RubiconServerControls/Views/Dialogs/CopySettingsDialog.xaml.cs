@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using ResourceLibrary.Annotations;
+using ResourceLibrary.Controls;
+using RubiconServer.Extensions;
+
+namespace RubiconServerControls.Views.Dialogs
+{
+    public partial class CopySettingsDialog : UserControl
+    {
+        /// <summary>
+        /// Only builds the XAML; what to copy is bound from the DataContext.
+        /// </summary>
+        public CopySettingsDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using RubiconServer.Enums.Window.Devices;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace RubiconServerControls.Views.Dialogs
+{
+    public partial class SelectPPKType : UserControl
+    {
+        /// <summary>
+        /// Only builds the XAML; the type list is bound.
+        /// </summary>
+        public SelectPPKType()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ValreVia.Helpers
+{
+    /// <summary>
+    /// Command kinds for binding operations.
+    /// </summary>
+    public enum RkBindingCmdType
+    {
+        Read,
+        Delete,
+        Erase
+    }
+}

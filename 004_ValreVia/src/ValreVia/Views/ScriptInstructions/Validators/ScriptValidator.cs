@@ -1,0 +1,38 @@
+using FluentValidation;
+using RubiconServer.Enums.Script;
+
+namespace ValreVia.Views.ScriptInstructions.Validators {
+    class ScriptValidator : AbstractValidator<InstructionView> {
+        public ScriptValidator() {
+            // The digit pattern also matches an empty string, so NotEmpty is what rejects a blank
+            // label. Because of the When placement, only the pattern check is limited to action
+            // 1312.
+            RuleFor(v => v.Label)
+                .NotEmpty()
+                .WithMessage(ValidateErrors.LabelError)
+                .Matches(ValidateErrors.OnlyDigitRegExPattern)
+                .When(v => v.Action == (ushort)1312)
+                .WithMessage(ValidateErrors.LabelError);
+
+            // NotNull lets an empty string through, so a blank time passes this rule.
+            RuleFor(v => v.Label)
+                .NotNull()
+                .WithMessage(ValidateErrors.TimeError)
+                .Matches(ValidateErrors.OnlyDigitRegExPattern)
+                .When(v => v.Action == (ushort) 1313)
+                .WithMessage(ValidateErrors.TimeError);
+            
+            RuleFor(v => v.ArgumentVarType)
+                .NotEqual((ushort)0)
+                .When(v => v.ArgType == ArgumentType.VarInteger)
+                .WithMessage(ValidateErrors.VarArgumentError);
+
+            // This rule has no condition and applies to every action.
+            RuleFor(v => v.Label)
+                .NotNull()
+                .WithMessage(ValidateErrors.AddressVarError)
+                .Matches(ValidateErrors.OnlyDigitRegExPattern)
+                .WithMessage(ValidateErrors.AddressVarError);
+        }
+    }
+}

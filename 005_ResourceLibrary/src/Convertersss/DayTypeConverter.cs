@@ -1,0 +1,36 @@
+using RubiconServer.Enums;
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace ResourceLibrary.Convertersss
+{
+    public class DayTypeConverter : IValueConverter
+    {
+        #region IValueConverter Members  
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null)
+                return false;
+
+            // Any non-null value must be a DAYTYPE; another type throws an invalid cast here.
+            var type = (DAYTYPE)value;
+
+            return type == DAYTYPE.DAYTYPE_WORKDAY;
+        }
+
+        /// <summary>
+        /// Only a true bool maps to a workday; false or null both become a holiday.
+        /// </summary>
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value != null && (bool)value == true)
+            {
+                return DAYTYPE.DAYTYPE_WORKDAY;
+            }
+
+            return DAYTYPE.DAYTYPE_HOLIDAY;
+        }
+        #endregion
+    }
+}
