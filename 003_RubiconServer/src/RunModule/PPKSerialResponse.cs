@@ -19,8 +19,9 @@ namespace RunModule
             if (!tryParse(source, Protocol.NetDevTypes.PPK, MASTER_FIRST_START_BYTE, MASTER_SECOND_START_BYTE, false, false, false, out var srd) || srd.Data.Count < 2)
                 return false;
 
-            // A 2-byte body has no return code and is reported as Ok with empty data. Only bodies
-            // of 4 or more bytes carry data, which starts at offset 4.
+            // A 2-byte body has no return code and is reported as OK with empty data; a 3-byte body
+            // carries a one-byte return code. Only bodies of 4 or more bytes carry data, which
+            // starts at offset 4.
             var unknownCommand = srd.Data.Count == 2;
             var isBreakOrUnknownCommand = unknownCommand || srd.Data.Count == 3;
 
@@ -28,7 +29,7 @@ namespace RunModule
                 srd.Serial,
                 (Protocol.StateWord)srd.Data[0],
                 (Protocol.Commands)srd.Data[1],
-                unknownCommand ? Protocol.ReturnCodes.Ok : (Protocol.ReturnCodes)BitConverter.ToUInt16(srd.Data.GetRange(2, 2).ToArray(), 0),
+                unknownCommand ? Protocol.ReturnCodes.OK : isBreakOrUnknownCommand ? (Protocol.ReturnCodes)srd.Data[2] : (Protocol.ReturnCodes)BitConverter.ToUInt16(srd.Data.GetRange(2, 2).ToArray(), 0),
                 isBreakOrUnknownCommand ? Enumerable.Empty<byte>() : srd.Data.Skip(4));
             return true;
         }

@@ -10,7 +10,7 @@ namespace RunModule
     internal class LadogaSNID : SNID
     {
         /// <summary>
-        /// The address getter adds 1 to the stored 5-bit field.
+        /// The address getter adds 1 to the stored 5-bit field; the constructor stores address - 1.
         /// </summary>
         internal byte Address => (byte)(((NetID >> 7) & 0b11111) + 1);
         internal byte Element => (byte)((NetID >> 5) & 0b11);
@@ -21,7 +21,7 @@ namespace RunModule
         { }
         internal LadogaSNID(ushort serial, byte address, byte element, Protocol.LadogaDevTypes ladogaType)
             : base(Protocol.SystemSNIDTypes.TALRALIA_WIRELESS, 0, Protocol.NetDevTypes.RK, serial,
-                 (ushort)((ushort)0xF0 << 8 | ((address & 0b11111) << 7) | ((element & 0b11) << 5) | (byte)ladogaType))
+                 (ushort)((ushort)0xF0 << 8 | (((address - 1) & 0b11111) << 7) | ((element & 0b11) << 5) | (byte)ladogaType))
         { }
 
         public override string ToString()

@@ -27,9 +27,9 @@ namespace ResourceLibrary.Converters
             switch (param)
             {
                 case "com":
-                    return type == ConnectionType.CT_COM;
+                    return type == ConnectionType.RS485;
                 case "ethernet":
-                    return type == ConnectionType.CT_ETHERNET;
+                    return type == ConnectionType.Ethernet;
                 default:
                     return null;
             }
@@ -37,14 +37,15 @@ namespace ResourceLibrary.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Ignores the incoming value, so unchecking a button also writes that button's type
-            // back.
+            // Only the button being checked writes its type back; the one being unchecked writes
+            // nothing, so the choice does not revert.
+            if (!(value is bool isChecked && isChecked)) return Binding.DoNothing;
             switch (parameter as string)
             {
                 case "com":
-                    return ConnectionType.CT_COM;
+                    return ConnectionType.RS485;
                 case "ethernet":
-                    return ConnectionType.CT_ETHERNET;
+                    return ConnectionType.Ethernet;
                 default:
                     return null;
             }

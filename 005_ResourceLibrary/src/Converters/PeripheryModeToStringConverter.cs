@@ -29,16 +29,16 @@ namespace ResourceLibrary.Converters
             {
                 switch (mode)
                 {
-                    case PeripheryMode.Default:
+                    case PeripheryMode.Mode1:
                         return "Доступны для добавления в область: Вход 1, Вход 2, Вход 3, Вход 4, Выход 3, Выход 4, Выход 5, Реле 1." + Environment.NewLine +
                                "Не доступны: УСК ТД 1.1, УСК ТД 1.2, УСК 1, УСК 2.";
-                    case PeripheryMode.SKSHS:
+                    case PeripheryMode.Mode2:
                         return "Доступны для добавления в область: только УСК ТД 1.1." + Environment.NewLine +
-                               "Не доступны: УСК ТД 1.1, УСК 1, УСК 2, Вход 1, Вход 2, Вход 3, Вход 4, Реле 1, Выход 3, Выход 4, Выход 5.";
-                    case PeripheryMode.SKUP:
+                               "Не доступны: УСК ТД 1.2, УСК 1, УСК 2, Вход 1, Вход 2, Вход 3, Вход 4, Реле 1, Выход 3, Выход 4, Выход 5.";
+                    case PeripheryMode.Mode3:
                         return "Доступны для добавления в область: УСК ТД 1.1, УСК ТД 1.2, Вход 1" + Environment.NewLine +
                                "Не доступны: УСК 1, УСК 2, Вход 2, Вход 3, Вход 4, Реле 1, Выход 3, Выход 4, Выход 5.";
-                    case PeripheryMode.BISR:
+                    case PeripheryMode.Mode4:
                         return "Доступны для добавления в область: УСК 1, УСК 2, Вход 1, Вход 2, Реле 1." + Environment.NewLine +
                                "Не доступны: УСК ТД 1.1, УСК ТД 1.2, Вход 3, Вход 4, Выход 3, Выход 4, Выход 5.";
                     default:
@@ -48,7 +48,7 @@ namespace ResourceLibrary.Converters
             }
             // Only the SKSHS and SKUP modes show the dependent element; every other mode,
             // including Default and BISR, collapses it.
-            return mode == PeripheryMode.SKSHS || mode == PeripheryMode.SKUP ? Visibility.Visible : Visibility.Collapsed;
+            return mode == PeripheryMode.Mode2 || mode == PeripheryMode.Mode3 ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -16,7 +16,7 @@ namespace ResourceLibrary.Convertersss
             // Any non-null value must be a DAYTYPE; another type throws an invalid cast here.
             var type = (DAYTYPE)value;
 
-            return type == DAYTYPE.DAYTYPE_WORKDAY;
+            return type == DAYTYPE.AC_TZ_WORKDAY;
         }
 
         /// <summary>
@@ -26,10 +26,10 @@ namespace ResourceLibrary.Convertersss
         {
             if (value != null && (bool)value == true)
             {
-                return DAYTYPE.DAYTYPE_WORKDAY;
+                return DAYTYPE.AC_TZ_WORKDAY;
             }
 
-            return DAYTYPE.DAYTYPE_HOLIDAY;
+            return DAYTYPE.AC_TZ_HOLIDAY;
         }
         #endregion
     }

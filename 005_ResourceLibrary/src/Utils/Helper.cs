@@ -10,7 +10,7 @@ namespace ResourceLibrary.Utils
 		/// Метод для нахождения свободного идентификатора в коллекции. 
 		/// Пригоден для любых целочисленных типов, состоящих минимум из 8 бит.
 		/// </summary>
-		public static T FindEmptyId<T>(IEnumerable<T> collection)
+		public static T FindEmptyId<T>(this IEnumerable<T> collection)
 		{
 			if (collection == null)
 				return (T)Convert.ChangeType(0, typeof(T));
@@ -22,8 +22,8 @@ namespace ResourceLibrary.Utils
 				return (T)Convert.ChangeType(1, typeof(T));
 
 			list.Sort();
-			// Any set not starting at 1, including ones holding 0 or negatives, gets 1.
-			if (list[0] != 1) //проверка на случай, если первый элемент массива не равен единице
+			// Any set whose smallest id is above 1 gets 1; a set starting at 0 or 1 is searched for a gap.
+			if (list[0] > 1) //проверка на случай, если первый элемент массива не равен единице
 				return (T)Convert.ChangeType(1, typeof(T));
 
 			for (int i = 0; i < list.Count - 1; i++)

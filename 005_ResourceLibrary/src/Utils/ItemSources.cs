@@ -4,7 +4,6 @@ namespace ResourceLibrary.Utils
     using System.Collections.Generic;
     using System.IO.Ports;
     using System.Linq;
-    using Data;
     using RubiconServer;
     using RubiconServer.Data;
     using RubiconServer.Enums;
@@ -113,11 +112,11 @@ namespace ResourceLibrary.Utils
         /// </summary>
         public static IEnumerable<ComboBoxItem<ushort>> VarConditionTypes { get;} = new[]
                                                                                     {
-                                                                                        new ComboBoxItem<ushort>(1377, CMDCODE.C1377.GetString()),
-                                                                                        new ComboBoxItem<ushort>(1378, CMDCODE.C1378.GetString()), new ComboBoxItem<ushort>(1379, CMDCODE.C1379.GetString()),
-                                                                                        new ComboBoxItem<ushort>(1381, CMDCODE.C1381.GetString()), 
-                                                                                        new ComboBoxItem<ushort>(1380, CMDCODE.C1380.GetString()), 
-                                                                                        new ComboBoxItem<ushort>(1382, CMDCODE.C1382.GetString())
+                                                                                        new ComboBoxItem<ushort>(1377, CMDCODE.SCRIPTCODE_CONDITION_EQUAL.GetString()),
+                                                                                        new ComboBoxItem<ushort>(1378, CMDCODE.SCRIPTCODE_CONDITION_NOT_EQUAL.GetString()), new ComboBoxItem<ushort>(1379, CMDCODE.SCRIPTCODE_CONDITION_MORE.GetString()),
+                                                                                        new ComboBoxItem<ushort>(1381, CMDCODE.SCRIPTCODE_CONDITION_MORE_OR_EQUAL.GetString()), 
+                                                                                        new ComboBoxItem<ushort>(1380, CMDCODE.SCRIPTCODE_CONDITION_LESS.GetString()), 
+                                                                                        new ComboBoxItem<ushort>(1382, CMDCODE.SCRIPTCODE_CONDITION_LESS_OR_EQUAL.GetString())
                                                                                     };
 
         /// <summary>
@@ -133,44 +132,44 @@ namespace ResourceLibrary.Utils
 
         public static IEnumerable<ComboBoxItem<ushort>> NOPActions => _nopActions ??= new[]
                                                                                       {
-                                                                                          new ComboBoxItem<ushort>(1312, CMDCODE.C1312.GetString()),
-                                                                                          new ComboBoxItem<ushort>(1313, CMDCODE.C1313.GetString()),
-                                                                                          new ComboBoxItem<ushort>(1314, CMDCODE.C1314.GetString()),
-                                                                                          new ComboBoxItem<ushort>(1315, CMDCODE.C1315.GetString())
+                                                                                          new ComboBoxItem<ushort>(1312, CMDCODE.SCRIPTCODE_GOTO.GetString()),
+                                                                                          new ComboBoxItem<ushort>(1313, CMDCODE.SCRIPTCODE_PAUSE.GetString()),
+                                                                                          new ComboBoxItem<ushort>(1314, CMDCODE.SCRIPTCODE_END.GetString()),
+                                                                                          new ComboBoxItem<ushort>(1315, CMDCODE.SCRIPTCODE_NOP.GetString())
                                                                                       };
 
         public static IEnumerable<ComboBoxItem<ushort>> AreaActions => _areaActions ??= new[]
                                                                                         {
-                                                                                            new ComboBoxItem<ushort>(1, CMDCODE.C1.GetString()),
-                                                                                            new ComboBoxItem<ushort>(60, CMDCODE.C60.GetString()),
-                                                                                            new ComboBoxItem<ushort>(61, CMDCODE.C61.GetString()),
-                                                                                            new ComboBoxItem<ushort>(52, CMDCODE.C52.GetString()),
-                                                                                            new ComboBoxItem<ushort>(53, CMDCODE.C53.GetString()),
-                                                                                            new ComboBoxItem<ushort>(96, CMDCODE.C96.GetString()),
-                                                                                            new ComboBoxItem<ushort>(97, CMDCODE.C97.GetString())
+                                                                                            new ComboBoxItem<ushort>(1, CMDCODE.CMDCODE_RESET.GetString()),
+                                                                                            new ComboBoxItem<ushort>(60, CMDCODE.CMDCODE_ARM.GetString()),
+                                                                                            new ComboBoxItem<ushort>(61, CMDCODE.CMDCODE_DISARM.GetString()),
+                                                                                            new ComboBoxItem<ushort>(52, CMDCODE.CMDCODE_DISABLE_ALL_NONNORM.GetString()),
+                                                                                            new ComboBoxItem<ushort>(53, CMDCODE.CMDCODE_ENABLE_ALL_DISABLED.GetString()),
+                                                                                            new ComboBoxItem<ushort>(96, CMDCODE.EVCODE_TECH_SIGNAL_ON.GetString()),
+                                                                                            new ComboBoxItem<ushort>(97, CMDCODE.EVCODE_TECH_SIGNAL_OFF.GetString())
                                                                                         };
 
         public static IEnumerable<ComboBoxItem<ushort>> TCOEvents => _tcoEvents ??= new[]
                                                                                     {
-                                                                                        new ComboBoxItem<ushort>(1, CMDCODE.C1.GetString()),
-                                                                                        new ComboBoxItem<ushort>(10, CMDCODE.C10.GetString()),
-                                                                                        new ComboBoxItem<ushort>(11, CMDCODE.C11.GetString()),
-                                                                                        new ComboBoxItem<ushort>(50, CMDCODE.C50.GetString()),
-                                                                                        new ComboBoxItem<ushort>(51, CMDCODE.C51.GetString()),
-                                                                                        new ComboBoxItem<ushort>(865, CMDCODE.C865.GetString()),
-                                                                                        new ComboBoxItem<ushort>(859, CMDCODE.C859.GetString()),
-                                                                                        new ComboBoxItem<ushort>(860, CMDCODE.C860.GetString()),
-                                                                                        new ComboBoxItem<ushort>(260, CMDCODE.C260.GetString()),
-                                                                                        new ComboBoxItem<ushort>(261, CMDCODE.C261.GetString()),
-                                                                                        new ComboBoxItem<ushort>(262, CMDCODE.C262.GetString()),
-                                                                                        new ComboBoxItem<ushort>(265, CMDCODE.C265.GetString()),
-                                                                                        new ComboBoxItem<ushort>(263, CMDCODE.C263.GetString()),
-                                                                                        new ComboBoxItem<ushort>(267, CMDCODE.C267.GetString()),
-                                                                                        new ComboBoxItem<ushort>(266, CMDCODE.C266.GetString()),
-                                                                                        new ComboBoxItem<ushort>(264, CMDCODE.C264.GetString()),
-                                                                                        new ComboBoxItem<ushort>(269, CMDCODE.C269.GetString()),
-                                                                                        new ComboBoxItem<ushort>(270, CMDCODE.C270.GetString()),
-                                                                                        new ComboBoxItem<ushort>(271, CMDCODE.C271.GetString())
+                                                                                        new ComboBoxItem<ushort>(1, CMDCODE.CMDCODE_RESET.GetString()),
+                                                                                        new ComboBoxItem<ushort>(10, CMDCODE.CMDCODE_TURN_ON.GetString()),
+                                                                                        new ComboBoxItem<ushort>(11, CMDCODE.CMDCODE_TURN_OFF.GetString()),
+                                                                                        new ComboBoxItem<ushort>(50, CMDCODE.CMDCODE_DISABLE.GetString()),
+                                                                                        new ComboBoxItem<ushort>(51, CMDCODE.CMDCODE_ENABLE.GetString()),
+                                                                                        new ComboBoxItem<ushort>(865, CMDCODE.ACCODE_OPEN_DOOR.GetString()),
+                                                                                        new ComboBoxItem<ushort>(859, CMDCODE.ACCODE_BLOCK.GetString()),
+                                                                                        new ComboBoxItem<ushort>(860, CMDCODE.ACCODE_RELEASE.GetString()),
+                                                                                        new ComboBoxItem<ushort>(260, CMDCODE.LEDCODE_ATTENTION.GetString()),
+                                                                                        new ComboBoxItem<ushort>(261, CMDCODE.LEDCODE_FIRE.GetString()),
+                                                                                        new ComboBoxItem<ushort>(262, CMDCODE.LEDCODE_ALARM.GetString()),
+                                                                                        new ComboBoxItem<ushort>(265, CMDCODE.LEDCODE_ARM_DELAY.GetString()),
+                                                                                        new ComboBoxItem<ushort>(263, CMDCODE.LEDCODE_ALARM_DELAY.GetString()),
+                                                                                        new ComboBoxItem<ushort>(267, CMDCODE.LEDCODE_FAULT.GetString()),
+                                                                                        new ComboBoxItem<ushort>(266, CMDCODE.LEDCODE_NOT_READY.GetString()),
+                                                                                        new ComboBoxItem<ushort>(264, CMDCODE.LEDCODE_ARMED.GetString()),
+                                                                                        new ComboBoxItem<ushort>(269, CMDCODE.LEDCODE_EVACUATION.GetString()),
+                                                                                        new ComboBoxItem<ushort>(270, CMDCODE.LEDCODE_START.GetString()),
+                                                                                        new ComboBoxItem<ushort>(271, CMDCODE.LEDCODE_ACCOMPLISHED.GetString())
                                                                                     };
 
         public static IEnumerable<ComboBoxItem<TCUsecase>> TCOUsecases
@@ -192,11 +191,11 @@ namespace ResourceLibrary.Utils
         public static IEnumerable<ComboBoxItem<ushort>> VarActions =>
             _varActions ??= new[]
                            {
-                               new ComboBoxItem<ushort>(1393, CMDCODE.C1393.GetString()),
-                               new ComboBoxItem<ushort>(1394, CMDCODE.C1394.GetString()),
-                               new ComboBoxItem<ushort>(1395, CMDCODE.C1395.GetString()),
-                               new ComboBoxItem<ushort>(1396, CMDCODE.C1396.GetString()),
-                               new ComboBoxItem<ushort>(1397, CMDCODE.C1397.GetString())
+                               new ComboBoxItem<ushort>(1393, CMDCODE.SCRIPTCODE_OPERATOR_SET.GetString()),
+                               new ComboBoxItem<ushort>(1394, CMDCODE.SCRIPTCODE_OPERATOR_MINUS.GetString()),
+                               new ComboBoxItem<ushort>(1395, CMDCODE.SCRIPTCODE_OPERATOR_PLUS.GetString()),
+                               new ComboBoxItem<ushort>(1396, CMDCODE.SCRIPTCODE_OPERATOR_DIVIDE.GetString()),
+                               new ComboBoxItem<ushort>(1397, CMDCODE.SCRIPTCODE_OPERATOR_MULTIPLY.GetString())
                            };
 
         /// <summary>
@@ -248,24 +247,24 @@ namespace ResourceLibrary.Utils
             _smsCommandAreaActions ??= new List<ComboBoxItem<CMDCODE>>
                                        {
                                            new ComboBoxItem<CMDCODE>(0, "Нет"),
-                                           new ComboBoxItem<CMDCODE>(CMDCODE.C1, CMDCODE.C1.GetString()),
-                                           new ComboBoxItem<CMDCODE>(CMDCODE.C60, CMDCODE.C60.GetString()),
-                                           new ComboBoxItem<CMDCODE>(CMDCODE.C61, CMDCODE.C61.GetString()),
-                                           new ComboBoxItem<CMDCODE>(CMDCODE.C52, CMDCODE.C52.GetString()),
-                                           new ComboBoxItem<CMDCODE>(CMDCODE.C53, CMDCODE.C53.GetString())
+                                           new ComboBoxItem<CMDCODE>(CMDCODE.CMDCODE_RESET, CMDCODE.CMDCODE_RESET.GetString()),
+                                           new ComboBoxItem<CMDCODE>(CMDCODE.CMDCODE_ARM, CMDCODE.CMDCODE_ARM.GetString()),
+                                           new ComboBoxItem<CMDCODE>(CMDCODE.CMDCODE_DISARM, CMDCODE.CMDCODE_DISARM.GetString()),
+                                           new ComboBoxItem<CMDCODE>(CMDCODE.CMDCODE_DISABLE_ALL_NONNORM, CMDCODE.CMDCODE_DISABLE_ALL_NONNORM.GetString()),
+                                           new ComboBoxItem<CMDCODE>(CMDCODE.CMDCODE_ENABLE_ALL_DISABLED, CMDCODE.CMDCODE_ENABLE_ALL_DISABLED.GetString())
                                        };
 
         public static IEnumerable<ComboBoxItem<CMDCODE>> SMSCommandTCOActions =>
             _smsCommandTCOActions ??= new[]
                                       {
-                                          new ComboBoxItem<CMDCODE>(0, "Нет"), new ComboBoxItem<CMDCODE>(CMDCODE.C1, CMDCODE.C1.GetString()),
-                                          new ComboBoxItem<CMDCODE>(CMDCODE.C10, CMDCODE.C10.GetString()),
-                                          new ComboBoxItem<CMDCODE>(CMDCODE.C11, CMDCODE.C11.GetString()),
-                                          new ComboBoxItem<CMDCODE>(CMDCODE.C859, CMDCODE.C859.GetString()),
-                                          new ComboBoxItem<CMDCODE>(CMDCODE.C860, CMDCODE.C860.GetString()),
-                                          new ComboBoxItem<CMDCODE>(CMDCODE.C865, CMDCODE.C865.GetString()),
-                                          new ComboBoxItem<CMDCODE>(CMDCODE.C16, CMDCODE.C16.GetString()),
-                                          new ComboBoxItem<CMDCODE>(CMDCODE.C17, CMDCODE.C17.GetString())
+                                          new ComboBoxItem<CMDCODE>(0, "Нет"), new ComboBoxItem<CMDCODE>(CMDCODE.CMDCODE_RESET, CMDCODE.CMDCODE_RESET.GetString()),
+                                          new ComboBoxItem<CMDCODE>(CMDCODE.CMDCODE_TURN_ON, CMDCODE.CMDCODE_TURN_ON.GetString()),
+                                          new ComboBoxItem<CMDCODE>(CMDCODE.CMDCODE_TURN_OFF, CMDCODE.CMDCODE_TURN_OFF.GetString()),
+                                          new ComboBoxItem<CMDCODE>(CMDCODE.ACCODE_BLOCK, CMDCODE.ACCODE_BLOCK.GetString()),
+                                          new ComboBoxItem<CMDCODE>(CMDCODE.ACCODE_RELEASE, CMDCODE.ACCODE_RELEASE.GetString()),
+                                          new ComboBoxItem<CMDCODE>(CMDCODE.ACCODE_OPEN_DOOR, CMDCODE.ACCODE_OPEN_DOOR.GetString()),
+                                          new ComboBoxItem<CMDCODE>(CMDCODE.FIRECODE_MANUAL_EXTINGUICHING, CMDCODE.FIRECODE_MANUAL_EXTINGUICHING.GetString()),
+                                          new ComboBoxItem<CMDCODE>(CMDCODE.FIRECODE_STOP_EXTINGUICHING, CMDCODE.FIRECODE_STOP_EXTINGUICHING.GetString())
                                       };
 
         public static IEnumerable<ComboBoxItem<byte>> RkCount
@@ -335,9 +334,9 @@ namespace ResourceLibrary.Utils
         public static IEnumerable<ComboBoxItem<ConfigType>> InstructionObjects => new[]
                                                                                   {
                                                                                       new ComboBoxItem<ConfigType>(ConfigType.None, "Нет"),
-                                                                                      new ComboBoxItem<ConfigType>(ConfigType.AreaConfig, ConfigType.AreaConfig.GetString()),
-                                                                                      new ComboBoxItem<ConfigType>(ConfigType.PointConfig, ConfigType.PointConfig.GetString()),
-                                                                                      new ComboBoxItem<ConfigType>(ConfigType.Script, ConfigType.Script.GetString()),
+                                                                                      new ComboBoxItem<ConfigType>(ConfigType.ZONE, ConfigType.ZONE.GetString()),
+                                                                                      new ComboBoxItem<ConfigType>(ConfigType.TCO, ConfigType.TCO.GetString()),
+                                                                                      new ComboBoxItem<ConfigType>(ConfigType.SCRIPT, ConfigType.SCRIPT.GetString()),
                                                                                       new ComboBoxItem<ConfigType>(ConfigType.Ladoga_zones, ConfigType.Ladoga_zones.GetString())
                                                                                   };
 
@@ -374,10 +373,10 @@ namespace ResourceLibrary.Utils
         private static IEnumerable<ComboBoxItem<ushort>> createScriptEvents() =>
             new[]
             {
-                new ComboBoxItem<ushort>(0, "Нет"), new ComboBoxItem<ushort>(862, CMDCODE.C862.GetString()),
-                new ComboBoxItem<ushort>(863, CMDCODE.C863.GetString()), new ComboBoxItem<ushort>(858, CMDCODE.C858.GetString()),
-                new ComboBoxItem<ushort>(864, CMDCODE.C864.GetString()), 
-                new ComboBoxItem<ushort>(62, CMDCODE.C62.GetString()), 
+                new ComboBoxItem<ushort>(0, "Нет"), new ComboBoxItem<ushort>(862, CMDCODE.ACCODE_ACCESS_ALLOWED.GetString()),
+                new ComboBoxItem<ushort>(863, CMDCODE.ACCODE_ACCESS_DENY.GetString()), new ComboBoxItem<ushort>(858, CMDCODE.ACCODE_ACCESS_PASSED.GetString()),
+                new ComboBoxItem<ushort>(864, CMDCODE.ACCODE_ACCESS_PASSED_BY_BUTTON.GetString()), 
+                new ComboBoxItem<ushort>(62, CMDCODE.CMDCODE_ARM_FAULT.GetString()), 
             };
 
         /// <summary>
@@ -407,6 +406,37 @@ namespace ResourceLibrary.Utils
         /// </summary>
         private static IEnumerable<ComboBoxItem<T>> createItemsSource<T>() =>
             Enum.GetValues(typeof(T)).Cast<T>().Select(t => new ComboBoxItem<T>(t, getString(t)));
+
+        /// <summary>
+        /// Display text of an enum value listed by createItemsSource: RubiconServer's GetString for
+        /// the type, except the two types that have none.
+        /// </summary>
+        private static string getString<T>(T value) => value switch
+        {
+            Language v => v.GetString(),
+            Topology v => v.GetString(),
+            TimingInterval v => v.GetString(),
+            AUType v => v.GetString(),
+            RS232TYPE v => v.GetString(),
+            Routing v => v.GetString(),
+            TransportProtocol v => v.ToString().ToUpperInvariant(),
+            WorkMode v => v.GetString(),
+            DAYTYPE v => v.GetString(),
+            APType v => v.GetString(),
+            TalraliaType v => v.GetString(),
+            ReaderInterface v => v.GetString(),
+            PeripheryMode v => v.GetString(),
+            InstructionType v => v.GetString(),
+            RubiconObjType v => v switch
+            {
+                RubiconObjType.PPK_E => PPKType.PPK_E.GetString(),
+                RubiconObjType.PPK_M => PPKType.PPK_M.GetString(),
+                RubiconObjType.PPK_T => PPKType.PPK_T.GetString(),
+                _ => NetDevType.KD2.GetString()
+            },
+            PPKType v => v.GetString(),
+            _ => value.ToString()
+        };
 
         private static IEnumerable<ComboBoxItem<byte>> getIsmTimes()
         {

@@ -47,4 +47,20 @@ namespace RubiconServer.Annotations
 		/// </summary>
 		UpdatedContent = ModifyExistingContent | 4,
 	}
+
+	/// <summary>
+	/// Marks a method that raises PropertyChanged for the property named by its argument.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+	{
+	}
+
+	/// <summary>
+	/// Marks a value that is never null.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Method)]
+	public sealed class NotNullAttribute : Attribute
+	{
+	}
 }

@@ -103,6 +103,9 @@ namespace RubiconServer.ConfigFiles
                 case NetDevType.PPO01:
                     ConfigObject = new PPO(FileData);
                     break;
+                case NetDevType.PPK:
+                    ConfigObject = new PPK(FileData);
+                    break;
                 // Unknown device types leave ConfigObject unset and skip the identifier copy.
                 default:
                     return;

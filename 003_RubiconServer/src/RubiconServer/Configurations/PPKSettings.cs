@@ -183,8 +183,8 @@ namespace RubiconServer.Configurations
 			HostName = "192.168.0.199";
 			// Only PPK_M defaults to a COM port; every other type, Unknown included, defaults to
 			// TCP.
-			ConnectionType = PPKVersion == PPKType.PPK_M ? ConnectionType.COM :
-			ConnectionType.TCP;
+			ConnectionType = PPKVersion == PPKType.PPK_M ? ConnectionType.RS485 :
+			ConnectionType.Ethernet;
 			HostPort = 2000;
 			RootPin = 777;
 		}

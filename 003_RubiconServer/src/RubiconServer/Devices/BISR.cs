@@ -1,6 +1,5 @@
 using RubiconServer.Configurations.Devices.Net;
 using RubiconServer.Enums;
-using RubiconShared;
 using System;
 
 namespace RubiconServer.Devices

@@ -2,7 +2,6 @@ using RubiconServer.Configurations.AddressWires;
 using RubiconServer.Configurations.Devices.Net;
 using RubiconServer.Enums;
 using RubiconServer.Utils;
-using RubiconShared;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,7 +1,6 @@
 using RubiconServer.Configurations.Devices.Net;
 using RubiconServer.Enums;
 using RubiconServer.Utils;
-using RubiconShared;
 using System;
 
 namespace RubiconServer.Devices

@@ -1,6 +1,6 @@
 using RubiconServer.Configurations.Devices.Net;
 using RubiconServer.Enums;
-using RubiconShared;
+using RubiconServer.Utils;
 using System;
 
 namespace RubiconServer.Devices

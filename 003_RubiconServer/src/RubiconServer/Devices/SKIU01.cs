@@ -275,11 +275,11 @@ namespace RubiconServer.Devices
 				val += sst;
 
 				//ShortControl
-				sst = (byte)(!sk.ShortControl ? 0 : 0x04);
+				sst = (byte)(sk.ShortControl ? 0 : 0x04);
 				val += sst;
 
 				//BreakControl
-				sst = (byte)(!sk.BreakControl ? 0 : 0x08);
+				sst = (byte)(sk.BreakControl ? 0 : 0x08);
 				val += sst;
 
 				Data[offs] = val;

@@ -6,6 +6,10 @@ namespace RubiconServer.Enums
     /// </summary>
     public enum AUType
     {
+        /// <summary>
+        /// No module on the address: the TCO is assigned on the address itself (the default value).
+        /// </summary>
+        TCO = 0x0,
         MKZ = 0x1,
         AVI = 0x2,
         ADPI = 0x3,

@@ -5,5 +5,6 @@ namespace RubiconServer.Enums
         TouchMemory_IButton,
         Wiegand26,
         TouchMemory_IButton26,
+        Rs485,
     }
 }

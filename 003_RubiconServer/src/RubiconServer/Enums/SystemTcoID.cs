@@ -31,6 +31,9 @@ namespace RubiconServer.Enums
         ID_ACCESSPOINT_2 = 0x2420,
         ID_IN = 0x2800,
         ID_DIRECTION = 0x2700,
+        // Chosen values (no code defines them): the free 0x26xx block between readers and direction.
+        ID_INPUT_SATELLITE_FAILTURE1 = 0x2601,
+        ID_INPUT_SATELLITE_FAILTURE2 = 0x2602,
         //dbforms
         ID_RS232 = 0x1700
     }

@@ -6,6 +6,8 @@ namespace RubiconServer.Enums
     /// </summary>
     public enum TCUsecase : byte
     {
+        // 0 = not set: the TCO.Usecase setter ignores it.
+        TC_UNDEFINED = 0x00,
         FAILURE_OUTPUT = 0x06,
         TECHNO_INPUT = 0x09,
         RESET_INPUT = 0x0E,
@@ -26,10 +28,15 @@ namespace RubiconServer.Enums
         LAUNCH_ENDS_INPUT = 0x36,
         LAUNCH_CANCELED_INPUT = 0x37,
         FAILURE_INPUT = 0x40,
+        // Chosen values (no code defines them): FAILURE_AU next to the other failure roles,
+        // TCO_SCRIPT next to UNIVERSAL_OUTPUT, ALL (a filter, "Все") at the top of the byte.
+        FAILURE_AU = 0x41,
         ANNUNCIATOR = 0x50,
         AREA_LINK = 0x60,
         READER = 0x70,
         ACCESS_POINT = 0x71,
-        UNIVERSAL_OUTPUT = 0x80
+        UNIVERSAL_OUTPUT = 0x80,
+        TCO_SCRIPT = 0x81,
+        ALL = 0xFF
     }
 }

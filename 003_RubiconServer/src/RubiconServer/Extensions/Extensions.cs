@@ -806,6 +806,10 @@ namespace RubiconServer.Extensions
                     return "20 В, 100 мА";
                 case BusterMode.POWER_40V100MA:
                     return "40 В, 100 мА";
+                case BusterMode.OnTamper:
+                    return "При вскрытии";
+                case BusterMode.OnAlarm:
+                    return "При тревоге";
             }
             return "Неизвестный типа";
         }
@@ -844,11 +848,11 @@ namespace RubiconServer.Extensions
             // Unknown modes include the enum's ToString in the label.
             switch (workMode)
             {
-                case WorkMode.DISABLED:
+                case WorkMode.Disabled:
                     return "Отключено";
-                case WorkMode.MAIN_CHANNEL:
+                case WorkMode.Active:
                     return "Основной канал";
-                case WorkMode.SPARE_CHANNEL:
+                case WorkMode.RzrvGPRS:
                     return "Резервный канал";
             }
             return $"Неизвестный режим работы {workMode}";
@@ -937,6 +941,8 @@ namespace RubiconServer.Extensions
                     return "Скрипт";
                 case ConfigType.PPK:
                     return "Конфигурация ППК";
+                case ConfigType.Ladoga_zones:
+                    return "Зоны РК Ладога";
                 // Unknown configuration types give an empty string, not a placeholder.
                 default:
                     return string.Empty;
@@ -1125,6 +1131,8 @@ namespace RubiconServer.Extensions
                     return "Touch Memory (iButton)";
                 case ReaderInterface.TouchMemory_IButton26:
                     return "Touch Memory (iButton-26)";
+                case ReaderInterface.Rs485:
+                    return "RS-485";
                 default:
                     return null;
             }

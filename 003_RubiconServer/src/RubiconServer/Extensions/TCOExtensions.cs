@@ -10,7 +10,7 @@ namespace RubiconServer.Extensions
         /// True for ids strictly between 0xA000 and 0xC000, except 0xB000 itself; both ends are
         /// excluded.
         /// </summary>
-        public static bool IsAddrAnalogTCO(ushort id)
+        public static bool IsAddrAnalogTCO(this ushort id)
         {
             return id > 0xA000 && id < 0xC000 && id != 0xB000;
         }
@@ -23,7 +23,7 @@ namespace RubiconServer.Extensions
         /// </summary>
         /// <param name="snidID"></param>
         /// <returns></returns>
-        public static byte GetAddressFromSNID(ushort snidID)
+        public static byte GetAddressFromSNID(this ushort snidID)
         {
             // Bits 11-4 are the network address. For example, 0xA123 gives 0x12.
             return (byte)((snidID >> 4) & 0xFF);
@@ -39,7 +39,7 @@ namespace RubiconServer.Extensions
         /// </summary>
         /// <param name="snidID"></param>
         /// <returns></returns>
-        public static byte AddrGetLineNumber(ushort snidID)
+        public static byte AddrGetLineNumber(this ushort snidID)
         {
             // The top nibble holds the line number offset by 9. For example, 0xA123 gives 0xA - 9
             // = line 1. A top nibble below 9 wraps around in the byte cast.
@@ -54,7 +54,7 @@ namespace RubiconServer.Extensions
         /// </summary>
         /// <param name="snidID"></param>
         /// <returns></returns>
-        public static byte AddrGetLogicalDevice(ushort snidID)
+        public static byte AddrGetLogicalDevice(this ushort snidID)
         {
             // Bits 3-0 are the logical device. For example, 0xA123 gives 3.
             return (byte)(snidID & 0x000F);
@@ -87,7 +87,7 @@ namespace RubiconServer.Extensions
         /// Setters run on a zero id, so the OR in AddrSetLineNumber lands on clear bits. For
         /// example, address 0x12, line 1 and logic 3 give 0xA123.
         /// </summary>
-        public static ushort AddrGetAddressAnalogID(byte address, byte line, byte logic)
+        public static ushort AddrGetAddressAnalogID(this byte address, byte line, byte logic = 0)
         {
             ushort id = 0;
             AddrSetAddress(ref id, address);
@@ -100,7 +100,7 @@ namespace RubiconServer.Extensions
         /// Maps a control-object role and its id to an object type. Input and output roles split on
         /// the id range into addressable, Talralia or system types. Unlisted roles yield UNDEFINED.
         /// </summary>
-        public static TCOType GetTypeByUsecase(TCUsecase uc, ushort id)
+        public static TCOType GetTypeByUsecase(this TCUsecase uc, ushort id)
         {
             switch (uc)
             {
@@ -187,7 +187,7 @@ namespace RubiconServer.Extensions
         /// An unknown type gives an empty list, never null. List order is the order in which roles
         /// are offered.
         /// </summary>
-        public static System.Collections.Generic.IEnumerable<TCUsecase> GetUsecaseByType(TCOType type, ushort objID, AUType sis_addr)
+        public static System.Collections.Generic.IEnumerable<TCUsecase> GetUsecaseByType(this TCOType type, ushort objID, AUType sis_addr)
         {
             var result = new List<TCUsecase>();
 

@@ -18,42 +18,41 @@ namespace RubiconServer.Structs
 
 		public FireState FireState
 		{
-			// Bits 0-1 of byte 0. The setter only ORs the value in, so it can set bits but never
-			// clear them.
+			// Bits 0-1 of byte 0.
 			get => (FireState)Data[0].GetBits(0, 2);
-            set => Data[0] |= (byte)value;
+            set => Data[0] = Data[0].SetBits(0, (byte)value, 2);
 		}
 
 		public ExtinguishingState ExtinguichingState
 		{
-			// Reads bits 6-7, the same bits as APState, while the setter writes bits 0-1.
+			// Bits 6-7, the same bits as APState.
 			get => (ExtinguishingState)Data[0].GetBits(6, 2);
-			set => Data[0].SetBits(0, (byte)value, 2);
+			set => Data[0] = Data[0].SetBits(6, (byte)value, 2);
 		}
 
 		public AlarmState AlarmState
 		{
 			get => (AlarmState)Data[0].GetBits(2, 2);
 			// Byte 0 holds two-bit fields: alarm at bits 2-3, trouble at 4-5, access point at 6-7.
-			set => Data[0].SetBits(2, (byte)value, 2);
+			set => Data[0] = Data[0].SetBits(2, (byte)value, 2);
 		}
 
 		public TroubleState TroubleState
 		{
 			get => (TroubleState)Data[0].GetBits(4, 2);
-			set => Data[0].SetBits(4, (byte)value, 2);
+			set => Data[0] = Data[0].SetBits(4, (byte)value, 2);
 		}
 
 		public AccessPointState APState
 		{
 			get => (AccessPointState)Data[0].GetBits(6, 2);
-			set => Data[0].SetBits(6, (byte)value, 2);
+			set => Data[0] = Data[0].SetBits(6, (byte)value, 2);
 		}
 
 		public BypassState Bypass
 		{
 			get => (BypassState)Data[1].GetBits(0, 2);
-			set => Data[1].SetBits(0, (byte)value, 2);
+			set => Data[1] = Data[1].SetBits(0, (byte)value, 2);
 		}
 
 		public bool Wait

@@ -22,7 +22,7 @@ using RubiconServer.Enums;
 using RubiconServer.Extensions;
 using RubiconServer.Properties;
 using RubiconServer.Utils;
-using RunModule.Protocol;
+using static RunModule.Protocol;
 using TimeZone = RubiconServer.Configurations.CalendarAndTimeZones.TimeZone;
 
 namespace RubiconServer.Structs
@@ -161,7 +161,7 @@ namespace RubiconServer.Structs
 				return new CmdResponce<User>(false, null, Resources.ReadUserError);
 			}
 
-			if (resp.ReturnCode != ReturnCodes.NOERROR)
+			if (resp.ReturnCode != ReturnCodes.OK)
 			{
 				_connection.ShowProgress($"{name} - {Resources.ReadingError} : {resp.ReturnCode.GetString()}", 100, MsgType.Error);
 				return new CmdResponce<User>(false, null, resp.ReturnCode.GetString());
@@ -348,7 +348,7 @@ namespace RubiconServer.Structs
 					return Tuple.Create<byte[], string>(null, $"Ошибка при чтении данных");
 
 				ret = resp.ReturnCode;
-				if (resp.ReturnCode == ReturnCodes.NOERROR || resp.ReturnCode == ReturnCodes.EOF)
+				if (resp.ReturnCode == ReturnCodes.OK || resp.ReturnCode == ReturnCodes.EOF)
 				{
 					var returnedData = new FileReadResponce(resp.Data.ToArray());
 					// The next offset comes from the panel's reported address plus the returned

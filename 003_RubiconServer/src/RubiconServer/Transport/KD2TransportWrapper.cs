@@ -33,7 +33,7 @@ namespace RubiconServer.Transport
 
 		protected override SURequest CreateRequest(RunModule.Protocol.Commands command, params byte[] packet)
 		{
-			return new SURequest(RunModule.Protocol.NetDevTypes.KDL_SIRENE, Serial, command, packet);
+			return new SURequest(RunModule.Protocol.NetDevTypes.KD2, Serial, command, packet);
 		}
 
 		protected override void DoCommandSync(SURequest request)

@@ -1,18 +1,18 @@
 using RubiconServer.Configurations;
 using RubiconServer.Enums;
-using RubiconServer.Events;
 using RubiconServer.Extensions;
 using RubiconServer.SNIDs;
 using RubiconServer.Structs;
 using RubiconServer.Utils;
 using RunModule;
-using RunModule.Protocol;
+using static RunModule.Protocol;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using SNID = RubiconServer.SNIDs.SNID;
 
 namespace RubiconServer.TransportNamespace
 {
@@ -60,6 +60,9 @@ namespace RubiconServer.TransportNamespace
             _transportCTS?.Dispose();
             _transportCTS = new CancellationTokenSource();
 			var token = _transportCTS.Token;
+            // Set before the loop is queued: the loop starts on another thread and reads them.
+            _ppkCfg = ppkCfg;
+            Serial = (ushort)_ppkCfg.SerialNumber;
             // ContinueWith over an async lambda yields a Task<Task>; Unwrap makes _pollTask finish
             // when the loop itself ends, so the next Init waits for it.
             _pollTask = _pollTask.ContinueWith(async t =>
@@ -89,10 +92,6 @@ namespace RubiconServer.TransportNamespace
 					await Task.Delay(1000, localCTS.Token);
 				}
 			}).Unwrap();
-            // Set after the loop is queued; because the loop starts on another thread, work reads
-            // ConnectionType only once this assignment has run.
-            _ppkCfg = ppkCfg;
-            Serial = (ushort)_ppkCfg.SerialNumber;
                 if (_rbcTransport != null)
                 {
                     _rbcTransport.OnChannelOpened -= onChannelOpened;
@@ -113,9 +112,11 @@ namespace RubiconServer.TransportNamespace
 		/// </summary>
 		private async Task work(CancellationToken token, object connectionParams)
 		{
+			// The transport of a failed attempt is not left open when the next one starts.
+			_rbcTransport?.Dispose();
 			switch (ConnectionType)
 			{
-				case ConnectionType.ComPort:
+				case ConnectionType.RS485:
 					_rbcTransport = await PPKSerialTransport.Connect(connectionParams as RsParams, token);
 					break;
 				case ConnectionType.Ethernet:
@@ -195,7 +196,7 @@ namespace RubiconServer.TransportNamespace
 					var getStateResp = await GetState();
 					// When the state query fails, this pass skips its delay and the query is sent
 					// again at once.
-					if (getStateResp != null && getStateResp.ReturnCode == ReturnCodes.RC_OK)
+					if (getStateResp != null && getStateResp.ReturnCode == ReturnCodes.OK)
 					{
 						STATE_WORD = getStateResp.State;
 						if (STATE_WORD.HasFlag(StateWord.SERIAL_SEARCH_RUNNING))
@@ -263,19 +264,22 @@ namespace RubiconServer.TransportNamespace
 			// Sent straight to the transport, bypassing the command queue, because the channel is
 			// not yet marked as connected.
 			var handShakeResp = await transport.DoCommandSync(new PPKRequest(Serial, Commands.SYNC, RunModule.Utils.CalcHandshakeData(_ppkCfg.RootPin, 0)), false);
-			if (handShakeResp == null || handShakeResp.ReturnCode != ReturnCodes.RC_OK)
+			if (handShakeResp == null || handShakeResp.ReturnCode != ReturnCodes.OK)
 			{
+				// A refused login (wrong root PIN) is reported like a version mismatch below.
+				if (handShakeResp != null)
+					EventService.SystemInfo(Serial, $"Прибор отклонил подключение: {handShakeResp.ReturnCode.GetString()}");
 				return false;
 			}
 
 			var versionResponce = await transport.DoCommandSync(new PPKRequest(Serial, Commands.GET_VERSION), false);
-			if (versionResponce == null || versionResponce.ReturnCode != ReturnCodes.RC_OK)
+			if (versionResponce == null || versionResponce.ReturnCode != ReturnCodes.OK)
 			{
 				return false;
 			}
 
 			var timeResponce = await transport.DoCommandSync(new PPKRequest(Serial, Commands.RTC_WORK, new byte[] { 5, 1 }), false); // Specific attributes for clock
-			if (timeResponce == null || timeResponce.ReturnCode != ReturnCodes.RC_OK)
+			if (timeResponce == null || timeResponce.ReturnCode != ReturnCodes.OK)
 			{
 				return false;
 			}
@@ -332,7 +336,7 @@ namespace RubiconServer.TransportNamespace
 					break;
 				}
 
-				serial = resp.Serials[resp.Count - 1].SerialNumber;
+				serial = resp.Serials[resp.Serials.Count - 1].SerialNumber;
 				EventService.RaiseNewSerials(Serial, resp);
 				if (code == ReturnCodes.ENDOFOBJECTLIST)
 				{
@@ -342,7 +346,7 @@ namespace RubiconServer.TransportNamespace
 			EventService.SearchAUFinished(Serial);
 			// A finished list or a plain OK both count as success; a null or empty reply counts as
 			// failure.
-			return code == ReturnCodes.RC_OK || code == ReturnCodes.ENDOFOBJECTLIST;
+			return code == ReturnCodes.OK || code == ReturnCodes.ENDOFOBJECTLIST;
 		}
 
 		/// <summary>
@@ -367,7 +371,7 @@ namespace RubiconServer.TransportNamespace
 					break;
                 }
 
-				if (code != ReturnCodes.RC_OK)
+				if (code != ReturnCodes.OK)
 				{
 					return false;
 				}
@@ -406,7 +410,7 @@ namespace RubiconServer.TransportNamespace
 				var status = result.Data.ToArray();
 				var code = result.ReturnCode;
 
-				if (code != ReturnCodes.RC_OK)
+				if (code != ReturnCodes.OK)
 				{
 					return false;
 				}

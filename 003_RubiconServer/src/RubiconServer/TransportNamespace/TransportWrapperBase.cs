@@ -1,6 +1,6 @@
 using RubiconServer.Utils;
 using RunModule;
-using RunModule.Protocol;
+using static RunModule.Protocol;
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

@@ -21,7 +21,7 @@ namespace RubiconServer.Utils
     {
         public const string FILEEXTENTION = ".rcf";
         public const ushort FILEVERSION = 1;
-        public const int FILEHEADERLEN = 8;
+        public const int FILEHEADERLEN = 10; // = Protocol.RbcFileHeaderSizes.PC, the header GetFileData writes
 
         #region Files
 
@@ -165,7 +165,7 @@ namespace RubiconServer.Utils
 
         #region Bits
 
-        public static bool GetBit(byte source, int index)
+        public static bool GetBit(this byte source, int index)
         {
             // BitArray numbers bit 0 as the least significant bit, and an index outside 0 to 7
             // throws ArgumentOutOfRangeException.
@@ -177,7 +177,7 @@ namespace RubiconServer.Utils
         /// The result is right-aligned: bits index to index+length-1 become bits 0 upward, for
         /// example GetBits(0b1011_0000, 4, 4) gives 0b1011; length must stay at 8 or below.
         /// </summary>
-        public static byte GetBits(byte source, int index, int length)
+        public static byte GetBits(this byte source, int index, int length)
         {
             var bits = new bool[length];
 
@@ -192,7 +192,7 @@ namespace RubiconServer.Utils
             return ret[0];
         }
 
-        public static byte SetBit(byte source, int index, bool value)
+        public static byte SetBit(this byte source, int index, bool value)
         {
             var bitarr = new System.Collections.BitArray(new byte[] { source });
 
@@ -209,7 +209,7 @@ namespace RubiconServer.Utils
         /// The low length bits of value are written at index upward, and the other bits of source
         /// are kept; for example SetBits(0x00, 4, 0b11, 2) gives 0x30.
         /// </summary>
-        public static byte SetBits(byte source, int index, byte value, int length)
+        public static byte SetBits(this byte source, int index, byte value, int length)
         {
             var ret = source;
 
@@ -228,7 +228,7 @@ namespace RubiconServer.Utils
         /// Writes little-endian; if the two bytes do not fit, nothing is written and no error is
         /// raised.
         /// </summary>
-        public static void SetUshort(byte[] data, int offset, ushort value)
+        public static void SetUshort(this byte[] data, int offset, ushort value)
         {
             if (data.Length > offset + 1)
             {
@@ -241,7 +241,7 @@ namespace RubiconServer.Utils
         /// Reads little-endian and returns 0 when two bytes are not available, which cannot be told
         /// apart from a stored zero.
         /// </summary>
-        public static ushort GetUshort(byte[] data, int offset)
+        public static ushort GetUshort(this byte[] data, int offset)
         {
             if (data.Length > offset + 1)
             {
@@ -260,7 +260,7 @@ namespace RubiconServer.Utils
         /// <param name="toOffset">С какого байта копировать сохранять в целевой</param>
         /// <param name="length">Сколько копируем</param>
         /// <returns>Количество скопированных байт</returns>
-        public static int CopyArray(byte[] from, byte[] to, int fromOffset = 0, int toOffset = 0, int? length = null)
+        public static int CopyArray(this byte[] from, byte[] to, int fromOffset = 0, int toOffset = 0, int? length = null)
         {
             var copyLength = 0;
             if (from == null || to == null)
@@ -364,7 +364,7 @@ namespace RubiconServer.Utils
         /// <param name="name"> Массив чаров</param>
         /// <param name="getLength"> Надо ли добавлять к выходному массиву байт длину входщей строки</param>
         /// <returns></returns>
-        public static byte[] SetName(string name, bool getLength)
+        public static byte[] SetName(string name, bool getLength = false)
         {
             // An empty name still takes one zero length byte when a prefix is asked for, so the
             // field layout stays the same.
@@ -396,7 +396,7 @@ namespace RubiconServer.Utils
 
         #region SISNet convert
 
-        public static AUType GetSisType(uint fullSN)
+        public static AUType GetSisType(this uint fullSN)
         {
             // The top byte of the full serial number holds the device type and the lower 24 bits
             // hold the serial, for example 0x05ABCDEF gives type 5 and serial 0xABCDEF.
@@ -404,7 +404,7 @@ namespace RubiconServer.Utils
             return (AUType)stype;
         }
 
-        public static uint GetSerialNumber(uint fullSN)
+        public static uint GetSerialNumber(this uint fullSN)
         {
             var stype = fullSN & 0xFFFFFF;
             return stype;
@@ -413,7 +413,7 @@ namespace RubiconServer.Utils
 
         #region Ладожские расширения
 
-        public static IEnumerable<T> GetDublicates<T>(IEnumerable<T> rawList) where T : SNElement
+        public static IEnumerable<T> GetDublicates<T>(this IEnumerable<T> rawList) where T : SNElement
         {
             // Returns every element whose Address is also used by another element, including all
             // copies; unique addresses are dropped.
@@ -430,7 +430,7 @@ namespace RubiconServer.Utils
         /// <param name="idType">Тип ридера</param>
         /// <param name="result">строковое обозначение</param>
         /// <returns></returns>
-        internal static ulong GetUserIdentifier(byte[] identifierData, ReaderType idType, out string result)
+        internal static ulong GetUserIdentifier(this byte[] identifierData, ReaderType idType, out string result)
         {
             // Unsupported reader types and unexpected data lengths give id 0 and an empty string;
             // only 3 or 5 bytes for Wiegand and 8 bytes for iButton are decoded.
@@ -484,20 +484,20 @@ namespace RubiconServer.Utils
             return id;
         }
 
-        public static string GetIButtonString(ulong id)
+        public static string GetIButtonString(this ulong id)
         {
             // Lower-case hex with no leading zeros, so the string length varies with the value.
             return $"{id:x}";
         }
 
-        public static string GetWiegand26String(ulong id)
+        public static string GetWiegand26String(this ulong id)
         {
             // The upper byte is shown before the lower 16 bits, in decimal; for example 0x030201
             // gives "3 513".
             return $"{id >> 16} {(ushort)id}";
         }
 
-        public static string GetWiegand44String(ulong id)
+        public static string GetWiegand44String(this ulong id)
         {
             // The fifth byte is shown before the lower 32 bits, both in decimal.
             return $"{id >> 32} {(uint)id}";
@@ -509,7 +509,7 @@ namespace RubiconServer.Utils
         /// <summary>
         /// Convert an <see cref="UInt64"/> to its binary-coded decimal equivalent.
         /// </summary>
-        public static byte[] ToBcd(ulong value)
+        public static byte[] ToBcd(this ulong value)
         {
             // Sixteen decimal digits fill the eight bytes exactly, so this is the largest value
             // that fits; a ulong is never below zero, so only the upper bound can trigger.
@@ -554,7 +554,7 @@ namespace RubiconServer.Utils
             return ret;
         }
 
-        public static ulong FromBcd(byte[] source)
+        public static ulong FromBcd(this byte[] source)
         {
             var sb = new StringBuilder();
 
@@ -600,7 +600,7 @@ namespace RubiconServer.Utils
 
         #region TCO
 
-        public static List<TCO> GetSystemTCOs(NetDevice device)
+        public static List<TCO> GetSystemTCOs(this NetDevice device)
         {
             PPKType ppkversion = PPKType.Unknown;
             PeripheryConf peri = null;
@@ -1260,9 +1260,8 @@ namespace RubiconServer.Utils
                         AUType = sisAddr
                     }); // 2 выход внешний, этот проброс в СКШС
 
-                    // ISM5 is checked as well as ISM2, and the last two checks repeat the ISM2
-                    // case, so ISM1 and ISM4 never take the reader branch.
-                    if ((snEl.CFG is ISM2 ism2 && ism2.Preset1 == 9) || (snEl.CFG is ISM5 ism5 && ism5.Preset1 == 9) || (snEl.CFG is ISM2 ism22 && ism22.Preset1 == 9) || (snEl.CFG is ISM2 ism21 && ism21.Preset1 == 9))
+                    // Preset 9 turns logical device 3 of ISM1/ISM2/ISM4/ISM5 into a reader.
+                    if ((snEl.CFG is ISM2 ism2 && ism2.Preset1 == 9) || (snEl.CFG is ISM5 ism5 && ism5.Preset1 == 9) || (snEl.CFG is ISM1 ism1 && ism1.Preset1 == 9) || (snEl.CFG is ISM4 ism4 && ism4.Preset1 == 9))
                     {
                         res.Add(new TCO(TCOType.READER)
                         {
@@ -1830,7 +1829,7 @@ namespace RubiconServer.Utils
         /// <typeparam name="T">Type of File - must implement IConfigFile&lt;ConfigObjectBase&gt; and contain default constructor</typeparam>
         /// <param name="data">File data</param>
         /// <param name="file">new typed instance</param>
-        public static void CreateFile<T>(byte[] data, out T file) where T : IConfigFile<ConfigObjectBase>
+        public static void CreateFile<T>(this byte[] data, out T file) where T : IConfigFile<ConfigObjectBase>
         {
             try
             {

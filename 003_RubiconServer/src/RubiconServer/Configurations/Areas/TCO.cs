@@ -6,7 +6,6 @@ using RubiconServer.Configurations.AddressWires;
 using RubiconServer.Configurations.RkLadoga;
 using RubiconServer.Enums;
 using RubiconServer.Enums.Ladoga;
-using RubiconServer.Exceptions;
 using RubiconServer.Extensions;
 using RubiconServer.SNIDs;
 using RubiconServer.Utils;

@@ -154,5 +154,10 @@ namespace RubiconServer.Configurations.CommonSettings
         }
 
         #endregion fields
+
+        // Repair methods named by RepairMethod: the panel reports that it toggled the flag itself.
+        public void InvertBuzzer() => BeeperIsOff = !BeeperIsOff;
+        public void InvertAreaNumIsOff() => AreasNumIsOff = !AreasNumIsOff;
+        public void InverLogOnSDCard() => LogOnSDCard = !LogOnSDCard;
     }
 }

@@ -269,7 +269,7 @@ namespace RubiconServer.Configurations.RkLadoga
 		}
 
 		/// <summary>
-		/// Null until LoadDevices has run; holds only slots whose type is not NO_TALRALIA.
+		/// Null until LoadDevices has run; holds only slots whose type is not NONE.
 		/// </summary>
 		public IEnumerable<RkDevice> Devices { get { return _addressDevices?.Values; } }
 
@@ -304,7 +304,7 @@ namespace RubiconServer.Configurations.RkLadoga
 				// The +1 skips the receiver's own timing byte that follows the two parameter
 				// bytes.
 				var device = new RkDevice(Data, HeaderSize + RK_PARAMS_LENGTH + 1 + (i * RkDevice.DATALENGTH), (byte)address);
-				if (device.Type != TalraliaType.NO_TALRALIA)
+				if (device.Type != TalraliaType.NONE)
 				{
 					_addressDevices.Add((byte)address, device);
 				}
@@ -326,7 +326,7 @@ namespace RubiconServer.Configurations.RkLadoga
 			{
 				return null;
 			}
-			if (rkDevice.Type != TalraliaType.NO_TALRALIA)
+			if (rkDevice.Type != TalraliaType.NONE)
 			{
 				return null;
 			}
@@ -388,7 +388,7 @@ namespace RubiconServer.Configurations.RkLadoga
 
 		private void talraliaBindingCompleted(RunModule.Protocol.ReturnCodes rc)
 		{
-			if (rc != RunModule.Protocol.ReturnCodes.RET_OK)
+			if (rc != RunModule.Protocol.ReturnCodes.OK)
 			{
 				bindCompleted(false, rc.GetString());
 				return;
@@ -404,7 +404,7 @@ namespace RubiconServer.Configurations.RkLadoga
 		public async void AsyncStopBindDevice(IDeviceConnection link)
 		{
 			var result = await ((PPKConnection)link).DoTalraliaStopBind(HID.ComplexID);
-			if (result != RunModule.Protocol.ReturnCodes.RET_OK)
+			if (result != RunModule.Protocol.ReturnCodes.OK)
 			{
 				bindCompleted(false, result.GetString());
 				return;

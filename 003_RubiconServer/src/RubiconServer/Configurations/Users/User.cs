@@ -327,7 +327,7 @@ namespace RubiconServer.Configurations.Users
 				// in getAttributeSizes.
 				BitConverter.GetBytes((ushort)PhoneFilters).CopyTo(data, offset);
 				offset += 2;
-				ToBcd(PhoneNumber).CopyTo(data, offset);
+				Utils.Utils.ToBcd(PhoneNumber).CopyTo(data, offset);
 				offset += 8;
 			}
 			if (!string.IsNullOrEmpty(Name) && Name != DefaultName)
@@ -363,7 +363,7 @@ namespace RubiconServer.Configurations.Users
 
 			// The access level count comes from the low three flag bits, so at most seven levels
 			// are read.
-			int accessCount = GetBits((byte)UserFlags, 0, 3);
+			int accessCount = Utils.Utils.GetBits((byte)UserFlags, 0, 3);
 
 			if (AccessLevels == null)
 			{
@@ -431,7 +431,7 @@ namespace RubiconServer.Configurations.Users
 
 				byte[] bytes = new byte[8];
 				Array.Copy(data, offset, bytes, 0, bytes.Length);
-				PhoneNumber = FromBcd(bytes);
+				PhoneNumber = Utils.Utils.FromBcd(bytes);
 				offset += 8;
 			}
 			else

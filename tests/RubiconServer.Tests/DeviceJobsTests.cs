@@ -1,0 +1,303 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using RubiconServer;
+using RubiconServer.Configurations;
+using RubiconServer.Configurations.AccessLevels;
+using RubiconServer.Configurations.AddressWires;
+using RubiconServer.Configurations.Areas;
+using RubiconServer.Configurations.CalendarAndTimeZones;
+using RubiconServer.Configurations.Ethernet;
+using RubiconServer.Configurations.Periphery;
+using RubiconServer.Configurations.RkLadoga;
+using RubiconServer.Configurations.RS232;
+using RubiconServer.Configurations.RS485;
+using RubiconServer.Configurations.SMS;
+using RubiconServer.Configurations.Users;
+using RubiconServer.Data;
+using RubiconServer.Enums;
+using RubiconServer.Enums.Ladoga;
+using RubiconServer.Extensions;
+using RubiconServer.SNIDs;
+using RubiconServer.Structs;
+using RubiconServer.Utils;
+using StandIn;
+using Xunit;
+using CommonSettingsConfig = RubiconServer.Configurations.CommonSettings.CommonSettings;
+
+namespace RubiconServer.Tests
+{
+    /// <summary>
+    /// The device jobs, each through PPKSettings.Connection as the program uses it, against the
+    /// panel stand-in on 127.0.0.1 (a free port), connected first as the toolbar does.
+    /// </summary>
+    public sealed class DeviceJobsTests : IDisposable
+    {
+        private static int _lastSerial = 100;
+        private static readonly TimeSpan WAIT = TimeSpan.FromSeconds(5);
+
+        private readonly PanelStandIn _panel = new PanelStandIn { SerialNumber = (ushort)Interlocked.Increment(ref _lastSerial) };
+        private readonly PPKSettings _cfg;
+        private readonly EventService _events = EventService.GetEventService();
+
+        public DeviceJobsTests()
+        {
+            _panel.Start(0);
+            _cfg = new PPKSettings(_panel.Type)
+            {
+                SerialNumber = _panel.SerialNumber,
+                ConnectionType = ConnectionType.Ethernet,
+                HostName = "127.0.0.1",
+                HostPort = _panel.Port,
+            };
+        }
+
+        public void Dispose()
+        {
+            _cfg.Connection.Disconnect();
+            _panel.Stop();
+        }
+
+        private IDeviceConnection Connection => _cfg.Connection;
+        private uint PanelComplexId => _panel.PanelSNID.SerialNumber;
+
+        private static async Task until(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed < WAIT, "timed out");
+                await Task.Delay(20);
+            }
+        }
+
+        private async Task connect()
+        {
+            Connection.Connect();
+            await until(() => Connection.IsConnected);
+        }
+
+        [Fact]
+        public async Task ConnectsAndDisconnects()
+        {
+            var seen = new ConcurrentQueue<string>();
+            Action<ulong, string, string> onConnected = (sn, version, time) => { if (sn == _cfg.SerialNumber) seen.Enqueue("connected " + version); };
+            Action<ulong, string> onDisconnected = (sn, info) => { if (sn == _cfg.SerialNumber) seen.Enqueue("disconnected " + info); };
+            _events.OnConnected += onConnected;
+            _events.OnDisconnected += onDisconnected;
+            try
+            {
+                await connect();
+                Connection.Disconnect();
+
+                Assert.False(Connection.IsConnected);
+                Assert.Equal(new[] { $"connected {PPKType.PPK_E.GetString()}; с/н {_panel.SerialNumber}; сборка 1", "disconnected " }, seen);
+            }
+            finally
+            {
+                _events.OnConnected -= onConnected;
+                _events.OnDisconnected -= onDisconnected;
+            }
+        }
+
+        [Fact]
+        public async Task WrongRootPinIsRefused()
+        {
+            var info = new ConcurrentQueue<string>();
+            Action<ulong, string> onInfo = (sn, text) => { if (sn == _cfg.SerialNumber) info.Enqueue(text); };
+            _events.OnRaiseSystemInfo += onInfo;
+            try
+            {
+                _cfg.RootPin = _panel.RootPin + 1;
+                Connection.Connect();
+                await until(() => !info.IsEmpty);
+
+                Assert.StartsWith("Прибор отклонил подключение", info.First());
+                Assert.False(Connection.IsConnected);
+            }
+            finally
+            {
+                _events.OnRaiseSystemInfo -= onInfo;
+            }
+        }
+
+        [Fact]
+        public async Task ReadsAndSetsClock()
+        {
+            await connect();
+            var panelTime = (await Connection.GetSystemTime()).Result.Value;
+            var newTime = new DateTime(2031, 7, 8, 9, 10, 11);
+            var set = await Connection.SetSystemTime(newTime);
+
+            Assert.InRange(panelTime, DateTime.Now.AddSeconds(-5), DateTime.Now.AddSeconds(5));
+            Assert.True(set.IsSuccessful);
+            Assert.InRange(_panel.Clock, newTime, newTime.AddSeconds(5));
+            Assert.InRange((await Connection.GetSystemTime()).Result.Value, newTime, newTime.AddSeconds(5));
+        }
+
+        [Fact]
+        public async Task WritesWholeConfigurationAndReadsItBack()
+        {
+            await connect();
+            var written = new RubiconConfigInfo(_cfg)
+            {
+                CommonSettings = new CommonSettingsConfig(),
+                RS485Settings = new RS485Settings(),
+                AISettings = new AISettings(),
+                RS232Settings = new RS232Settings(),
+                SMSCommands = new SMSCommands(),
+                WireSettings1 = new WireSettings(1),
+                WireSettings2 = new WireSettings(2),
+                AreasList = new List<Area> { new Area(0x4001) { Name = "Склад" }, new Area(0x4002) },
+                UsersList = new List<User> { new User(1), new User(2) },
+                AccessLevels = new List<AccessLevel> { new AccessLevel(0) },
+                IPDeviceSettings = new IPDeviceSettings(),
+                Scripts = new List<RubiconServer.Configurations.Scripts.Script>(),
+                Calendar = new Calendar(),
+                PeripheryConf = new PeripheryConf(),
+            };
+
+            Assert.True((await Connection.WriteConfiguration(written)).IsSuccessful);
+            var read = await Connection.Read.Full();
+
+            var expected = files(written);
+            var actual = files(read);
+            Assert.Equal(expected.Keys.OrderBy(k => k), actual.Keys.OrderBy(k => k));
+            foreach (var id in expected.Keys)
+                Assert.Equal(expected[id], actual[id]);
+            Assert.Equal(expected.Count, _panel.Files.Count);
+        }
+
+        private static Dictionary<FileID, byte[]> files(RubiconConfigInfo rc) =>
+            rc.GetStuffedFilePacks().ToDictionary(f => f.FileID, f => RubiconServer.Utils.Utils.GetFileData(f, out _));
+
+        [Fact]
+        public async Task ListsFilesAndRemovesOne()
+        {
+            await connect();
+            var areas = new[] { new Area(0x4001), new Area(0x4002) };
+            await Connection.WriteConfiguration(FileID.AREAS, areas);
+
+            var listed = (await Connection.ReadRubiconFiles(1, ushort.MaxValue)).ToList();
+            var removed = await Connection.RemoveConfiguration((FileID)0x4001);
+
+            Assert.Equal(areas.Select(a => a.GetFilePack().CRC), listed.Select(f => f.CRC));
+            Assert.Equal(areas.Select(a => (ushort)a.GetFilePack().FileData.Length), listed.Select(f => f.FileDataSize));
+            Assert.True(removed.IsSuccessful);
+            Assert.Equal(new[] { (FileID)0x4002 }, (await Connection.ReadRubiconFiles(1, ushort.MaxValue)).Select(f => f.FileID));
+        }
+
+        [Fact]
+        public async Task WritesAndDeletesUser()
+        {
+            await connect();
+            var user = new User(5) { PinCode = 1234 };
+
+            Assert.True((await Connection.WriteUser(user)).IsSuccessful);
+            var read = await Connection.Read.OneUser(5);
+            Assert.True(read.IsSuccessful);
+            Assert.Equal(user.GetData(), read.Result.GetData());
+
+            Assert.True((await Connection.DeleteUser(user)).IsSuccessful);
+            Assert.Empty(_panel.Users);
+            Assert.False((await Connection.Read.OneUser(5)).IsSuccessful);
+        }
+
+        [Fact]
+        public async Task AreaCommandBringsNewStatusAndLogEvent()
+        {
+            var statuses = new ConcurrentQueue<RequestedStatus>();
+            var logEvents = new ConcurrentQueue<LogEvent>();
+            Action<IEnumerable<RequestedStatus>> onStatuses = list => { foreach (var s in list.Where(s => s.ObjSNID.SerialNumber == PanelComplexId)) statuses.Enqueue(s); };
+            Action<LogEvent> onLogEvent = e => { if (e.DeviceID == _cfg.SerialNumber) logEvents.Enqueue(e); };
+            _events.OnNewStatuses += onStatuses;
+            _events.OnNewLogEvent += onLogEvent;
+            try
+            {
+                await connect();
+                var area = new Area(0x4003);
+                area.ObjSNID.SerialNumber = PanelComplexId;
+
+                Assert.True((await Connection.SendCommand(area, 7, CMDCODE.CMDCODE_ARM)).IsSuccessful);
+                await until(() => !statuses.IsEmpty && !logEvents.IsEmpty);
+
+                Assert.Equal(0x4003, statuses.Single().ObjSNID.ID);
+                Assert.True(statuses.Single().Status.AlarmEnabled);
+                var logged = logEvents.Single();
+                Assert.Equal(CMDCODE.CMDCODE_ARM, logged.Command);
+                Assert.Equal(0x4003, logged.SnidDest.ID);
+                Assert.Equal(7, logged.UserNum);
+                var polled = await Connection.GetStatuses(new List<RequestStruct> { new RequestStruct { AreaSNID = new SNID(), TcoSNID = area.ObjSNID } }, 0);
+                Assert.True(polled.Single().Status.AlarmEnabled);
+            }
+            finally
+            {
+                _events.OnNewStatuses -= onStatuses;
+                _events.OnNewLogEvent -= onLogEvent;
+            }
+        }
+
+        [Fact]
+        public async Task AddressDeviceSearchDeliversSerials()
+        {
+            // More serials than one reply holds, so the search takes two pages.
+            _panel.AddressDevices[0xA000] = Enumerable.Range(1, 25).Select(i => new SNID((uint)(1000 + i), (ushort)(0xA000 | i << 4))).ToList();
+            var found = new ConcurrentQueue<uint>();
+            var finished = false;
+            Action<ulong, GetSerialsResponce> onSerials = (sn, resp) => { if (sn == _cfg.SerialNumber) foreach (var s in resp.Serials) found.Enqueue(s.SerialNumber); };
+            Action<bool, ulong> onState = (state, sn) => { if (sn == _cfg.SerialNumber && !state) finished = true; };
+            _events.OnNewSerialsFinded += onSerials;
+            _events.FindStateChanged += onState;
+            try
+            {
+                await connect();
+                Assert.True((await Connection.StartFindSerials(0, 0xA000, PanelComplexId)).IsSuccessful);
+                await until(() => finished);
+
+                Assert.Equal(Enumerable.Range(1001, 25).Select(i => (uint)i), found);
+            }
+            finally
+            {
+                _events.OnNewSerialsFinded -= onSerials;
+                _events.FindStateChanged -= onState;
+            }
+        }
+
+        [Fact]
+        public async Task BindsRemovesAndErasesRadioDevices()
+        {
+            await connect();
+            var receiver = new RkLadoga { SerialNumber = 9 };
+            var id = receiver.HID.ComplexID;
+            var completed = new List<bool>();
+            Action<bool, string> onCompleted = (ok, error) => completed.Add(ok);
+
+            await receiver.StartBindDeviceAsync(3, TalraliaType.PD_RK, Connection, null, onCompleted);
+            await receiver.StartBindDeviceAsync(4, TalraliaType.IPR_RK, Connection, null, onCompleted);
+            Assert.Equal(TalraliaType.PD_RK, _panel.RadioDevices[(id, 3)]);
+            await receiver.RemoveDeviceAsync(3, Connection, null, onCompleted);
+            Assert.Equal(new[] { (id, (byte)4) }, _panel.RadioDevices.Keys);
+            await receiver.AsyncErase(Connection, null, onCompleted);
+
+            Assert.Empty(_panel.RadioDevices);
+            Assert.Equal(new[] { true, true, true, true }, completed);
+        }
+
+        [Fact]
+        public async Task ReadsNetworkDeviceVersion()
+        {
+            var version = new SUVersion { Version = 3, Build = 42, Time = new DateTime(2023, 1, 2) };
+            _panel.NetDeviceVersions[0x5001] = version;
+            await connect();
+
+            var read = await Connection.GetSUVersion(0x5001);
+
+            Assert.True(read.IsSuccessful);
+            Assert.Equal(version, read.Result);
+        }
+    }
+}
