@@ -5,5 +5,6 @@ namespace RubiconServer.Enums
         Info,
         Error,
         Warning,
+        Progress,
     }
 }

@@ -11,5 +11,6 @@ namespace RubiconServer.Enums
         PPK_E = 2, // ППК3R0_10
         PPK_E_9 = 3, // ППК3R0_10-9
         PPK_T = 4, // ППК3R0_11
+        SPPK95 = 5, // named by the RS485 editor (full speed list); the value is chosen
     }
 }

@@ -37,6 +37,18 @@ namespace RubiconServer.Enums
         ACCESS_POINT = 0x71,
         UNIVERSAL_OUTPUT = 0x80,
         TCO_SCRIPT = 0x81,
+        // Chosen values (no code defines them) for the use cases the editor (TCOVM) names.
+        RELAY = 0x90,
+        START_OTV = 0x91,
+        ASPT_AVT = 0x92,
+        START_GOEVAK = 0x93,
+        START_GOEVAK_AVT = 0x94,
+        RELAY_AVT = 0x95,
+        GKF_PERSONAL_ACCESS = 0x96,
+        GKF_AREALINK_ACCESS = 0x97,
+        GKF_AR_MANAGMENT = 0x98,
+        SIGNUM_REBOOT = 0x99,
+        START_BKI = 0x9A,
         ALL = 0xFF
     }
 }

@@ -238,6 +238,28 @@ namespace RubiconServer.Extensions
                     return "Выход \"На охране\"";
                 case TCUsecase.ALL:
                     return "Все";
+                case TCUsecase.RELAY:
+                    return "Выход \"Реле\"";
+                case TCUsecase.START_OTV:
+                    return "Выход \"Пуск ОТВ\"";
+                case TCUsecase.ASPT_AVT:
+                    return "Выход \"АСПТ\" (авт.)";
+                case TCUsecase.START_GOEVAK:
+                    return "Выход \"Пуск ГО/эвакуация\"";
+                case TCUsecase.START_GOEVAK_AVT:
+                    return "Выход \"Пуск ГО/эвакуация\" (авт.)";
+                case TCUsecase.RELAY_AVT:
+                    return "Выход \"Реле\" (авт.)";
+                case TCUsecase.GKF_PERSONAL_ACCESS:
+                    return "Личный доступ";
+                case TCUsecase.GKF_AREALINK_ACCESS:
+                    return "Доступ по ссылке на область";
+                case TCUsecase.GKF_AR_MANAGMENT:
+                    return "Управление областью";
+                case TCUsecase.SIGNUM_REBOOT:
+                    return "Перезагрузка";
+                case TCUsecase.START_BKI:
+                    return "Вход \"Пуск БКИ\"";
                 default:
                     // The fallback shows the byte value in hexadecimal, for example "0x2a".
                     return $"[Неизвестная конфигурация (0x{(byte)useCase:x})]";
