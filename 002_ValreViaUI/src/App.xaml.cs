@@ -14,6 +14,8 @@ namespace ValreVia.UI
     using System.Windows.Markup;
     using Helpers;
     using System.Globalization;
+    using Models;
+    using Validators;
 
     /// <summary>
     /// Логика взаимодействия для App.xaml
@@ -41,6 +43,18 @@ namespace ValreVia.UI
         #endregion
         
         #region Methods
+
+        /// <summary>
+        /// The tree view model, the validator, the editor controls and the status bar are shared:
+        /// every view and view model that asks the container for one gets the same instance.
+        /// </summary>
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterSingleton<ObjectsTreeViewModel>();
+            containerRegistry.RegisterSingleton<ConfigValidator>();
+            containerRegistry.RegisterSingleton<ContentControls>();
+            containerRegistry.RegisterSingleton<StatusBarViewModel>();
+        }
 
         /// <summary>
         /// Each registration maps a view to its view model for the Prism view model locator. Views

@@ -55,7 +55,7 @@ namespace ValreVia.UI.Helpers {
                     SrcTCO = src;
                 }
             }
-            if(_event.Command != CMDCODE.EMPTY) {
+            if(_event.Command != CMDCODE.STATUS_CHANGED) {
                 // User 0 is the administrator, and 0xFFFF means no user. Any other number is
                 // looked up by (user << 32) | DeviceID, with the number shown as a fallback.
                 if(_event.UserNum == 0) User = "Администратор";
@@ -94,8 +94,8 @@ namespace ValreVia.UI.Helpers {
             var add = string.Empty;
             if(_event.AdditionParams == null || _event.AdditionParams.Length < 4) return add;
             switch(_event.Command) {
-                case CMDCODE.SCENARIO_START:
-                case CMDCODE.SCENARIO_STOP:
+                case CMDCODE.SCRIPTCODE_STARTED:
+                case CMDCODE.SCRIPTCODE_STOPED:
                 case CMDCODE.TABLET_INFO: {
                     var usnum = BitConverter.ToUInt16(_event.AdditionParams, 2);
                     if(!_userNames.TryGetValue((((ulong)usnum) << 32) | _event.DeviceID, out add)) add = "Пользователь " + usnum.ToString();

@@ -4,10 +4,7 @@ using ValreVia.UI.Models.Children;
 using ValreVia.UI.Models.Interfaces;
 using ValreVia.UI.Models.Objects;
 using ValreVia.UI.Models.Objects.SU;
-using ValreVia.UI.ViewModels.Dialogs;
-using ValreVia.UI.Views.Dialogs;
 using RubiconServer;
-using RubiconServer.Commands.Factories;
 using RubiconServer.Configurations;
 using RubiconServer.Configurations.AccessLevels;
 using RubiconServer.Configurations.AddressWires;
@@ -20,7 +17,6 @@ using RubiconServer.Configurations.Users;
 using RubiconServer.Enums;
 using RubiconServer.SNIDs;
 using ResourceLibrary;
-using ResourceLibrary.Localizations;
 using ResourceLibrary.Utils;
 using Prism.Services.Dialogs;
 using System;
@@ -75,7 +71,7 @@ namespace ValreVia.UI.Helpers
         /// <summary>
         /// Only script IDs are handed out. Any other FileID, or an unknown panel, yields null.
         /// </summary>
-        public static ushort? GetEmptyID(Guid ppkid, FileID fileId) => !_ppks.ContainsKey(ppkid) ? null : fileId == FileID.Script ? _ppks[ppkid].Scripts.GetEmptyID() : (ushort?)null;
+        public static ushort? GetEmptyID(Guid ppkid, FileID fileId) => !_ppks.ContainsKey(ppkid) ? null : fileId == FileID.SCRIPTS ? _ppks[ppkid].Scripts.GetEmptyID() : (ushort?)null;
 
         public static void SetPPKPin(Guid ppkId, uint password)
         {
@@ -95,12 +91,12 @@ namespace ValreVia.UI.Helpers
             if(!_ppks.ContainsKey(ppkid)) return readers;
 
             foreach(var arConfig in _ppks[ppkid].Areas.Configs)
-                foreach(var tco in arConfig.TCOs.Where(tco => tco.TCOType == TCOType.InnerReader || tco.TCOType == TCOType.Reader)) readers.Add(new ComboBoxItem<SNID>(tco.ObjSNID, tco.ToString()));
+                foreach(var tco in arConfig.TCOs.Where(tco => tco.TCOType == TCOType.SYS_AP || tco.TCOType == TCOType.READER)) readers.Add(new ComboBoxItem<SNID>(tco.ObjSNID, tco.ToString()));
 
             return readers;
         }
 
-        public static PPKVM GetPPK(Guid ppkid) => _ppks[ppkid];
+        public static PPKVM GetPPK(this Guid ppkid) => _ppks[ppkid];
 
         public static IEnumerable<NetDeviceVM> GetNetDevices(Guid ppkid)
         {
@@ -156,7 +152,7 @@ namespace ValreVia.UI.Helpers
         }
 
         public static IEnumerable<global::RubiconServer.Configurations.CalendarAndTimeZones.TimeZone> GetTimeZoneConfigs(Guid ppkId) => _ppks[ppkId].Calendar.Configs;
-        public static IEnumerable<uint> GetSerialNumbers() => _ppks.Values.Select(p => p.SerialNumber).Concat(_kd2Collection.Select(c => c.SerialNumber)).ToList();
+        public static IEnumerable<uint> GetSerialNumbers() => _ppks.Values.Select(p => p.SerialNumber).Concat(_kd2Collection.Select(c => (uint)c.SerialNumber)).ToList();
 
         public static IEnumerable<AccessLevel> GetAccessLevelsConfigs(Guid ppkId) => _ppks[ppkId].AccessLevels.Configs;
 
@@ -164,12 +160,12 @@ namespace ValreVia.UI.Helpers
         /// Only the Wiegand and iButton interfaces map to a configured reader. Any other setting
         /// gives null.
         /// </summary>
-        public static SNID GetReaderSnid(Guid ppkId, ReaderSettings readerInterface)
+        public static SNID GetReaderSnid(Guid ppkId, ReaderInterface readerInterface)
         {
             switch(readerInterface)
             {
-                case ReaderSettings.Wiegand: return _ppks[ppkId].CommonSettings.CFG.WiegandReader;
-                case ReaderSettings.ButtonElement: return _ppks[ppkId].CommonSettings.CFG.IButtonReader;
+                case ReaderInterface.Wiegand26: return _ppks[ppkId].CommonSettings.CFG.WiegandReader;
+                case ReaderInterface.TouchMemory_IButton: return _ppks[ppkId].CommonSettings.CFG.IButtonReader;
                 default: return null;
             }
         }
@@ -233,7 +229,7 @@ namespace ValreVia.UI.Helpers
         /// itself belongs to the panel's IP device, and a wire on a KA2 belongs to that KA2.
         /// Anything else gives null.
         /// </summary>
-        public static HID GetHID(Guid ppkid, RubiconVisualObjectBase selectedSu)
+        public static HID GetHID(this Guid ppkid, RubiconVisualObjectBase selectedSu)
         {
             var ppk = _ppks[ppkid];
             switch(selectedSu)
@@ -242,8 +238,8 @@ namespace ValreVia.UI.Helpers
                 case WireVM wire:
                     switch(wire.ParentType)
                     {
-                        case NetDevType.AsapPpk: return ppk.IPCFG.HID;
-                        case NetDevType.Ka2:
+                        case NetDevType.PPK: return ppk.IPCFG.HID;
+                        case NetDevType.KA2:
                             var kaVm = ppk.RS485.Children.FirstOrDefault(ch => (ch as KA2VM)?.Children.Contains(wire) ?? false);
                             if(kaVm != null) return kaVm.CFG.HID;
                             break;
@@ -286,11 +282,11 @@ namespace ValreVia.UI.Helpers
             WireSettings wire = null;
             switch(deviceId.DeviceType)
             {
-                case NetDevType.AsapPpk:
+                case NetDevType.PPK:
                     if(line == 1) wire = pp.AddressWires.Wire1.CFG;
                     else if(line == 2) wire = pp.AddressWires.Wire2.CFG;
                     break;
-                case NetDevType.Ka2:
+                case NetDevType.KA2:
                     var d = _ppks[ppkId].RS485.Children.OfType<KA2VM>().FirstOrDefault(ch => ch.CFG.HID.Equals(deviceId));
                     if(d != null) wire = line == 1 ? d.AddressWires.Wire1.CFG : d.AddressWires.Wire2.CFG;
                     break;

@@ -35,7 +35,7 @@ namespace ValreVia.UI.Helpers {
             // RS485 is only set for Type3; the other types keep whatever visibility it already
             // had. A type with no case leaves every section as it was.
             switch(version) {
-                case PPKType.Type1:
+                case PPKType.PPK_M:
                     addressWires.Visibility = Visibility.Visible;
                     rs232.Visibility = Visibility.Collapsed;
                     ethernetVM.Visibility = Visibility.Collapsed;
@@ -43,7 +43,7 @@ namespace ValreVia.UI.Helpers {
                     smsCommands.Visibility = Visibility.Collapsed;
                     periphery.Visibility = Visibility.Collapsed;
                     break;
-                case PPKType.Type2:
+                case PPKType.PPK_E:
                     addressWires.Visibility = Visibility.Visible;
                     rs232.Visibility = Visibility.Visible;
                     ethernetVM.Visibility = Visibility.Visible;
@@ -51,7 +51,7 @@ namespace ValreVia.UI.Helpers {
                     smsCommands.Visibility = Visibility.Visible;
                     periphery.Visibility = Visibility.Visible;
                     break;
-                case PPKType.Type3:
+                case PPKType.PPK_E_9:
                     addressWires.Visibility = Visibility.Collapsed;
                     rs232.Visibility = Visibility.Visible;
                     ethernetVM.Visibility = Visibility.Visible;
@@ -60,7 +60,7 @@ namespace ValreVia.UI.Helpers {
                     periphery.Visibility = Visibility.Collapsed;
                     rs485.Visibility = Visibility.Collapsed;
                     break;
-                case PPKType.Type4:
+                case PPKType.PPK_T:
                     addressWires.Visibility = Visibility.Collapsed;
                     rs232.Visibility = Visibility.Visible;
                     ethernetVM.Visibility = Visibility.Visible;

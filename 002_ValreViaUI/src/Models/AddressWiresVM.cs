@@ -40,7 +40,7 @@ namespace ValreVia.UI.Models
 			InternalChildren.Add(Wire2);
 		}
 
-		public override FileID FileID => FileID.AddressWires;
+		public override FileID FileID => FileID.AI_CONF;
 		public override bool CanDelete => false;
 		public bool IsReplyByCurrent
 		{
@@ -52,13 +52,13 @@ namespace ValreVia.UI.Models
 				// Other topologies stay as they are.
 				CFG.Topology = value ? CFG.Topology switch
 				{
-					Topology.SingleMaster => Topology.SingleMaster_ReplyByCurrent,
-					Topology.MultiMaster => Topology.MultiMaster_ReplyByCurrent,
+					Topology.RING_BY_VOLTAGE => Topology.RING_BY_CURRENT,
+					Topology.TWORAYS_BY_VOLTAGE => Topology.TWORAYS_BY_CURRENT,
 					_ => CFG.Topology,
 				} : CFG.Topology switch
 				{
-					Topology.SingleMaster_ReplyByCurrent => Topology.SingleMaster,
-					Topology.MultiMaster_ReplyByCurrent => Topology.MultiMaster,
+					Topology.RING_BY_CURRENT => Topology.RING_BY_VOLTAGE,
+					Topology.TWORAYS_BY_CURRENT => Topology.TWORAYS_BY_VOLTAGE,
 					_ => CFG.Topology,
 				};
 				SetProperty(ref _isReplyByCurrent, value);
@@ -70,8 +70,8 @@ namespace ValreVia.UI.Models
 			// stored value, so reading this property can change that flag.
 			get => CFG.Topology switch
 			{
-				Topology.SingleMaster_ReplyByCurrent => setAndReturnTopology(Topology.SingleMaster, true),
-				Topology.MultiMaster_ReplyByCurrent => setAndReturnTopology(Topology.MultiMaster, true),
+				Topology.RING_BY_CURRENT => setAndReturnTopology(Topology.RING_BY_VOLTAGE, true),
+				Topology.TWORAYS_BY_CURRENT => setAndReturnTopology(Topology.TWORAYS_BY_VOLTAGE, true),
 				_ => setAndReturnTopology(CFG.Topology, false),
 			};
 			set
@@ -82,8 +82,8 @@ namespace ValreVia.UI.Models
 				{
 					CFG.Topology = value switch
 					{
-						Topology.SingleMaster => Topology.SingleMaster_ReplyByCurrent,
-						Topology.MultiMaster => Topology.MultiMaster_ReplyByCurrent,
+						Topology.RING_BY_VOLTAGE => Topology.RING_BY_CURRENT,
+						Topology.TWORAYS_BY_VOLTAGE => Topology.TWORAYS_BY_CURRENT,
 						_ => CFG.Topology,
 					};
 				}
@@ -94,7 +94,7 @@ namespace ValreVia.UI.Models
 				}
 
 				//Очищаем таблицу шлейфа2, так как в нем нет адресов в режимах SingleMaster и SingleMaster_ReplyByCurrent;
-				if (value is Topology.SingleMaster or Topology.SingleMaster_ReplyByCurrent) Wire2.ClearDevices();
+				if (value is Topology.RING_BY_VOLTAGE or Topology.RING_BY_CURRENT) Wire2.ClearDevices();
 			}
 		}
 		private Topology setAndReturnTopology(Topology top, bool isReplyByCurrent)
@@ -145,7 +145,7 @@ namespace ValreVia.UI.Models
 			ContextMenu = (System.Windows.Controls.ContextMenu)Application.Current.Resources["AISettingsMenu"];
 			// Sets the backing field directly so that building the object does not run the setter,
 			// which would rewrite the topology.
-			_isReplyByCurrent = CFG.Topology == Topology.SingleMaster_ReplyByCurrent || CFG.Topology == Topology.MultiMaster_ReplyByCurrent;
+			_isReplyByCurrent = CFG.Topology == Topology.RING_BY_CURRENT || CFG.Topology == Topology.TWORAYS_BY_CURRENT;
 		}
 
 		public void ShowStatuses(IEnumerable<RequestedStatus> statusesCollection)

@@ -38,7 +38,7 @@ namespace ValreVia.UI.Models
 			ApplicationCommands.SelectTCO.RegisterCommand(AddTCOCommand);
 		}
 
-		public override FileID FileID => FileID.Area;
+		public override FileID FileID => FileID.AREAS;
 		public override bool CanDelete => false;
 		public DelegateCommand AddTCOCommand => _addTCO ?? (_addTCO = new DelegateCommand(addTCO));
 		public bool AssignIDAuto { get => _assignIDAuto; set => SetProperty(ref _assignIDAuto, value); }

@@ -21,7 +21,7 @@ namespace ValreVia.UI.Models
     /// </summary>
     sealed class CalendarVM: RubiconObject<Calendar, TimeZone, TimeZoneVM>
     {
-        public override FileID FileID => FileID.CALENDAR;
+        public override FileID FileID => FileID.CALENDAR_FILE;
         public override bool CanDelete => false;
 
         #region public CalendarVM(Guid ppkid)
@@ -107,7 +107,7 @@ namespace ValreVia.UI.Models
         public override void ApplyChanges()
         {
             // The calendar counts as written only when no zone is still dirty.
-            StateContext.ChangeState(Children.Any(c => c.StateContext.IsDirty) ? ObjectState.SAVED_NOTWRITED : ObjectState.SAVED_WRITED);
+            StateContext.ChangeState(Children.Any(c => c.StateContext.IsDirty) ? ObjectState.SAVEDNOTWRITED : ObjectState.SAVED_WRITED);
         }
         #endregion public override void ApplyChanges()
         #region public override ICongigFile GetFile()

@@ -24,7 +24,7 @@ namespace ValreVia.UI.Models
         #endregion private List<ComboBoxItem<SNID>> _readers
         public override bool CanDelete => false;
         #region public override RubiconServer.Enums.FileID FileID
-        public override RubiconServer.Enums.FileID FileID => RubiconServer.Enums.FileID.COMMON_SETTINGS;
+        public override RubiconServer.Enums.FileID FileID => RubiconServer.Enums.FileID.CommonSettings;
         #endregion public override RubiconServer.Enums.FileID FileID
         #region public DelegateCommand<string> PasswordChanged
         public DelegateCommand<string> PasswordChanged

@@ -1,11 +1,9 @@
 using NLog;
-using Prism.Events;
 using Prism.Mvvm;
-using ValreVia.UI.Events;
 using ValreVia.UI.Helpers;
-using ValreVia.UI.Helpers.Tree;
 using ValreVia.UI.Models.Objects;
 using ValreVia.UI.Properties;
+using Notifications = ResourceLibrary.Properties.Notifications;
 using RubiconServer.ConfigFiles;
 using RubiconServer.Configurations;
 using RubiconServer.Configurations.AccessLevels;
@@ -36,7 +34,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
 using Utils = ValreVia.UI.Helpers.Utils;
-using ChangedAction = ValreVia.UI.Helpers.Tree.ChangedAction;
 using TimeZone = RubiconServer.Configurations.CalendarAndTimeZones.TimeZone;
 
 namespace ValreVia.UI.Models
@@ -59,7 +56,7 @@ namespace ValreVia.UI.Models
             var (ppks, kd2s) = Utils.GetConfigIds(Directory.GetDirectories(Settings.Default.Path));
             // A device that yields no settings still gets a view, built from an Empty-type
             // PPKSettings.
-            foreach (var ppkVM in ppks.Select(number => createNewConfiguration(number) ?? new PPKSettings(PPKType.Empty)).Select(ppkConfig => new PPKVM(ppkConfig)))
+            foreach (var ppkVM in ppks.Select(number => createNewConfiguration(number) ?? new PPKSettings(PPKType.Unknown)).Select(ppkConfig => new PPKVM(ppkConfig)))
             {
                 add(ppkVM);
                 _ppksTemp.Add(ppkVM);
@@ -232,7 +229,7 @@ namespace ValreVia.UI.Models
             string dir = Utils.GetRubiconDirectory(serial);
             if (!Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
-            var ppk = new PPKSettings(PPKType.Empty) { SDCardPath = dir, SerialNumber = serial };
+            var ppk = new PPKSettings(PPKType.Unknown) { SDCardPath = dir, SerialNumber = serial };
             readFromXML(ppk);
             return ppk;
         }
@@ -293,7 +290,7 @@ namespace ValreVia.UI.Models
                         break;
                     case "ConType":
                         if (Int32.TryParse(node.Attributes[0].Value, out number))
-                            rubCfg.ConnectionType = Enum.IsDefined(typeof(ConnectionType), number) ? (ConnectionType)number : ConnectionType.Com;
+                            rubCfg.ConnectionType = Enum.IsDefined(typeof(ConnectionType), number) ? (ConnectionType)number : ConnectionType.RS485;
                         break;
                     case "HostName":
                         rubCfg.HostName = node.Attributes[0].Value;
@@ -418,7 +415,7 @@ namespace ValreVia.UI.Models
                         break;
                     case "ConType":
                         if (Int32.TryParse(node.Attributes[0].Value, out number))
-                            kd2Cfg.ConnectionType = Enum.IsDefined(typeof(ConnectionType), number) ? (ConnectionType)number : ConnectionType.Com;
+                            kd2Cfg.ConnectionType = Enum.IsDefined(typeof(ConnectionType), number) ? (ConnectionType)number : ConnectionType.RS485;
                         break;
 
                 }
@@ -557,12 +554,12 @@ namespace ValreVia.UI.Models
             var dir = TreeHelper.GetPPK(ppkid).CFG.SDCardPath;
             switch (id)
             {
-                case FileID.ConfigurationArea:
-                case FileID.TimeZone:
-                case FileID.AccessLevel:
-                case FileID.Script:
-                case FileID.ConfigurationDevicesIP:
-                case FileID.ConfigurationDevicesNet:
+                case FileID.AREAS:
+                case FileID.TIMEZONES:
+                case FileID.ACCESSLEVELS:
+                case FileID.SCRIPTS:
+                case FileID.IP_DEVICES:
+                case FileID.NET_DEVICES:
                     var (from, to) = getIds(id);
                     var ids = getFilesList(dir, from, to).Select(f => f.ID).ToArray();
                     Delete(ppkid, ids);
@@ -581,27 +578,27 @@ namespace ValreVia.UI.Models
             ushort from = 0, to = 0;
             switch (fileId)
             {
-                case FileID.ConfigurationArea:
+                case FileID.AREAS:
                     from = 16385;
                     to = 20479;
                     break;
-                case FileID.AccessLevel:
+                case FileID.ACCESSLEVELS:
                     from = 24576;
                     to = 24831;
                     break;
-                case FileID.TimeZone:
+                case FileID.TIMEZONES:
                     from = 25089;
                     to = 25104;
                     break;
-                case FileID.Script:
+                case FileID.SCRIPTS:
                     from = 12289;
                     to = 14335;
                     break;
-                case FileID.ConfigurationDevicesNet:
+                case FileID.NET_DEVICES:
                     from = 20481;
                     to = 24575;
                     break;
-                case FileID.ConfigurationDevicesIP:
+                case FileID.IP_DEVICES:
                     from = 28673;
                     to = 32767;
                     break;
@@ -683,31 +680,34 @@ namespace ValreVia.UI.Models
             rc.CommonSettings = Read<CommonSettings>(FileID.CommonSettings);
             // RS485Settings and Calendar fall back to new instances so their Devices and TimeZones
             // lists can always be assigned.
-            rc.RS485Settings = Read<RS485Settings>(FileID.RS485Settings) ?? new RS485Settings();
-            rc.RS485Settings.Devices = ReadFile<NetDevice>(FileID.ConfigurationDevicesNet).ToList();
-            rc.AreasList = ReadFile<Area>(FileID.ConfigurationArea).ToList();
-            rc.UsersList = ReadFile<User>(FileID.UserDatabase).ToList();
-            rc.AccessLevels = ReadFile<AccessLevel>(FileID.AccessLevel).ToList();
-            rc.Calendar = Read<Calendar>(FileID.Calendar) ?? new Calendar();
-            rc.Calendar.TimeZones = ReadFile<TimeZone>(FileID.TimeZone).ToList();
-            if (rc.PPKVersion == PPKType.PPK8500P)
-                rc.PeripheryConf = Read<PeripheryConf>(FileID.PeripheralSettings);
-            if (rc.PPKVersion == PPKType.PPK8500P || rc.PPKVersion == PPKType.PPK8500)
+            rc.RS485Settings = Read<RS485Settings>(FileID.RS485_CONF) ?? new RS485Settings();
+            rc.RS485Settings.Devices = ReadFile<NetDevice>(FileID.NET_DEVICES).ToList();
+            rc.AreasList = ReadFile<Area>(FileID.AREAS).ToList();
+            rc.UsersList = ReadFile<User>(FileID.USERDB_FILE).ToList();
+            rc.AccessLevels = ReadFile<AccessLevel>(FileID.ACCESSLEVELS).ToList();
+            rc.Calendar = Read<Calendar>(FileID.CALENDAR_FILE) ?? new Calendar();
+            rc.Calendar.TimeZones = ReadFile<TimeZone>(FileID.TIMEZONES).ToList();
+            // Which files a panel type has follows the file sets of RubiconServer's
+            // GetStuffedFilePacks: periphery only on PPK_E; RS232, IP, SMS and UDP on PPK_E, PPK_E_9
+            // and PPK_T; address wires on all types but PPK_E_9 and PPK_T; scripts on all types.
+            if (rc.PPKVersion == PPKType.PPK_E)
+                rc.PeripheryConf = Read<PeripheryConf>(FileID.PERIPHERY_CONF);
+            if (rc.PPKVersion == PPKType.PPK_E || rc.PPKVersion == PPKType.PPK_E_9 || rc.PPKVersion == PPKType.PPK_T)
             {
-                rc.RS232Settings = Read<RS232Settings>(FileID.RS232Settings);
-                rc.IPDeviceSettings = Read<IPDeviceSettings>(FileID.EthernetSettings);
-                rc.IpDevices = ReadFile<IpPpk>(FileID.ConfigurationDevicesIP).ToList();
-                rc.SMSCommands = Read<SMSCommands>(FileID.SMSCommands);
-                rc.UdpSettings = Read<UDPServerSettings>(FileID.UDPServerSettings);
+                rc.RS232Settings = Read<RS232Settings>(FileID.RS232CONF);
+                rc.IPDeviceSettings = Read<IPDeviceSettings>(FileID.IP_CONF);
+                rc.IpDevices = ReadFile<IpPpk>(FileID.IP_DEVICES).ToList();
+                rc.SMSCommands = Read<SMSCommands>(FileID.SMS_FILE);
+                rc.UdpSettings = Read<UDPServerSettings>(FileID.UDP_CONF);
             }
 
-            if (rc.PPKVersion == PPKType.PPK8500P || rc.PPKVersion == PPKType.PPK8500S || rc.PPKVersion == PPKType.PPK8500)
+            if (rc.PPKVersion != PPKType.PPK_E_9 && rc.PPKVersion != PPKType.PPK_T)
             {
-                rc.AISettings = Read<AISettings>(FileID.AISettings);
-                rc.WireSettings1 = Read<WireSettings>(FileID.WireSettings1);
-                rc.WireSettings2 = Read<WireSettings>(FileID.WireSettings2);
-                rc.Scripts = ReadFile<Script>(FileID.Script).ToList();
+                rc.AISettings = Read<AISettings>(FileID.AI_CONF);
+                rc.WireSettings1 = Read<WireSettings>(FileID.WIRE1);
+                rc.WireSettings2 = Read<WireSettings>(FileID.WIRE2);
             }
+            rc.Scripts = ReadFile<Script>(FileID.SCRIPTS).ToList();
         }
 
         /// <summary>
@@ -717,11 +717,11 @@ namespace ValreVia.UI.Models
         public static IEnumerable<T> ReadFile<T>(FileID fileid) where T : ConfigObjectBase
         {
             var items = new List<T>();
-            if (fileid == FileID.UserDatabase)
+            if (fileid == FileID.USERDB_FILE)
             {
                 // The user database is one file that holds all users, so it is read whole and not
                 // by id range.
-                var usersFile = readFile<UserDBFile>(Path.Combine(_dir, $"{(ushort)FileID.UserDatabase:x}.rcf"));
+                var usersFile = readFile<UserDBFile>(Path.Combine(_dir, $"{(ushort)FileID.USERDB_FILE:x}.rcf"));
                 return usersFile?.Users.OfType<T>() ?? items;
             }
             var (from, to) = RubiconServer.Utils.Utils.GetIds(fileid);
@@ -750,35 +750,35 @@ namespace ValreVia.UI.Models
                 case FileID.CommonSettings:
                     configFile = readFile<CommonSettingsFile>(fileName);
                     break;
-                case FileID.RS485Settings:
+                case FileID.RS485_CONF:
                     configFile = readFile<RS485SettingsFile>(fileName);
                     break;
-                case FileID.RS232Settings:
+                case FileID.RS232CONF:
                     configFile = readFile<RS232SettingsFile>(fileName);
                     break;
-                case FileID.EthernetSettings:
+                case FileID.IP_CONF:
                     configFile = readFile<IPDeviceSettingsFile>(fileName);
                     break;
-                case FileID.UDPServerSettings:
+                case FileID.UDP_CONF:
                     configFile = readFile<UDPServerSettingsFile>(fileName);
                     break;
-                case FileID.UserDatabase:
+                case FileID.USERDB_FILE:
                     configFile = readFile<UserDBFile>(fileName);
                     break;
-                case FileID.Calendar:
+                case FileID.CALENDAR_FILE:
                     configFile = readFile<CalendarFile>(fileName);
                     break;
-                case FileID.SMSCommands:
+                case FileID.SMS_FILE:
                     configFile = readFile<SMSCommandsFile>(fileName);
                     break;
-                case FileID.WireSettings1:
-                case FileID.WireSettings2:
+                case FileID.WIRE1:
+                case FileID.WIRE2:
                     configFile = readFile<WireSettingsFile>(fileName);
                     break;
-                case FileID.AISettings:
+                case FileID.AI_CONF:
                     configFile = readFile<AISettingsFile>(fileName);
                     break;
-                case FileID.PeripheralSettings:
+                case FileID.PERIPHERY_CONF:
                     configFile = readFile<PeripheryConfFile>(fileName);
                     break;
                 default:

@@ -83,6 +83,7 @@ namespace ValreVia.UI.Models
                 WireVM _ => WireCtrl ?? (WireCtrl = new()),
                 AccessLevelVM _ => AccessLevelCtrl ?? (AccessLevelCtrl = new()),
                 PeripheryVM _ => PeripheryCtrl ?? (PeripheryCtrl = new()),
+                UDPVM _ => UdpSettingsCtrl ?? (UdpSettingsCtrl = new()),
                 IpDeviceVM _ => IpPpkSettingsCtrl ?? (IpPpkSettingsCtrl = new()),
                 KD2StdVM _ => KD2SettingsCtrl ?? (KD2SettingsCtrl = new()),
                 NetDeviceVM su => getSUContent(su),

@@ -38,7 +38,7 @@ namespace ValreVia.UI.Models
         private DelegateCommand _writeIpDevicesCommand;
         #endregion private DelegateCommand _writeIpDevicesCommand
 
-        public override FileID FileID => FileID.COM_IPHWSETT;
+        public override FileID FileID => FileID.IP_CONF;
         public override bool CanDelete => false;
 
         #region public DelegateCommand WriteIpDevicesCommand
@@ -211,7 +211,7 @@ namespace ValreVia.UI.Models
             UpdateIpDevices(rp);
             // Old device files are deleted before saving, so devices no longer on the panel do not
             // stay behind.
-            ConfigManager.Delete(PPKId, FileID.IP_PPK);
+            ConfigManager.Delete(PPKId, FileID.IP_DEVICES);
             ConfigManager.Save(PPKId, rp);
             // What was just read from the panel is already on it, so the node counts as written.
             StateContext.ChangeState(ObjectState.SAVED_WRITED);
@@ -242,7 +242,7 @@ namespace ValreVia.UI.Models
         {
             // Pending changes of the devices are saved before Configs is sent to the panel.
             App.ChangedObjects.SaveChanges<IpDeviceVM>(PPKId);
-            await RubiconConnection.WriteConfiguration(FileID.IP_PPK, Configs);
+            await RubiconConnection.WriteConfiguration(FileID.IP_DEVICES, Configs);
             foreach (var child in Children)
             {
                 // Every device is marked written only after the whole list was sent.

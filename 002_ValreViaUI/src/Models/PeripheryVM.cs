@@ -13,7 +13,7 @@ namespace ValreVia.UI.Models
     {
         public override bool CanDelete => false;
         #region public override FileID FileID
-        public override FileID FileID => FileID.PERIPHERY;
+        public override FileID FileID => FileID.PERIPHERY_CONF;
         #endregion public override FileID FileID
 
         #region public PeripheryVM(Guid ppkid)

@@ -15,7 +15,7 @@ namespace ValreVia.UI.Models
     /// </summary>
     sealed class RS232VM : RubiconObject<RS232Settings>
     {
-        public override FileID FileID => FileID.RS232;
+        public override FileID FileID => FileID.RS232CONF;
         public override bool CanDelete => false;
         #region public RS232TYPE RS232Type
         public RS232TYPE RS232Type

@@ -7,13 +7,10 @@ using RubiconServer.Configurations.Devices.Net;
 using RubiconServer.Configurations.RkLadoga;
 using RubiconServer.Configurations.RS485;
 using RubiconServer.ConfigFiles;
-using RubiconServer.Configurations.Serialization;
 using RubiconServer.Devices;
 using RubiconServer.Enums;
 using ResourceLibrary.Properties;
 using ResourceLibrary.Utils;
-using ResourceLibrary.ViewModel;
-using RubiconServer.Configurations.Serialization.Helpers;
 using RubiconServer.Structs;
 using System;
 using System.Collections.Generic;
@@ -38,7 +35,7 @@ namespace ValreVia.UI.Models
 
         #region Properties
 
-        public override FileID FileID => FileID.RS485_SETTINGS;
+        public override FileID FileID => FileID.RS485_CONF;
 
         public int DeviceCount => InternalChildren.Count;
 
@@ -177,7 +174,7 @@ namespace ValreVia.UI.Models
         /// </summary>
         protected override void OnReadConfiguration()
         {
-            ConfigManager.Delete(PPKId, FileID.SU_SETTINGS);
+            ConfigManager.Delete(PPKId, FileID.NET_DEVICES);
         }
 
         #endregion
@@ -211,21 +208,21 @@ namespace ValreVia.UI.Models
                 case NetDevType.SKSHS02: createSU<SKSHS02VM, SKSHS02>(); break;
                 case NetDevType.SKSHS04: createSU<SKSHS04VM, SKSHS04>(); break;
                 case NetDevType.SKIU01: createSU<SKIU01VM, SKIU01>(); break;
-                case NetDevType.PPD: createSU<PPD01VM, PPD>(); break;
+                case NetDevType.PPD01: createSU<PPD01VM, PPD>(); break;
                 case NetDevType.SKIU02: createSU<SKIU02VM, SKIU02>(); break;
-                case NetDevType.PU03r: createSU<PU03rVM, PUO03r>(); break;
-                case NetDevType.PU03: createSU<PUO03VM, PU03>(); break;
-                case NetDevType.BIS01: createSU<BIS01VM, BIS01>(); break;
-                case NetDevType.BISR: createSU<BISRVM, BISR>(); break;
+                case NetDevType.PUO3R: createSU<PU03rVM, PUO03r>(); break;
+                case NetDevType.PUO3: createSU<PUO03VM, PU03>(); break;
+                case NetDevType.BIS_01: createSU<BIS01VM, BIS01>(); break;
+                case NetDevType.BIS: createSU<BISRVM, BISR>(); break;
                 case NetDevType.KA2: createSU<KA2VM, KA2>(); break;
                 case NetDevType.KD2: createSU<NetKD2VM, KD2>(); break;
                 case NetDevType.TI: createSU<TIVM, TI>(); break;
-                case NetDevType.RkLadoga: createSU<RkLadogaVM, RkLadoga>(); break;
-                case NetDevType.IBP: createSU<IBPVM, IBP>(); break;
+                case NetDevType.RK: createSU<RkLadogaVM, RkLadoga>(); break;
+                case NetDevType.IBP12: createSU<IBPVM, IBP>(); break;
                 case NetDevType.SKIU06: createSU<SKIU06VM, SKIU06>(); break;
                 case NetDevType.SKSHS16: createSU<SKSHS16VM, SKSHS16>(); break;
                 case NetDevType.SKUP: createSU<RvoSKUP, SKUP>(); break;
-                case NetDevType.PPO: createSU<PPOVM, PPO>();break;
+                case NetDevType.PPO01: createSU<PPOVM, PPO>();break;
             }
         }
 
@@ -239,7 +236,7 @@ namespace ValreVia.UI.Models
         {
             ushort id = getEmptyId();
             TCfg cfg = (TCfg)Activator.CreateInstance(typeof(TCfg));
-            cfg.FileID = (ushort)(id + FileID.SU_NETDEV_1);
+            cfg.FileID = (ushort)(id + FileID.ID_DEVICE_DRIVER);
             TView view = (TView)Activator.CreateInstance(typeof(TView), cfg, PPKId);
             AddChild(view);
             ConfigManager.Save(PPKId, view.CFG);     
@@ -260,9 +257,9 @@ namespace ValreVia.UI.Models
         private async void writeNetDevices()
         {
             App.ChangedObjects.SaveChanges(PPKId);
-            await RubiconConnection.RemoveConfiguration(FileID.SU_SETTINGS);
-            await RubiconConnection.WriteConfiguration(FileID.SU_SETTINGS, Configs);
-            await RubiconConnection.WriteConfiguration(FileID.RS485_SETTINGS, CFG);
+            await RubiconConnection.RemoveConfiguration(FileID.NET_DEVICES);
+            await RubiconConnection.WriteConfiguration(FileID.NET_DEVICES, Configs);
+            await RubiconConnection.WriteConfiguration(FileID.RS485_CONF, CFG);
             foreach (NetDeviceVM child in Children.Where(c => c.StateContext.NotWrited))
                 child.StateContext.ChangeState(ObjectState.SAVED_WRITED);
         }

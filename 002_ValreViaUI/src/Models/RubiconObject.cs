@@ -140,7 +140,7 @@ namespace ValreVia.UI.Models
 
                 // For RS485 settings a bridge device is placed at index 0 only for the duration of
                 // the write, then removed so the local list stays unchanged.
-                if (FileID == FileID.RS485Settings)
+                if (FileID == FileID.RS485_CONF)
                 {
                     var bridge = new NetDevice(new byte[] { 0x00, 0x00, 0x00, 0xF0 });
                     (CFG as RS485Settings).Devices.Insert(0, bridge);
@@ -152,7 +152,7 @@ namespace ValreVia.UI.Models
 
                 // This runs only after both writes complete; if a write throws, the inserted
                 // bridge stays in the list and BusyFlag stays set.
-                if (FileID == FileID.RS485Settings)
+                if (FileID == FileID.RS485_CONF)
                 {
                     (CFG as RS485Settings).Devices.RemoveAt(0);
                 }

@@ -14,6 +14,7 @@ using ResourceLibrary.Properties;
 using RubiconServer.ConfigFiles;
 using RubiconServer.Utils;
 using ValreVia.UI.Models.Interfaces;
+using ContextMenu = System.Windows.Controls.ContextMenu;
 
 namespace ValreVia.UI.Models
 {

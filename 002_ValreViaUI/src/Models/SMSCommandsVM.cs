@@ -1,15 +1,11 @@
 using Prism.Commands;
 using Prism.Services.Dialogs;
 using ResourceLibrary.Properties;
-using ResourceLibrary.ViewModel;
 using ValreVia.UI.Helpers;
 using ValreVia.UI.Models.Children;
 using RubiconServer;
 using RubiconServer.ConfigFiles;
-using RubiconServer.Configurations.Serialization;
-using RubiconServer.Configurations.Serialization.Helpers;
 using RubiconServer.Configurations.SMS;
-using RubiconServer.Configurations.TC;
 using RubiconServer.Enums;
 using RubiconServer.Extensions;
 using RubiconServerControls.Helpers;
@@ -20,7 +16,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using static RubiconServerControls.TreeHelpers.TcoHelper;
 
 namespace ValreVia.UI.Models
 {
@@ -46,7 +41,7 @@ namespace ValreVia.UI.Models
 
         #endregion
 
-        public override FileID FileID => FileID.SMS_COMMANDS;
+        public override FileID FileID => FileID.SMS_FILE;
 
         public override bool CanDelete => false;
 

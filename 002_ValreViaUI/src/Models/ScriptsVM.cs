@@ -1,6 +1,4 @@
-using ResourceLibrary.Interfaces;
 using ResourceLibrary.Utils;
-using ResourceLibrary.ViewModel;
 using ValreVia.UI.Helpers;
 using ValreVia.UI.Models.Children;
 using ValreVia.UI.Models.Objects.SU;
@@ -8,8 +6,6 @@ using RubiconServer;
 using RubiconServer.Configurations.Devices;
 using RubiconServer.Configurations.Scripts;
 using RubiconServer.ConfigFiles;
-using RubiconServer.Configurations.Serialization;
-using RubiconServer.Configurations.Serialization.Helpers;
 using RubiconServer.Enums;
 using System;
 using System.Collections.Generic;
@@ -17,7 +13,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using RubiconServer.Interfaces;
 using Prism.Commands;
 using ResourceLibrary.Properties;
 
@@ -28,7 +23,7 @@ namespace ValreVia.UI.Models
    /// </summary>
    internal sealed class ScriptsVM : RubiconVirtualObject<Script, ScriptVM>
     {
-        public override FileID FileID => FileID.SCRIPTS_0;
+        public override FileID FileID => FileID.SCRIPTS;
 
         public override bool CanDelete => false;
 

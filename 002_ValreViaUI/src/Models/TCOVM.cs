@@ -20,7 +20,6 @@ using ValreVia.UI.Models;
 using ValreVia.UI.Models.Children;
 using ValreVia.UI.Models.Interfaces;
 using ValreVia.UI.Models.Objects;
-using ValreVia.UI.Models.Tabs;
 using ValreVia.UI.Helpers;
 
 namespace ValreVia.UI.Models
@@ -284,12 +283,12 @@ namespace ValreVia.UI.Models
                 case TCUsecase.RELAY:
                     createChecks(0, "Отключить звук", "Выполнить сброс");
                     break;
-                case TCUsecase.SECURITY_REP:
+                case TCUsecase.ALARM_INPUT:
                     createChecks(0, "Задержка взятия", "Задержка тревоги", "Устройство с 24 часовой охраной", "Тихая тревога", "Выдавать неисправности на взятом", "Сигнал проникновение");
                     break;
-                case TCUsecase.START_ASPT:
+                case TCUsecase.EXTINGUISH_OUTPUT:
                 case TCUsecase.START_OTV:
-                case TCUsecase.START_SOUE_KZ:
+                case TCUsecase.EVACUATION_OUTPUT:
                 case TCUsecase.ASPT_AVT:
                 case TCUsecase.START_GOEVAK:
                 case TCUsecase.START_GOEVAK_AVT:
@@ -304,7 +303,7 @@ namespace ValreVia.UI.Models
                                           "Реагировать на \"Неисправность\"", "Реагировать на \"Технологический сигнал\"");
                         break;
                     }
-                case TCUsecase.OUTPUT_AVT:
+                case TCUsecase.UNIVERSAL_OUTPUT:
                     {
                         createChecks(0, "Звуковой выход");
                         createChecks(1, "Реагировать на \"Пожар 2 (Пожар)\"", "Реагировать на \"Пожар 1 (Внимание)\"",
@@ -389,20 +388,20 @@ namespace ValreVia.UI.Models
             var code = (CMDCODE) 0;
             switch (cmd)
             {
-                case "Reset": code = CMDCODE.RESET;break;
-                case "On": code = CMDCODE.CONTROL_ON; break;
-                case "Off": code = CMDCODE.CONTROL_OFF; break;
-                case "Disable": code = CMDCODE.DISABLE; break;
-                case "Enable": code = CMDCODE.ENABLE; break;
-                case "Open": code = CMDCODE.ADDUSER;break;
-                case "Block": code = CMDCODE.BLOCK;break;
-                case "Release": code = CMDCODE.CANCELBLOCK;break;
+                case "Reset": code = CMDCODE.CMDCODE_RESET;break;
+                case "On": code = CMDCODE.CMDCODE_TURN_ON; break;
+                case "Off": code = CMDCODE.CMDCODE_TURN_OFF; break;
+                case "Disable": code = CMDCODE.CMDCODE_DISABLE; break;
+                case "Enable": code = CMDCODE.CMDCODE_ENABLE; break;
+                case "Open": code = CMDCODE.ACCODE_OPEN_DOOR;break;
+                case "Block": code = CMDCODE.ACCODE_BLOCK;break;
+                case "Release": code = CMDCODE.ACCODE_RELEASE;break;
             }
             if (code == (CMDCODE)0)
                 return;
             // Manual switch-on is refused for START_GOEVAK outputs; the operator is told instead
             // of the command being sent.
-            if (code == CMDCODE.CONTROL_ON && CFG.Usecase == TCUsecase.START_GOEVAK)
+            if (code == CMDCODE.CMDCODE_TURN_ON && CFG.Usecase == TCUsecase.START_GOEVAK)
             {
                 MessageBox.Show("Запрещен запуск АСПТ в ручном режиме!",
                     "Внимание!", MessageBoxButton.OK, MessageBoxImage.Error);

@@ -19,7 +19,7 @@ namespace ValreVia.UI.Models
     /// </summary>
     class UsersVM : RubiconVirtualObject<User, UserVM>
     {
-        public override FileID FileID => FileID.USERS;
+        public override FileID FileID => FileID.USERDB_FILE;
 
         
         public override bool CanDelete => false;

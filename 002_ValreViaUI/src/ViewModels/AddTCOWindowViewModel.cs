@@ -101,7 +101,7 @@ namespace ValreVia.UI.ViewModels
 					{
 						// Assumes SelectedSU is the WireVM that filled AUDevices; any other
 						// selected object makes this cast throw.
-						IEnumerable<TCO> cfgs = Utils.GetTCOsBySis(value, ((WireVM)SelectedSU).WireNumber);
+						IEnumerable<TCO> cfgs = RubiconServer.Utils.Utils.GetTCOsBySis(value, ((WireVM)SelectedSU).WireNumber);
 
 						DeviceTCOs = new ObservableCollection<CheckableElement>(createCheckableElements(cfgs));
 

@@ -6,11 +6,10 @@ using ValreVia.UI.Helpers;
 using ValreVia.UI.Models;
 using ValreVia.UI.Models.Interfaces;
 using ValreVia.UI.Models.Objects;
-using ValreVia.UI.Models.WIndowsModels;
 using ValreVia.UI.Validators;
 using ValreVia.ViewModels;
+using ResourceLibrary.Properties;
 using ResourceLibrary.Utils;
-using ResourceLibrary.Utils.Texts;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -275,7 +274,7 @@ namespace ValreVia.UI.ViewModels
 
             switch (newObjWindow.Type)
             {
-                case RubiconObjType.Кд2: createKD2(id);
+                case RubiconObjType.KD2: createKD2(id);
                     break;
                 default: createPPK(newObjWindow.Type, id);
                     break;
@@ -294,9 +293,9 @@ namespace ValreVia.UI.ViewModels
         {
             PPKVM ppk = type switch
             {
-                RubiconObjType.ППКУП24P => new PPKVM(id, RubiconServer.Enums.PPKType.ППКУП24P),
-                RubiconObjType.ППКУП12A => new PPKVM(id, RubiconServer.Enums.PPKType.ППКУП12A),
-                RubiconObjType.ППКУП12РТ => new PPKVM(id, RubiconServer.Enums.PPKType.ППКУП12РТ),
+                RubiconObjType.PPK_E => new PPKVM(id, RubiconServer.Enums.PPKType.PPK_E),
+                RubiconObjType.PPK_M => new PPKVM(id, RubiconServer.Enums.PPKType.PPK_M),
+                RubiconObjType.PPK_T => new PPKVM(id, RubiconServer.Enums.PPKType.PPK_T),
                 _ => throw new ArgumentException()
             };
             AddObject(ppk);

@@ -2,15 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Prism.Mvvm;
-using Prism.Events;
 using Prism.Services.Dialogs;
 using ResourceLibrary.Utils;
 using ResourceLibrary.Properties;
 using ValreVia.UI.Models;
-using ResourceLibrary.Utils.Texts;
 using ValreVia.ViewModels;
 using System.Windows.Forms;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
+using DialogResult = Prism.Services.Dialogs.DialogResult;
 
 namespace ValreVia.UI.ViewModels
 {

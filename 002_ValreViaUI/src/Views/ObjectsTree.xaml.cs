@@ -24,7 +24,10 @@ public partial class ObjectsTree : UserControl
         // Only a click on an item's text selects it; clicks elsewhere leave the selection
         // unchanged.
         if (e.OriginalSource is TextBlock block && block.TemplatedParent is ContentPresenter p &&
-            p.Content is PriletorVisualObjectBase content)
+            p.Content is RubiconVisualObjectBase content)
             content.IsSelected = true;
     }
+
+    private void tv_Objects_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        => ((ViewModels.ObjectsTreeViewModel)DataContext).SelectionChanged.Execute(e.NewValue as RubiconVisualObjectBase);
 }

@@ -1,3 +1,4 @@
+using RubiconServer.Extensions;
 using RubiconServer.Structs;
 
 namespace ValreVia.UI.Helpers.Extensions {
@@ -9,11 +10,11 @@ namespace ValreVia.UI.Helpers.Extensions {
         /// </summary>
         internal static ColorType GetTCOColorType(this ExtendedStatus status) {
             if(status.ErrorStatus) return ColorType.COLOR_FAULT;
-            if(status.Bypass != RubiconServer.Enums.BypassState.OutsideASControl) return ColorType.COLOR_BYPASS;
-            if(status.FireState != RubiconServer.Enums.FireState.OutsideASControl) return ColorType.COLOR_FIRE;
-            if(status.AlarmState != RubiconServer.Enums.AlarmState.OutsideASControl) return ColorType.COLOR_ALARM;
-            if(status.TroubleState != RubiconServer.Enums.TroubleState.Normal) return ColorType.COLOR_FAULT;
-            if(status.APState != RubiconServer.Enums.AccessPointState.Normal) return ColorType.COLOR_TECH;
+            if(status.Bypass != RubiconServer.Enums.BypassState.NOT) return ColorType.COLOR_BYPASS;
+            if(status.FireState != RubiconServer.Enums.FireState.NORM) return ColorType.COLOR_FIRE;
+            if(status.AlarmState != RubiconServer.Enums.AlarmState.NORM) return ColorType.COLOR_ALARM;
+            if(status.TroubleState != RubiconServer.Enums.TroubleState.NORM) return ColorType.COLOR_FAULT;
+            if(status.APState != RubiconServer.Enums.AccessPointState.NORM) return ColorType.COLOR_TECH;
             if(status.OnOff) return ColorType.COLOR_ON;
             if(status.AlarmEnabled) return ColorType.COLOR_ARMED;
             if(status.NotReady) return ColorType.COLOR_NOT_READY;
@@ -27,23 +28,23 @@ namespace ValreVia.UI.Helpers.Extensions {
         internal static string GetTCOHint(this ExtendedStatus status) {
             var hint = string.Empty;
             if(status.ErrorStatus) return "Ошибка конфигурации (попробуйте записать область)";
-            if(status.FireState != RubiconServer.Enums.FireState.OutsideASControl) {
+            if(status.FireState != RubiconServer.Enums.FireState.NORM) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += status.FireState.GetString();
             }
-            if(status.AlarmState != RubiconServer.Enums.AlarmState.OutsideASControl) {
+            if(status.AlarmState != RubiconServer.Enums.AlarmState.NORM) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += status.AlarmState.GetString();
             }
-            if(status.TroubleState != RubiconServer.Enums.TroubleState.Normal) {
+            if(status.TroubleState != RubiconServer.Enums.TroubleState.NORM) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += status.TroubleState.GetString();
             }
-            if(status.APState != RubiconServer.Enums.AccessPointState.Normal) {
+            if(status.APState != RubiconServer.Enums.AccessPointState.NORM) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += status.APState.GetString();
             }
-            if(status.Bypass != RubiconServer.Enums.BypassState.OutsideASControl) {
+            if(status.Bypass != RubiconServer.Enums.BypassState.NOT) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += status.Bypass.GetString();
             }
@@ -75,19 +76,19 @@ namespace ValreVia.UI.Helpers.Extensions {
         internal static string GetAreaHint(this ExtendedStatus status) {
             var hint = string.Empty;
             if(status.ErrorStatus) return "Ошибка конфигурации (попробуйте записать область)";
-            if(status.ExtinguichingState != RubiconServer.Enums.ExtinguishingState.ExtinguichingOff) {
+            if(status.ExtinguichingState != RubiconServer.Enums.ExtinguishingState.AUTO_OFF) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += status.ExtinguichingState.GetString();
             }
-            if(status.FireState != RubiconServer.Enums.FireState.OutsideASControl) {
+            if(status.FireState != RubiconServer.Enums.FireState.NORM) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += status.FireState.GetString();
             }
-            if(status.AlarmState != RubiconServer.Enums.AlarmState.OutsideASControl) {
+            if(status.AlarmState != RubiconServer.Enums.AlarmState.NORM) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += status.AlarmState.GetString();
             }
-            if(status.TroubleState != RubiconServer.Enums.TroubleState.Normal) {
+            if(status.TroubleState != RubiconServer.Enums.TroubleState.NORM) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += "Есть неисправности";
             }
@@ -111,7 +112,7 @@ namespace ValreVia.UI.Helpers.Extensions {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += "Сброс (попытка восстановления)";
             }
-            if(status.Bypass != RubiconServer.Enums.BypassState.OutsideASControl) {
+            if(status.Bypass != RubiconServer.Enums.BypassState.NOT) {
                 if (!string.IsNullOrEmpty(hint)) hint += ", ";
                 hint += "Есть в ремонте (обходе)";
             }
@@ -124,16 +125,16 @@ namespace ValreVia.UI.Helpers.Extensions {
         /// </summary>
         internal static ColorType GetAreaColorType(this ExtendedStatus Status) {
             if(Status.ErrorStatus) return ColorType.COLOR_FAULT;
-            if(Status.ExtinguichingState != RubiconServer.Enums.ExtinguishingState.ExtinguichingOff) return ColorType.COLOR_FIRE;
-            if(Status.FireState != RubiconServer.Enums.FireState.OutsideASControl) return ColorType.COLOR_FIRE;
-            if(Status.AlarmState != RubiconServer.Enums.AlarmState.OutsideASControl) return ColorType.COLOR_ALARM;
-            if(Status.TroubleState != RubiconServer.Enums.TroubleState.Normal) return ColorType.COLOR_FAULT;
+            if(Status.ExtinguichingState != RubiconServer.Enums.ExtinguishingState.AUTO_OFF) return ColorType.COLOR_FIRE;
+            if(Status.FireState != RubiconServer.Enums.FireState.NORM) return ColorType.COLOR_FIRE;
+            if(Status.AlarmState != RubiconServer.Enums.AlarmState.NORM) return ColorType.COLOR_ALARM;
+            if(Status.TroubleState != RubiconServer.Enums.TroubleState.NORM) return ColorType.COLOR_FAULT;
             if(Status.AutomaticsOn) return ColorType.COLOR_ARMED;
             if(Status.AlarmEnabled) return ColorType.COLOR_ARMED;
             if(Status.Tampered) return ColorType.COLOR_TECH;
             if(Status.NotReady) return ColorType.COLOR_NOT_READY;
             if(Status.Wait) return ColorType.COLOR_NOT_READY;
-            if(Status.Bypass != RubiconServer.Enums.BypassState.OutsideASControl) return ColorType.COLOR_BYPASS;
+            if(Status.Bypass != RubiconServer.Enums.BypassState.NOT) return ColorType.COLOR_BYPASS;
             return ColorType.COLOR_DEFAULT;
         }
     }

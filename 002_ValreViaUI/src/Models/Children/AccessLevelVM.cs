@@ -12,7 +12,6 @@ using RubiconServer.Configurations.Areas;
 using RubiconServer.ConfigFiles;
 using RubiconServer.Configurations.CalendarAndTimeZones;
 using RubiconServer.Configurations;
-using RubiconServer.Configurations.User;
 using RubiconServer.Enums;
 
 // ReSharper disable SpecifyStringComparison
@@ -196,7 +195,7 @@ namespace ValreVia.UI.Models.Children
 
         protected override Task<ICmdResponce<AccessLevel>> readConfiguration()
         {
-            return Read.OneAccessLevel((FileID)CFG.FileID);
+            return RubiconConnection.Read.OneAccessLevel((FileID)CFG.FileID);
         }
 
         private void areaChanged(Area area)

@@ -476,27 +476,27 @@ namespace ValreVia.UI.Models.Children
         private void sendCommand(string cmd)
         {
             // Unrecognised command strings stay CmdNone, and nothing is sent.
-            var c = CMDCODE.CmdNone;
+            var c = (CMDCODE)0;
             switch (cmd)
             {
                 case "Reset":
-                    c = CMDCODE.CmdReset;
+                    c = CMDCODE.CMDCODE_RESET;
                     break;
                 case "Arm":
-                    c = CMDCODE.CmdArmArea;
+                    c = CMDCODE.CMDCODE_ARM;
                     break;
                 case "Disarm":
-                    c = CMDCODE.CmdDisarmArea;
+                    c = CMDCODE.CMDCODE_DISARM;
                     break;
                 case "Bypass":
-                    c = CMDCODE.CmdBypassArea;
+                    c = CMDCODE.CMDCODE_DISABLE;
                     break;
                 case "Onduty":
-                    c = CMDCODE.CmdOnduty;
+                    c = CMDCODE.CMDCODE_ENABLE;
                     break;
             }
 
-            if (c != CMDCODE.CmdNone)
+            if (c != (CMDCODE)0)
             {
                 // The panel serial number is set just before sending, so the command is addressed
                 // to the current panel.

@@ -7,7 +7,6 @@ using RubiconServer;
 using RubiconServer.Configurations;
 using RubiconServer.Configurations.Areas;
 using RubiconServer.Configurations.CalendarAndTimeZones;
-using RubiconServer.Configurations.Devices.MultikratoCommunicator;
 using RubiconServer.Configurations.Devices.Net;
 using RubiconServer.Configurations.Scripts;
 using RubiconServer.ConfigFiles;
@@ -151,7 +150,7 @@ namespace ValreVia.UI.Models.Children
         {
             // A clone needs a free script number in this device; when none is left, Clone returns
             // null and nothing is copied.
-            var emptyID = TreeHelper.GetEmptyID(PPKId, FileID.C_SCENARIO_BASE);
+            var emptyID = TreeHelper.GetEmptyID(PPKId, FileID.SCRIPTS);
             if (emptyID is null)
                 return null;
 
@@ -229,14 +228,14 @@ namespace ValreVia.UI.Models.Children
         {
             switch (instruction.Type)
             {
-                case InstructionType.Action:
+                case InstructionType.Command:
                 case InstructionType.Condition:
                     instruction.ObjectName = getObjectName(instruction.Ndid);
                     // An event code of 0 is shown as "нет"; any other value is shown as its
                     // command name.
                     instruction.OperatorName = instruction.Evcode == 0 ? "нет" : ((RubiconServer.Data.CMDCODE)instruction.Evcode).GetString();
                     break;
-                case InstructionType.Goto:
+                case InstructionType.Label:
                     // For a jump the object column shows the target label; Label is assumed set
                     // for this type.
                     instruction.ObjectName = instruction.Label!.ToString();
@@ -254,10 +253,10 @@ namespace ValreVia.UI.Models.Children
             var id = instruction.Ndid.ID;
             switch (instruction.Type)
             {
-                case InstructionType.Action:
+                case InstructionType.Command:
                     switch (instruction.ArgType)
                     {
-                        case ArgumentType.Command:
+                        case ArgumentType.Default:
                             // A positive argument on a real object is shown as a number; with an
                             // object ID of 0 the number is always shown.
                             if ((instruction.Argument > 0) && (instruction.Ndid.ID != 0))
@@ -269,10 +268,10 @@ namespace ValreVia.UI.Models.Children
                                 return instruction.Argument.ToString();
                             else return instruction.Ndid.ID == 0 ? instruction.Argument.ToString() : "-";
 
-                        case ArgumentType.UseCase:
+                        case ArgumentType.Usecase:
                             return $"Техн. средство: {instruction.Usecase.GetString()}";
 
-                        case ArgumentType.NDIDOperator:
+                        case ArgumentType.Varndid:
                             return getObjectName(instruction.NdidOper!);
                     }
                     break;
@@ -280,8 +279,8 @@ namespace ValreVia.UI.Models.Children
                 case InstructionType.Condition:
                     switch (instruction.ArgType)
                     {
-                        case ArgumentType.Command:
-                        case ArgumentType.UseCase:
+                        case ArgumentType.Default:
+                        case ArgumentType.Usecase:
                             // High byte 64 selects area status text; other objects outside the
                             // numeric groups get TCO status text.
                             if (instruction.Ndid.ID >> 8 == 64)
@@ -290,12 +289,12 @@ namespace ValreVia.UI.Models.Children
                                 return instruction.Argument.ToString();
                             else return getTcoStatus(instruction.TcoStatus);
 
-                        case ArgumentType.NDIDOperator:
+                        case ArgumentType.Varndid:
                             return getObjectName(instruction.NdidOper!);
                     }
                     break;
 
-                case InstructionType.Goto:
+                case InstructionType.Label:
                     return "-";
             }
 
@@ -404,7 +403,7 @@ namespace ValreVia.UI.Models.Children
             var lineNum   = snid.AddrGetLineNumber();
             // Only address lines 1 and 2 carry analog devices; higher lines get no type.
             if (lineNum > 2)
-                return AUType.None;
+                return AUType.TCO;
 
             var deviceAddr = snid.GetAddressFromSNID();
             // ND equal to the controller's own file ID means the object sits on the controller's
@@ -431,7 +430,7 @@ namespace ValreVia.UI.Models.Children
                     : ka2.WireSetting2.GetAddressAnalogTCOType(deviceAddr);
             }
 
-            return AUType.None;
+            return AUType.TCO;
         }
 
         /// <summary>Возвращает идентификатор устройства, к которому привязаны ТСО</summary>

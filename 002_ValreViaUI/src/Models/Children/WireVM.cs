@@ -106,7 +106,7 @@ namespace ValreVia.UI.Models.Children
         /// Свойство Id файла
         /// </summary>
         public override FileID FileID =>
-            WireNumber == 1 ? FileID.WireSettings1 : FileID.WireSettings2;
+            WireNumber == 1 ? FileID.WIRE1 : FileID.WIRE2;
 
         /// <summary>
         /// Свойство выбранного ан-ого элемента
@@ -449,7 +449,7 @@ namespace ValreVia.UI.Models.Children
             // The new device takes a free address from those already in use, is selected and is
             // placed at the top of the list. Any earlier selection is cleared first.
             var id = Helper.FindEmptyId(AUDevices.Select(a => a.Address));
-            var snElement = new SNElement(AUType.AU)
+            var snElement = new SNElement(AUType.TCO)
             {
                 Address = id,
                 Description = "name",

@@ -6,7 +6,7 @@ namespace ValreVia.UI.Models.Objects
     using System.Threading.Tasks;
     using System.Windows;
     using System.Windows.Controls;
-    using Children;
+    using ValreVia.UI.Models.Children;
     using Helpers;
     using ResourceLibrary.Utils;
     using ResourceLibrary.Properties;
@@ -38,7 +38,7 @@ namespace ValreVia.UI.Models.Objects
         /// <summary>
         /// Свойство id файла
         /// </summary>
-        public override FileID FileID => FileID.AccessLevel;
+        public override FileID FileID => FileID.ACCESSLEVELS;
 
         public override bool CanDelete => false;
 

@@ -9,7 +9,6 @@ namespace ValreVia.UI.Models.Objects
     using Interfaces;
     using ResourceLibrary.Properties;
     using RubiconServer.Configurations;
-    using RubiconServer.Responses;
 
     /// <summary>
     /// Клавиатура 2-го типа

@@ -28,7 +28,6 @@ using RubiconServer.Configurations.RS485;
 using RubiconServer.Configurations.SMS;
 using RubiconServer.Devices;
 using RubiconServer.Enums;
-using RubiconServer.Events;
 using RubiconServer.SNIDs;
 using RubiconServer.Structs;
 using Application = System.Windows.Application;
@@ -85,6 +84,7 @@ namespace ValreVia.UI.Models.Objects
         public AreasVM Areas { get; private set; }
         public UsersVM Users { get; private set; }
         public SMSCommandsVM SmsCommands { get; private set; }
+        public UDPVM Udp { get; private set; }
         public AccessLevelsVM AccessLevels { get; private set; }
         public CalendarVM Calendar { get; private set; }
         public ScriptsVM Scripts { get; private set; }
@@ -124,13 +124,13 @@ namespace ValreVia.UI.Models.Objects
         {
             get
             {
-                CFG.Statistic.Area.Value = Counter.Calculate(CompareCondition.OBJECT_TCO);
-                CFG.Statistic.Cfg.Value = Counter.Calculate(CompareCondition.FLOATING);
-                CFG.Statistic.Nets.Value = Counter.Calculate(CompareCondition.NETWORK);
-                CFG.Statistic.Node.Value = Counter.Calculate(CompareCondition.NODE);
-                CFG.Statistic.User.Value = Counter.Calculate(CompareCondition.USER);
-                CFG.Statistic.File.Value = Counter.Calculate(CompareCondition.FILE);
-                CFG.Statistic.KA2.Value = Counter.Calculate(CompareCondition.KA_2);
+                CFG.Statistic.Area.Value = Counter.Calculate(CompareCondition.AreaCount);
+                CFG.Statistic.Cfg.Value = Counter.Calculate(CompareCondition.CfgSize);
+                CFG.Statistic.Nets.Value = Counter.Calculate(CompareCondition.NetDeviceCount);
+                CFG.Statistic.Node.Value = Counter.Calculate(CompareCondition.NodeCount);
+                CFG.Statistic.User.Value = Counter.Calculate(CompareCondition.UserCount);
+                CFG.Statistic.File.Value = Counter.Calculate(CompareCondition.FileCount);
+                CFG.Statistic.KA2.Value = Counter.Calculate(CompareCondition.Ka2Count);
                 return CFG.Statistic;
             }
         }
@@ -179,8 +179,8 @@ namespace ValreVia.UI.Models.Objects
             set
             {
                 CFG.PPKVersion = value;
-                if (value == PPKType.IPPPK)
-                    ConnectionType = ConnectionType.CONNECTION_TYPE_ETHERNET;
+                if (value == PPKType.PPK_M)
+                    ConnectionType = ConnectionType.Ethernet;
                 Utils.ShowAndHideVisualTree(this, value);
                 RaisePropertyChanged();
                 RaisePropertyChanged(nameof(Statistic));
@@ -190,7 +190,7 @@ namespace ValreVia.UI.Models.Objects
 
         public ConnectionType ConnectionType
         {
-            get => Version == PPKType.IPPPK ? ConnectionType.CONNECTION_TYPE_ETHERNET : CFG.ConnectionType;
+            get => Version == PPKType.PPK_M ? ConnectionType.Ethernet : CFG.ConnectionType;
             set
             {
                 CFG.ConnectionType = value;
@@ -343,6 +343,9 @@ namespace ValreVia.UI.Models.Objects
                     case SMSCommands cfg:
                         SmsCommands.Update(cfg);
                         break;
+                    case RubiconServer.Configurations.UDP.UDPServerSettings cfg:
+                        Udp.Update(cfg);
+                        break;
                     default:
                         continue;
                 }
@@ -386,13 +389,13 @@ namespace ValreVia.UI.Models.Objects
             var url = string.Empty;
             switch (CFG.PPKVersion)
             {
-                case PPKType.IPPPK:
+                case PPKType.PPK_M:
                     url = ResourceLibrary.Properties.Notifications.HelpPPKM;
                     break;
-                case PPKType.PPKE:
+                case PPKType.PPK_E:
                     url = ResourceLibrary.Properties.Notifications.HelpPPKE;
                     break;
-                case PPKType.PPKT:
+                case PPKType.PPK_T:
                     url = ResourceLibrary.Properties.Notifications.HelpPPKT;
                     break;
             }
@@ -467,6 +470,7 @@ namespace ValreVia.UI.Models.Objects
             Users.Init(configInfo.UsersList);
             Calendar.Init(configInfo.Calendar);
             SmsCommands.Init(configInfo.SMSCommands);
+            Udp.Init(configInfo.UdpSettings);
             OnInitChildren?.Invoke();
         }
 
@@ -486,6 +490,7 @@ namespace ValreVia.UI.Models.Objects
             Users.Save(false);
             Calendar.Save(false);
             SmsCommands.Save(false);
+            Udp.Save(false);
         }
 
         public void ShowConfigurationStatuses(IEnumerable<RequestedStatus> statusCollection)
@@ -542,7 +547,7 @@ namespace ValreVia.UI.Models.Objects
         {
             IPCFG = new PPK(CFG.PPKVersion) {SerialNumber = (ushort) CFG.SerialNumber};
             CFG.SDCardPath = Utils.GetRubiconDirectory(CFG.SerialNumber);
-            ComplexID = new HID(NetDevType.ND_PPK, (ushort) SerialNumber).ComplexID;
+            ComplexID = new HID(NetDevType.PPK, (ushort) SerialNumber).ComplexID;
 
             _observers = new List<IObserver<Msg>>();
             _connectStateObservers = new List<IObserver<bool>>();
@@ -579,7 +584,7 @@ namespace ValreVia.UI.Models.Objects
             {
                 CommonSettings = new CommonSettingsVM(ID);
                 Periphery = new PeripheryVM(ID);
-                AddressWires = new AddressWiresVM(ID, NetDevType.ND_PPK);
+                AddressWires = new AddressWiresVM(ID, NetDevType.PPK);
                 RS485 = new RS485VM(ID);
                 Rs232 = new RS232VM(ID);
                 Ethernet = new EthernetVM(ID);
@@ -589,11 +594,12 @@ namespace ValreVia.UI.Models.Objects
                 Calendar = new CalendarVM(ID);
                 Scripts = new ScriptsVM(ID);
                 SmsCommands = new SMSCommandsVM(ID);
+                Udp = new UDPVM(ID);
                 Children = new List<RubiconObjectBase>
                 {
                     CommonSettings, Periphery, AddressWires, RS485, Rs232,
                     Ethernet, Areas, Users, AccessLevels,
-                    Calendar, Scripts, SmsCommands
+                    Calendar, Scripts, SmsCommands, Udp
                 };
                 foreach (var child in Children)
                 {
@@ -799,7 +805,7 @@ namespace ValreVia.UI.Models.Objects
             CFG.SerialNumber = newSn;
             ((NetDevice) IPCFG).SerialNumber = (ushort) newSn;
             RaisePropertyChanged(nameof(SerialNumber));
-            ComplexID = new HID(NetDevType.ND_PPK, (ushort) SerialNumber).ComplexID;
+            ComplexID = new HID(NetDevType.PPK, (ushort) SerialNumber).ComplexID;
         }
 
         private void updateReferences(uint newSN)

@@ -14,7 +14,7 @@ namespace ValreVia.UI.Models.Objects
     /// </summary>
     internal sealed class UDPVM : RubiconObject<UDPServerSettings>
     {
-        public override FileID FileID => FileID.UDPSettings;
+        public override FileID FileID => FileID.UDP_CONF;
 
         public override bool CanDelete => false;
 

@@ -1,7 +1,6 @@
 using ValreVia.UI.Models.Children;
 using ValreVia.UI.Statuses;
 using RubiconServer.Configurations;
-using RubiconServer.Data.Status;
 using RubiconServer.Enums;
 using RubiconServer.Extensions;
 using RubiconServer.Utils;
@@ -33,9 +32,9 @@ namespace ValreVia.UI.Models.Statuses
             // Every active extinguishing phase, including END_EXTINGUISHED, reuses the fire icon.
             switch (Status.ExtinguichingState)
             {
-                case ExtinguishingState.START_EVACUATION:
-                case ExtinguishingState.START_EXTINGUISHED:
-                case ExtinguishingState.END_EXTINGUISHED:
+                case ExtinguishingState.EVACUATION:
+                case ExtinguishingState.EXTINGUICHING:
+                case ExtinguishingState.END_OF_EXTINGUICHING:
 
                     return "AreaFire.png";
             }
@@ -44,18 +43,18 @@ namespace ValreVia.UI.Models.Statuses
             // through to the alarm checks.
             switch(Status.FireState)
             {
-                case FIRE1:
+                case FireState.ATTENTION:
                     return "AreaAttention.png";
 
-                case FIRE2:
+                case FireState.FIRE:
                     return "AreaFire.png";
             }
 
             switch (Status.AlarmState)
             {
-                case DETECTION:
+                case AlarmState.BURGLARY:
                 case ALARM:
-                case SILENT_ALARM:
+                case AlarmState.SILENTALARM:
                     return "AreaAlarm.png";
             }
 
@@ -90,15 +89,15 @@ namespace ValreVia.UI.Models.Statuses
 
             // An extinguishing state other than the three named ones adds only the separator,
             // leaving an empty entry in the list.
-            if (Status.ExtinguichingState != ExtinguishingState.NORM)
+            if (Status.ExtinguichingState != ExtinguishingState.AUTO_OFF)
             {
                 if (hint != "") hint += ", ";
 
-                if (Status.ExtinguichingState == ExtinguishingState.END_EXTINGUISHED)
+                if (Status.ExtinguichingState == ExtinguishingState.END_OF_EXTINGUICHING)
                     hint += "Пожаротушение закончено";
-                else if (Status.ExtinguichingState == ExtinguishingState.START_EVACUATION)
+                else if (Status.ExtinguichingState == ExtinguishingState.EVACUATION)
                     hint += "Идет эвакуация";
-                else if (Status.ExtinguichingState == ExtinguishingState.START_EXTINGUISHED)
+                else if (Status.ExtinguichingState == ExtinguishingState.EXTINGUICHING)
                     hint += "Идет пожаротушение";
             }
 
@@ -107,7 +106,7 @@ namespace ValreVia.UI.Models.Statuses
             {
                 if (hint != "") hint += ", ";
 
-                if (Status.FireState == FireState.FIRE1)
+                if (Status.FireState == FireState.ATTENTION)
                     hint += "Пожар 1 (Внимание)";
 
                 else
@@ -118,11 +117,11 @@ namespace ValreVia.UI.Models.Statuses
             {
                 if (hint != "") hint += ", ";
 
-                if (Status.AlarmState == DETECTION)
+                if (Status.AlarmState == AlarmState.BURGLARY)
                     hint += "Проникновение";
                 else if (Status.AlarmState == ALARM)
                     hint += "Тревога";
-                else if (Status.AlarmState == SILENT_ALARM)
+                else if (Status.AlarmState == AlarmState.SILENTALARM)
                     hint += "Тихая тревога";
             }
 

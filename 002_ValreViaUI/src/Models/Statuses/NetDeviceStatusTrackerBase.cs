@@ -3,7 +3,7 @@ using ValreVia.UI.Models.Objects.SU;
 using ValreVia.UI.Statuses;
 using RubiconServer.Configurations;
 using RubiconServer.Data;
-using RubiconServer.Data.Status;
+using RubiconServer.Enums;
 using RubiconServer.Extensions;
 using RubiconServer.Utils;
 
@@ -29,7 +29,7 @@ namespace ValreVia.UI.Models.Statuses
         {
             if (Status.TroubleState != 0)
             {
-                if (Status.TroubleState == DISCONNECTED)
+                if (Status.TroubleState == TroubleState.LOSTCONNECTION)
                     return "Rs485DeviceDisconnected.png";
 
                 return "Rs485DeviceFault.png";
@@ -53,13 +53,13 @@ namespace ValreVia.UI.Models.Statuses
                 // hint falls back to "Норма".
                 switch (Status.TroubleState)
                 {
-                    case FAULT1:
+                    case TroubleState.WARNING:
                         hint += "Предупреждение";
                         break;
-                    case FAULT2:
+                    case TroubleState.TROUBLE:
                         hint += "Неисправность";
                         break;
-                    case DISCONNECTED:
+                    case TroubleState.LOSTCONNECTION:
                         hint += "Нет связи";
                         break;
                 }
@@ -77,7 +77,7 @@ namespace ValreVia.UI.Models.Statuses
         /// </summary>
         protected override string GetInfo()
         {
-            if (ErrorCode != ERRORCODE.NONE)
+            if (ErrorCode != ERRORCODE.CODE_NOT_USED)
                 return $" ({ErrorCode.GetString()})";
 
             return "";

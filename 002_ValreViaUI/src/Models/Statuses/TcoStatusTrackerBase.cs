@@ -3,14 +3,12 @@ using ValreVia.UI.Models.State;
 using ValreVia.UI.Statuses;
 using RubiconServer.Configurations.Areas;
 using RubiconServer.Configurations.CalendarAndTimeZones;
-using RubiconServer.Configurations.User;
 using RubiconServer.Data;
-using RubiconServer.Data.Status;
 using RubiconServer.Enums;
 using RubiconServer.Extensions;
 using RubiconServer.Utils;
 using static RubiconServer.Enums.FireState;
-using static ValreVia.UI.Models.State.ObjectState;
+using static ValreVia.UI.Models.ObjectState;
 using static RubiconServer.Enums.BypassState;
 using static RubiconServer.Enums.AccessPointState;
 using static RubiconServer.Enums.TroubleState;
@@ -43,23 +41,23 @@ namespace ValreVia.UI.Models.Statuses
                 case AreaLink _ :
                     switch (Status.ExtinguichingState)
                     {
-                        case START_EVACUATION:
-                        case START_EXTINGUISHED:
-                        case END_EXTINGUISHED:
+                        case ExtinguishingState.EVACUATION:
+                        case ExtinguishingState.EXTINGUICHING:
+                        case ExtinguishingState.END_OF_EXTINGUICHING:
                             return "AreaFireLink.png";
                     }
                     switch (Status.FireState)
                     {
-                        case FIRE1:
+                        case FireState.ATTENTION:
                             return "AreaAttentionLink.png";
-                        case FIRE2:
+                        case FireState.FIRE:
                             return "AreaFireLink.png";
                     }
                     switch(Status.AlarmState)
                     {
-                        case DETECTION:
+                        case AlarmState.BURGLARY:
                         case ALARM:
-                        case SILENT_ALARM:
+                        case AlarmState.SILENTALARM:
                             return "AreaAlarmLink.png";
                     }
                     if (Status.TroubleState != 0)
@@ -86,16 +84,16 @@ namespace ValreVia.UI.Models.Statuses
                 return "TcoBypass.png";
 
             // FIRE2 is tested before FIRE1 so that the stronger fire state takes the icon.
-            if (Status.FireState == FireState.FIRE2)
+            if (Status.FireState == FireState.FIRE)
                 return "TcoFire.png";
-            if (Status.FireState == FireState.FIRE1)
+            if (Status.FireState == FireState.ATTENTION)
                 return "TcoAttention.png";
 
             switch (Status.AlarmState)
             {
-                case DETECTION:
+                case AlarmState.BURGLARY:
                 case ALARM:
-                case SILENT_ALARM:
+                case AlarmState.SILENTALARM:
                     return "TcoAlarm.png";
             }
 
@@ -103,7 +101,7 @@ namespace ValreVia.UI.Models.Statuses
             // icon.
             if (Status.TroubleState != 0)
             {
-                if (Status.TroubleState == DISCONNECTED)
+                if (Status.TroubleState == TroubleState.LOSTCONNECTION)
                     return "TcoDisconnected.png";
 
                 return "TcoFault.png";
@@ -144,7 +142,7 @@ namespace ValreVia.UI.Models.Statuses
             {
                 if (hint != "") hint += ", ";
 
-                if (Status.FireState == FireState.FIRE1)
+                if (Status.FireState == FireState.ATTENTION)
                     hint += "Пожар";
 
                 else
@@ -155,11 +153,11 @@ namespace ValreVia.UI.Models.Statuses
             {
                 if (hint != "") hint += ", ";
 
-                if (Status.AlarmState == DETECTION)
+                if (Status.AlarmState == AlarmState.BURGLARY)
                     hint += "Проникновение";
                 else if (Status.AlarmState == ALARM)
                     hint += "Тревога";
-                else if (Status.AlarmState == SILENT_ALARM)
+                else if (Status.AlarmState == AlarmState.SILENTALARM)
                     hint += "Тихая тревога";
             }
 
@@ -167,11 +165,11 @@ namespace ValreVia.UI.Models.Statuses
             {
                 if (hint != "") hint += ", ";
 
-                if (Status.TroubleState == FAULT1)
+                if (Status.TroubleState == TroubleState.WARNING)
                     hint += "Предупреждение";
-                else if (Status.TroubleState == FAULT2)
+                else if (Status.TroubleState == TroubleState.TROUBLE)
                     hint += "Неисправность";
-                else if (Status.TroubleState == DISCONNECTED)
+                else if (Status.TroubleState == TroubleState.LOSTCONNECTION)
                     hint += "Нет связи";
             }
 
@@ -182,7 +180,7 @@ namespace ValreVia.UI.Models.Statuses
 
                 if (Status.APState == BLOCKED)
                     hint += "Заблокирована";
-                else if (Status.APState == RELEASED)
+                else if (Status.APState == AccessPointState.DEBLOCKED)
                     hint += "Разблокирована";
             }
 
@@ -191,11 +189,11 @@ namespace ValreVia.UI.Models.Statuses
             {
                 if (hint != "") hint += ", ";
 
-                if (Status.Bypass == INTEGRAL)
+                if (Status.Bypass == BypassState.DISABLE)
                     hint += "В ремонте";
-                else if (Status.Bypass == UNTIL_REMOVAL)
+                else if (Status.Bypass == BypassState.DISABLE_BY_ARM)
                     hint += "Обойден до снятия";
-                else if (Status.Bypass == UNTIL_RESTORE)
+                else if (Status.Bypass == BypassState.DISABLE_BY_RESTORE)
                     hint += "Обойден до восстановления";
             }
 
@@ -227,7 +225,7 @@ namespace ValreVia.UI.Models.Statuses
 
         protected override string GetInfo()
         {
-            if (ErrorCode != ERRORCODE.NONE)
+            if (ErrorCode != ERRORCODE.CODE_NOT_USED)
                 return $" ({ErrorCode.GetString()})";
 
             return string.Empty;

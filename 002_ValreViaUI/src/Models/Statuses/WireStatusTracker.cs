@@ -1,7 +1,6 @@
 using ValreVia.UI.Models.Children;
 using ValreVia.UI.Models.Objects;
 using ValreVia.UI.Statuses;
-using RubiconServer.Data.Status;
 using RubiconServer.Extensions;
 
 namespace ValreVia.UI.Models.Statuses
@@ -26,14 +25,14 @@ namespace ValreVia.UI.Models.Statuses
         protected override string GetHint()
         {
             // The hint shows the raw error text without parentheses, unlike GetInfo.
-            return ErrorCode == RubiconServer.Data.ERRORCODE.NONE ? "Норма" : ErrorCode.GetString();
+            return ErrorCode == RubiconServer.Data.ERRORCODE.CODE_NOT_USED ? "Норма" : ErrorCode.GetString();
         }
 
         protected override string GetInfo()
         {
             // The leading space and parentheses let the text be appended straight after the
             // object's name.
-            if (ErrorCode != RubiconServer.Data.ERRORCODE.NONE)
+            if (ErrorCode != RubiconServer.Data.ERRORCODE.CODE_NOT_USED)
                 return $" ({ErrorCode.GetString()})";
 
             return string.Empty;

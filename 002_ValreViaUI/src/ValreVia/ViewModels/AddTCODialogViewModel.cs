@@ -56,7 +56,7 @@ namespace ValreVia.ViewModels
             // The result key mirrors the input key: "Scripts" only when opened with scripts,
             // otherwise "Areas". The IDs are a deferred query, so they are read from the checked
             // state when the caller enumerates them.
-            var parameters = new DialogParameters { { TCOType == TCOType.TcoTypeScript ? "Scripts" : "Areas", checkedID } };
+            var parameters = new DialogParameters { { TCOType == TCOType.TCO_SCRIPT ? "Scripts" : "Areas", checkedID } };
             RequestClose?.Invoke(new DialogResult(ButtonResult.OK, parameters));
         }
 
@@ -92,7 +92,7 @@ namespace ValreVia.ViewModels
             {
                 // TCOType is set only on the script branch, so the area branch relies on the
                 // default value to produce the "Areas" result key.
-                TCOType = TCOType.TcoTypeScript;
+                TCOType = TCOType.TCO_SCRIPT;
 
                 var scripts = parameters.GetValue<IEnumerable<Script>>("Scripts")
                     .Select(s => new ComboBoxItem<ushort>(s.FileID, s.Name));

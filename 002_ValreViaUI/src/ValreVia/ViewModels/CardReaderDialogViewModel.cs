@@ -1,5 +1,4 @@
 using Prism.Commands;
-using Prism.Events;
 using Prism.Mvvm;
 using Prism.Regions;
 using Prism.Services.Dialogs;
@@ -15,7 +14,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using ReaderSettings = RubiconServer.Enums.ReaderSettings;
+using ReaderSettings = RubiconServer.Enums.ReaderInterface;
 
 namespace ValreVia.ViewModels
 {
@@ -110,13 +109,13 @@ namespace ValreVia.ViewModels
                     if (value.HasValue)
                         switch (ReaderSettings)
                         {
-                            case ReaderSettings.READER_WIEGAND26:
+                            case ReaderSettings.Wiegand26:
                                 CodeString = value.Value.GetWiegand26String();
                                 break;
-                            case ReaderSettings.READER_WIEGAND43:
+                            case ReaderSettings.Wiegand44:
                                 CodeString = value.Value.GetWiegand44String();
                                 break;
-                            case ReaderSettings.READER_IBUTTON:
+                            case ReaderSettings.TouchMemory_IButton:
                                 CodeString = value.Value.GetIButtonString();
                                 break;
                         }
@@ -170,6 +169,8 @@ namespace ValreVia.ViewModels
             readers.Insert(0, new ComboBoxItem<SNID>(new SNID(0, 0), "Нет"));
 
             Readers = readers;
+            // The panel's users, to name the user of a code read from the event stream.
+            Users = parameters.GetValue<IEnumerable<User>>(Consts.Users);
 
             // ReaderSettings must be set before Code is ever assigned, because the Code setter
             // formats the string by that type.
@@ -180,10 +181,10 @@ namespace ValreVia.ViewModels
             // handle Wiegand 43.
             switch (Element.ReaderSettings)
             {
-                case ReaderSettings.READER_WIEGAND26:
+                case ReaderSettings.Wiegand26:
                     Title = "Считать код Wiegand 26";
                     break;
-                case ReaderSettings.READER_IBUTTON:
+                case ReaderSettings.TouchMemory_IButton:
                     Title = "Считать код iButton";
                     break;
                 default:
@@ -252,11 +253,11 @@ namespace ValreVia.ViewModels
 
             switch (Element.ReaderSettings)
             {
-                case ReaderSettings.READER_WIEGAND26:
-                case ReaderSettings.READER_WIEGAND43:
+                case ReaderSettings.Wiegand26:
+                case ReaderSettings.Wiegand44:
                     sb.Append("Приложите бесконтактную карту к считывателю");
                     break;
-                case ReaderSettings.READER_IBUTTON:
+                case ReaderSettings.TouchMemory_IButton:
                     sb.Append("Приложите контактный ключ к считывателю");
                     break;
             }
@@ -288,7 +289,7 @@ namespace ValreVia.ViewModels
         {
             ulong code = 0;
             string error = string.Empty;
-            var readerSettings = ReaderSettings.READER_IBUTTON;
+            var readerSettings = ReaderSettings.TouchMemory_IButton;
 
             if (ev.SnidSrc.ID != Element.Reader.ID || ev.SnidSrc.SerialNumber != Element.Reader.SerialNumber)
                 return;
@@ -300,16 +301,16 @@ namespace ValreVia.ViewModels
 
             switch (ev.Command)
             {
-                case RubiconServer.Data.CMDCODE.CMD_FIND_IBUTTON:
-                    readerSettings = ReaderSettings.READER_IBUTTON;
+                case RubiconServer.Data.CMDCODE.ACCODE_IBUTTON_READ:
+                    readerSettings = ReaderSettings.TouchMemory_IButton;
                     code = ev.GetIButtonFromAdditional(out _);
                     break;
-                case RubiconServer.Data.CMDCODE.CMD_FIND_WIEGAND26:
-                    readerSettings = ReaderSettings.READER_WIEGAND26;
+                case RubiconServer.Data.CMDCODE.ACCODE_WIEGAND26_READ:
+                    readerSettings = ReaderSettings.Wiegand26;
                     code = ev.GetWiegandFromAdditional(out _);
                     break;
-                case RubiconServer.Data.CMDCODE.CMD_FIND_WIEGAND42:
-                    readerSettings = ReaderSettings.READER_WIEGAND43;
+                case RubiconServer.Data.CMDCODE.ACCODE_WIEGAND44_READ:
+                    readerSettings = ReaderSettings.Wiegand44;
                     code = ev.GetWiegandFromAdditional(out _);
                     break;
                 // Any other command leaves the type as iButton and the code as 0. If a user number
@@ -346,13 +347,13 @@ namespace ValreVia.ViewModels
 
                     switch (Element.ReaderSettings)
                     {
-                        case ReaderSettings.READER_WIEGAND26:
+                        case ReaderSettings.Wiegand26:
                             sb.Append("Тип идентификатора не соответствует Wiegand 26!");
                             break;
-                        case ReaderSettings.READER_WIEGAND43:
+                        case ReaderSettings.Wiegand44:
                             sb.Append("Тип идентификатора не соответствует Wiegand 42!");
                             break;
-                        case ReaderSettings.READER_IBUTTON:
+                        case ReaderSettings.TouchMemory_IButton:
                             sb.Append("Тип идентификатора не соответствует iButton!");
                             break;
                     }

@@ -5,6 +5,7 @@ using System;
 using System.Media;
 using System.Windows.Forms;
 using ResourceLibrary.Properties;
+using DialogResult = Prism.Services.Dialogs.DialogResult;
 
 namespace ValreVia.ViewModels
 {

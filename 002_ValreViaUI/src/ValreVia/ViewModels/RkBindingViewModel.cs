@@ -112,15 +112,15 @@ namespace ValreVia.ViewModels
                 _isBinding = true;
                 switch (_cmdcode)
                 {
-                    case RkBindingCmdType.BindDevice:
+                    case RkBindingCmdType.Read:
                         await _ladoga.StartBindDeviceAsync(_device.Address, _device.Type, _connection,
                             bindProgress, onBindCompleted);
                         break;
-                    case RkBindingCmdType.RemoveDevice:
+                    case RkBindingCmdType.Delete:
                         await _ladoga.RemoveDeviceAsync(Device.Address, _connection, bindProgress,
                             onBindCompleted);
                         break;
-                    case RkBindingCmdType.ClearDevices:
+                    case RkBindingCmdType.Erase:
                         await _ladoga.AsyncErase(_connection, bindProgress, onBindCompleted);
                         break;
                     default:
@@ -149,13 +149,13 @@ namespace ValreVia.ViewModels
                 string msg = string.Empty;
                 switch (_cmdcode)
                 {
-                    case RkBindingCmdType.BindDevice:
+                    case RkBindingCmdType.Read:
                         msg = Notifications.BindingCompleted;
                         break;
-                    case RkBindingCmdType.RemoveDevice:
+                    case RkBindingCmdType.Delete:
                         msg = Notifications.BindingDeviceDeleted;
                         break;
-                    case RkBindingCmdType.ClearDevices:
+                    case RkBindingCmdType.Erase:
                         msg = Notifications.ErasingCompleted;
                         break;
                 }

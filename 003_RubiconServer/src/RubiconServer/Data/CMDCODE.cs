@@ -137,6 +137,7 @@ namespace RubiconServer.Data
         SCRIPTCODE_STOPED = 0x0500,   //Исполнение программы остановлено
         SCRIPTCODE_STARTED = 0x0501,   //Запуск сценария
         SCRIPTCODE_RESTARTED = 0x0502,   //Сценарий перезапущен
+        TABLET_INFO = 0x0600, //Информация планшета (named by the event log; the value is chosen)
         SCRIPTCODE_GOTO = 0x0520, //Команда перейти на другую метку 
         SCRIPTCODE_PAUSE = 0x0521, //Команда паузы 
         SCRIPTCODE_END = 0x0522, //Завершить выполнение сценария 

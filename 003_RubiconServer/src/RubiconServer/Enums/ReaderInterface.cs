@@ -6,5 +6,6 @@ namespace RubiconServer.Enums
         Wiegand26,
         TouchMemory_IButton26,
         Rs485,
+        Wiegand44, // named by the card reader dialog; the value is chosen
     }
 }

@@ -561,6 +561,8 @@ namespace RubiconServer.Extensions
                     return "Скрипт остановлен";
                 case CMDCODE.SCRIPTCODE_STARTED:
                     return "Скрипт запущен";
+                case CMDCODE.TABLET_INFO:
+                    return "Информация планшета";
                 case CMDCODE.SCRIPTCODE_RESTARTED:
                     return "Скрипт перезапущен";
                 default:
@@ -1155,6 +1157,8 @@ namespace RubiconServer.Extensions
                     return "Touch Memory (iButton-26)";
                 case ReaderInterface.Rs485:
                     return "RS-485";
+                case ReaderInterface.Wiegand44:
+                    return "Wiegand 44";
                 default:
                     return null;
             }

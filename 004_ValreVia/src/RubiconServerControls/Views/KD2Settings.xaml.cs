@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using ResourceLibrary.Controls;
 using ValreVia;
 using RubiconServer.Enums.Script;
-using RubiconServer.Interfaces;
-using RubiconServer.Models.Other;
-using RubiconServerControls.ViewModels.Dialogs;
 
 namespace RubiconServerControls.Views
 {

@@ -1,7 +1,6 @@
 namespace ValreVia.UI.Models.Objects.Children
 {
     using Helpers;
-    using Commands;
     using Models.Children;
     using Prism.Commands;
     using RubiconServer.Configurations.Devices.IP;

@@ -43,7 +43,7 @@ namespace ValreVia.UI.Models.Objects.SU
            _cfg.WireSetting1.WireNumber = 1;
                _cfg.WireSetting2.WireNumber = 2;
 
-            AddressWires = new AddressWiresVM(_cfg.AISettings, _cfg.WireSetting1, _cfg.WireSetting2, PPKId, NetDevType.AI2Mini);
+            AddressWires = new AddressWiresVM(_cfg.AISettings, _cfg.WireSetting1, _cfg.WireSetting2, PPKId, NetDevType.KA2);
 
             // Each wire keeps its own unsubscriber so it can later drop its subscription to the
             // panel.

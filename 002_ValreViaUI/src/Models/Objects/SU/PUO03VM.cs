@@ -46,10 +46,10 @@ namespace ValreVia.UI.Models.Objects.SU
             // receives.
             switch (CFG.Type)
             {
-                case NetDevType.PU03:
+                case NetDevType.PUO3:
                     help = Notifications.HelpPUO03;
                     break;
-                case NetDevType.PU03r:
+                case NetDevType.PUO3R:
                     help = Notifications.HelpPUO03r;
                     break;
             }

@@ -155,7 +155,7 @@ namespace ValreVia.UI.Models.Objects.SU
             // message instead.
             if (!SelectedDevice.Binded)
             {
-                DialogWindowService.ShowRkBindingDialog(SelectedDevice, _cfg, RubiconConnection, ValreVia.Helpers.RkBindingCmdType.Binding, res => 
+                DialogWindowService.ShowRkBindingDialog(SelectedDevice, _cfg, RubiconConnection, ValreVia.Helpers.RkBindingCmdType.Read, res => 
                 {
                     if (res.Result != Prism.Services.Dialogs.ButtonResult.OK)
                         return;
@@ -179,7 +179,7 @@ namespace ValreVia.UI.Models.Objects.SU
                 if (MessageBox.Show("Внимание! Конфигурация устройств в приборе будет удалена. Продолжить?", "Title", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
                     return;
 
-                DialogWindowService.ShowRkBindingDialog(SelectedDevice, _cfg, RubiconConnection, ValreVia.Helpers.RkBindingCmdType.Erashing, res =>
+                DialogWindowService.ShowRkBindingDialog(SelectedDevice, _cfg, RubiconConnection, ValreVia.Helpers.RkBindingCmdType.Erase, res =>
                 {
                     if (res.Result != Prism.Services.Dialogs.ButtonResult.OK)
                         return;

@@ -1,6 +1,5 @@
 namespace ValreVia.UI.Models.Objects.SU
 {
-    using Commands;
     using Helpers;
     using System.Diagnostics;
     using System.Linq;

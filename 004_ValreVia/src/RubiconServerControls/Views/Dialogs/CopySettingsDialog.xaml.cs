@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ResourceLibrary.Annotations;
-using ResourceLibrary.Controls;
 using RubiconServer.Extensions;
 
 namespace RubiconServerControls.Views.Dialogs

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Data;
-using ValreVia.Controllers;
 using ValreVia.Views.ScriptInstructions;
 using RubiconServer.Enums;
 using System.Collections.Generic;
@@ -106,9 +105,9 @@ namespace RubiconServerControls.Views.Dialogs
             new ComboBoxItem<ConfigType>[]
                 {
                     new ComboBoxItem<ConfigType>(ConfigType.None, "Нет"),
-                    new ComboBoxItem<ConfigType>(ConfigType.Area, ConfigType.Area.GetString()),
-                    new ComboBoxItem<ConfigType>(ConfigType.Device, ConfigType.Device.GetString()),
-                    new ComboBoxItem<ConfigType>(ConfigType.Variable, ConfigType.Variable.GetString())
+                    new ComboBoxItem<ConfigType>(ConfigType.ZONE, ConfigType.ZONE.GetString()),
+                    new ComboBoxItem<ConfigType>(ConfigType.TCO, ConfigType.TCO.GetString()),
+                    new ComboBoxItem<ConfigType>(ConfigType.VAR, ConfigType.VAR.GetString())
                 };
 
         public CreateInstruction()
@@ -160,8 +159,8 @@ namespace RubiconServerControls.Views.Dialogs
                 comboObjectType.Items.Add(x);
             // Assumes at least one added item; a change that only removes a selection would throw
             // here.
-            if (e.AddedItems[0] is ComboBoxItem<InstructionType> x1 && x1.Value == InstructionType.SCRIPT)
-                comboObjectType.Items.Add(new ComboBoxItem<ConfigType>(ConfigType.Script, ConfigType.Script.GetString()));
+            if (e.AddedItems[0] is ComboBoxItem<InstructionType> x1 && x1.Value == InstructionType.Command)
+                comboObjectType.Items.Add(new ComboBoxItem<ConfigType>(ConfigType.SCRIPT, ConfigType.SCRIPT.GetString()));
         }
     }
 }

@@ -1,4 +1,3 @@
-using RubiconServer.Enums.Window.Devices;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -20,11 +20,11 @@ namespace ValreVia.Helpers.Converters
             if(parameter != null)
             switch ((ArgumentType)value)
             {
-                case ArgumentType.Constant:
+                case ArgumentType.Default:
                     if (parameter.ToString().Equals(constant))
                         return true;
                         break;
-                case ArgumentType.Variable:
+                case ArgumentType.Varndid:
                         if (parameter.ToString().Equals(var))
                             return true;
                     break;
@@ -39,8 +39,8 @@ namespace ValreVia.Helpers.Converters
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (parameter != null && parameter.ToString().Equals(var) && (bool)value)
-                    return ArgumentType.Variable;
-            return ArgumentType.Constant;
+                    return ArgumentType.Varndid;
+            return ArgumentType.Default;
         }
     }
 }

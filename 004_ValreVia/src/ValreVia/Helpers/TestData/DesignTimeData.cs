@@ -2,11 +2,10 @@ using ValreVia.Views.ScriptInstructions;
 using RubiconServer;
 using RubiconServer.Configurations.AccessLevels;
 using RubiconServer.Configurations.AddressWires;
-using RubiconServer.Configurations.CodeGenerator;
-using RubiconServer.Configurations.Script;
 using RubiconServer.Devices;
 using RubiconServer.Enums;
 using RubiconServer.Enums.Script;
+using ValreVia.UI.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -46,7 +45,7 @@ namespace ValreVia.Helpers.TestData
         {
             get
             {
-                var deviceType = PPKType.SKIU06;
+                var deviceType = PPKType.PPK_E;
                 return new Statistic(deviceType)
                 {
                     Cfg =
@@ -96,31 +95,31 @@ namespace ValreVia.Helpers.TestData
         /// </summary>
         public IEnumerable <SNElement> AUDevices => new List<SNElement>
         {
-            new SNElement(AUType.PACPI)
+            new SNElement(AUType.ADPI)
             {
                 Address = 0,
-                Type = AUType.PACPI,
+                Type = AUType.ADPI,
                 SerialNumber = 0,
                 Description = "Руки"
             },
-            new SNElement(AUType.KPI)
+            new SNElement(AUType.MKZ)
             {
                 Address = 0,
-                Type = AUType.IO_Plus2,
+                Type = AUType.ISM2,
                 SerialNumber = 0,
                 Description = "Ноги"
             },
             new SNElement(AUType.MPT)
             {
                 Address = 0,
-                Type = AUType.KPI,
+                Type = AUType.MKZ,
                 SerialNumber = 0,
                 Description = "Голова"
             },
-            new SNElement(AUType.Univ)
+            new SNElement(AUType.AMK)
             {
                 Address = 0,
-                Type = AUType.Univ,
+                Type = AUType.AMK,
                 SerialNumber = 0,
                 Description = "Короновирус"
             },
@@ -131,20 +130,13 @@ namespace ValreVia.Helpers.TestData
         /// </summary>
         public InstructionView Instruction => new InstructionView(null, null, null)
         {
-            InstructionType = InstructionType.NOP,
-            ObjectType = ConfigType.Ap,
+            InstructionType = InstructionType.Command,
+            ObjectType = ConfigType.TCO,
             Action = 0x520,
         };
         public SKIU06 CFG => new SKIU06();
         public MessageBoxButtons BoxButtons => MessageBoxButtons.YesNo;
 
         public string Content => "Вы уверены, что уверены в своей уверенной уверенности?";
-    }
-
-    public class SKSHSWire
-    {
-        public string[] WireTypes { get; set; }
-        public string WireName { get; set; }
-        public int WireType { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using RubiconServer;
 using RubiconServer.Configurations;
-using RubiconServer.Network;
 using System.Windows.Controls;
 
 namespace ValreVia.Views.IPDeviceCtrls

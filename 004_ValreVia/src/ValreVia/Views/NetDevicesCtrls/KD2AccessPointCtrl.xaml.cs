@@ -19,13 +19,13 @@ namespace ValreVia.Views.NetDevicesCtrls
                         typeof(KD2AccessPointCtrl),
                         new PropertyMetadata(null));
         /// <summary>
-        /// Defaults to APType.Common when the host sets nothing.
+        /// Defaults to APType.READER_BUTTON_OUT when the host sets nothing.
         /// </summary>
         public static readonly DependencyProperty ApTypeProperty =
            DependencyProperty.Register("ApType",
                         typeof(APType),
                         typeof(KD2AccessPointCtrl),
-                        new PropertyMetadata(APType.Common));
+                        new PropertyMetadata(APType.READER_BUTTON_OUT));
 
         /// <summary>
         /// Lets the host lock the algorithm choice; enabled by default.

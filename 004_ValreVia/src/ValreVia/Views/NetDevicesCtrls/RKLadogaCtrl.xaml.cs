@@ -21,8 +21,8 @@ namespace ValreVia.Views.NetDevicesCtrls
         {
             // Requires the DataContext to be an RKLadogaVM; any other type leaves vm null and the
             // next line throws.
-            ViewModelsNetDevices.RKLadogaVM vm = this.DataContext as ViewModelsNetDevices.RKLadogaVM;
-            vm.AddWayCommand.Execute(e);
+            ValreVia.UI.Models.Objects.SU.RkLadogaVM vm = this.DataContext as ValreVia.UI.Models.Objects.SU.RkLadogaVM;
+            vm.AddDeviceCommand.Execute();
         }
     }
 }

@@ -1,7 +1,4 @@
 using Prism.Commands;
-using ValreVia.Configurator;
-using ValreVia.Infrastructure;
-using RubiconServer.Config.Devices;
 using System.Windows.Controls;
 
 namespace ValreVia.Views.NetDevicesCtrls

@@ -54,11 +54,11 @@ namespace ValreVia.Views.ScriptInstructions {
         /// </summary>
         private void onChange() {
             switch (ObjectType) {
-                case ConfigType.Region: {
+                case ConfigType.None: {
                     Action = 1312;
                     break;
                 }
-                case ConfigType.TC: {
+                case ConfigType.ZONE: {
                     if (InstructionType == InstructionType.Condition) {
                         Action = 1377;
                     }
@@ -79,7 +79,7 @@ namespace ValreVia.Views.ScriptInstructions {
                     }
                     break;
                 }
-                case ConfigType.VarOper: {
+                case ConfigType.VAR: {
                     // Changing to a variable target clears the variable and the argument variable
                     // type, so that ScriptValidator's ArgumentVarType rule fails until a type is
                     // picked.
@@ -199,7 +199,7 @@ namespace ValreVia.Views.ScriptInstructions {
             // A fresh instruction must exist before ObjectType is set, because the InstructionType
             // setter, reached later through Init, writes into it.
             InstructionInstance = new Instruction();
-            ObjectType = ConfigType.Region;
+            ObjectType = ConfigType.None;
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace ValreVia.Views.ScriptInstructions {
             ObjectType = getObjectType(instruction.Ndid.ID);
             InstructionType = instruction.Type;
             switch (ObjectType) {
-                case ConfigType.TC: {
+                case ConfigType.ZONE: {
                     Area = InstructionInstance.Ndid.ID;
                     Usecase = InstructionInstance.Usecase;
                     Action = InstructionInstance.Evcode;
@@ -226,7 +226,7 @@ namespace ValreVia.Views.ScriptInstructions {
                     Evcode = InstructionInstance.Evcode;
                     break;
                 }
-                case ConfigType.VarOper: {
+                case ConfigType.VAR: {
                     Action = InstructionInstance.Evcode;
                     // For variables, the high byte of the identifier holds the variable type and
                     // the low byte holds the number, e.g. 0x2A05 gives VarID 42 and VAR1 "5".
@@ -236,11 +236,11 @@ namespace ValreVia.Views.ScriptInstructions {
                     VAR1 = ((byte)InstructionInstance.Ndid.ID).ToString();
                     // A variable argument keeps only the low byte of NdidOper, and a constant
                     // argument is read from Argument.
-                    ArgumentValue = ArgType == ArgumentType.VarInteger ? ((byte) InstructionInstance.NdidOper.ID).ToString() : InstructionInstance.Argument.ToString();
+                    ArgumentValue = ArgType == ArgumentType.Varndid ? ((byte) InstructionInstance.NdidOper.ID).ToString() : InstructionInstance.Argument.ToString();
                     break;
                 }
-                case ConfigType.Region:
-                case ConfigType.Script: {
+                case ConfigType.None:
+                case ConfigType.SCRIPT: {
                     Action = InstructionInstance.Evcode;
                     Script = InstructionInstance.Ndid.ID;
                     ArgType = InstructionInstance.ArgType;
@@ -256,15 +256,15 @@ namespace ValreVia.Views.ScriptInstructions {
         /// checks come first, so a variable high byte inside them is never reached.
         /// </summary>
         private ConfigType getObjectType(ushort id) {
-            if (id >= 16384 && id <= 20479) return ConfigType.TC;
-            if (id >= 12289 && id <= 14335) return ConfigType.Script;
-            if (id == 0) return ConfigType.Region;
+            if (id >= 16384 && id <= 20479) return ConfigType.ZONE;
+            if (id >= 12289 && id <= 14335) return ConfigType.SCRIPT;
+            if (id == 0) return ConfigType.None;
             switch (id >> 8) {
                 case 42:
                 case 47:
                 case 56:
                     {
-                        return ConfigType.VarOper;
+                        return ConfigType.VAR;
                     }
                 default:
                     return ConfigType.TCO;
@@ -281,15 +281,15 @@ namespace ValreVia.Views.ScriptInstructions {
             // Action is copied for every kind, but the TCO branch then overwrites it with Evcode.
             InstructionInstance.Evcode = Action;
             switch (ObjectType) {
-                case ConfigType.TC: {
+                case ConfigType.ZONE: {
                     InstructionInstance.Ndid.ID = Area;
                     if (InstructionInstance.Type == InstructionType.Command) {
                         InstructionInstance.Usecase = Usecase;
                         // A command with no usecase takes a constant argument, and any other
                         // usecase takes an unsigned variable argument.
-                        InstructionInstance.ArgType = InstructionInstance.Usecase == TCUsecase.None
-                            ? ArgumentType.ConstInteger
-                            : ArgumentType.VarUInteger;
+                        InstructionInstance.ArgType = InstructionInstance.Usecase == TCUsecase.TC_UNDEFINED
+                            ? ArgumentType.Default
+                            : ArgumentType.Usecase;
                     }
 
                     result = new ValidationResult();
@@ -300,14 +300,14 @@ namespace ValreVia.Views.ScriptInstructions {
                     result = _tcoValidator.Validate(this);
                     break;
                 }
-                case ConfigType.VarOper: {
+                case ConfigType.VAR: {
                     InstructionInstance.ArgType = ArgType;
                     result = _varValidator.Validate(this);
                     if (result.IsValid) {
                         // The identifier is rebuilt as (VarID << 8) | VAR1. For example, VarID 47
                         // with VAR1 "3" gives 0x2F03.
                         InstructionInstance.Ndid.ID = (ushort) ((VarID << 8) | byte.Parse(VAR1));
-                        if (ArgType == ArgumentType.ConstInteger) {
+                        if (ArgType == ArgumentType.Default) {
                             // TryParse rejects empty, negative and over-range text, so only 0 to
                             // uint.MaxValue is stored.
                             if (uint.TryParse(ArgumentValue, out uint argument)) {
@@ -332,8 +332,8 @@ namespace ValreVia.Views.ScriptInstructions {
 
                     break;
                 }
-                case ConfigType.Script:
-                case ConfigType.Region: {
+                case ConfigType.SCRIPT:
+                case ConfigType.None: {
                     result = _scriptValidator.Validate(this);
                     if (result.IsValid) {
                         switch (Action) {
@@ -359,7 +359,7 @@ namespace ValreVia.Views.ScriptInstructions {
                             case 1314: {
                                 InstructionInstance.ArgType = ArgType;
                                 if (uint.TryParse(Label, out var label)) {
-                                    if (InstructionInstance.ArgType == ArgumentType.ConstInteger) {
+                                    if (InstructionInstance.ArgType == ArgumentType.Default) {
                                         InstructionInstance.Argument = label;
                                     }
                                     else {

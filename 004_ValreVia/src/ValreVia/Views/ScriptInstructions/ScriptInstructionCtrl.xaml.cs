@@ -34,7 +34,7 @@ namespace ValreVia.Views.ScriptInstructions {
                 nameof(ObjectType)
                 , typeof(ConfigType),
                 typeof(ScriptInstructionCtrl),
-                new PropertyMetadata(ConfigType.Region));
+                new PropertyMetadata(ConfigType.None));
 
         public ConfigType ObjectType {
             get => (ConfigType) GetValue(ObjectTypeProperty);

@@ -35,7 +35,7 @@ namespace ValreVia.Views.ScriptInstructions {
                 nameof(ObjectType)
                 , typeof(ConfigType),
                 typeof(TCOInstruction),
-                new PropertyMetadata(ConfigType.Region));
+                new PropertyMetadata(ConfigType.None));
 
         public ConfigType ObjectType {
             get => (ConfigType) GetValue(ObjectTypeProperty);

@@ -24,7 +24,7 @@ namespace ValreVia.Views.ScriptInstructions.Validators {
             
             RuleFor(v => v.ArgumentVarType)
                 .NotEqual((ushort)0)
-                .When(v => v.ArgType == ArgumentType.VarInteger)
+                .When(v => v.ArgType == ArgumentType.Varndid)
                 .WithMessage(ValidateErrors.VarArgumentError);
 
             // This rule has no condition and applies to every action.

@@ -7,9 +7,9 @@ namespace ValreVia.Views.ScriptInstructions.Validators
     /// Checks an InstructionView for a variable-assignment instruction; every rule runs, so one
     /// instance can report several messages.
     /// </summary>
-    class VARValidator : AbstractValidator<InstructionView>
+    partial class VARValidator : AbstractValidator<InstructionView>
     {
-        public VARValidator()
+        private void addVarInstructionRules()
         {
            // Zero means no variable is chosen.
            RuleFor(v => v.VarID).NotEqual((ushort)0).WithMessage(ValidateErrors.VarArgumentError);
@@ -24,14 +24,14 @@ namespace ValreVia.Views.ScriptInstructions.Validators
             // These three rules apply only when the argument is another variable; other argument
             // types skip them.
             RuleFor(v => v.ArgumentVarType).NotEqual((ushort)0)
-                                .When(v => v.ArgType == ArgumentType.Var, ApplyConditionTo.CurrentValidator)
+                                .When(v => v.ArgType == ArgumentType.Varndid, ApplyConditionTo.CurrentValidator)
                                 .WithMessage(ValidateErrors.VarArgumentError);
 
             RuleFor(v => v.ArgumentValue).NotEmpty()
-                                .When(v => v.ArgType == ArgumentType.Var, ApplyConditionTo.CurrentValidator)
+                                .When(v => v.ArgType == ArgumentType.Varndid, ApplyConditionTo.CurrentValidator)
                                 .WithMessage(ValidateErrors.AddressVarError);
             RuleFor(v => v.ArgumentValue).Matches(ValidateErrors.OnlyDigitRegExPattern)
-                                .When(v => v.ArgType == ArgumentType.Var, ApplyConditionTo.CurrentValidator)
+                                .When(v => v.ArgType == ArgumentType.Varndid, ApplyConditionTo.CurrentValidator)
                                 .WithMessage(ValidateErrors.ArgumentValueError);
 
             

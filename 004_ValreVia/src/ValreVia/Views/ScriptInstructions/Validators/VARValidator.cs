@@ -5,7 +5,7 @@ using RubiconServer.Enums.Script;
 using ValidationResult = FluentValidation.Results.ValidationResult;
 
 namespace ValreVia.Views.ScriptInstructions.Validators {
-    internal class VARValidator : AbstractValidator<InstructionView> {
+    internal partial class VARValidator : AbstractValidator<InstructionView> {
         public VARValidator() {
             // Matches passes on null, so NotNull is the rule that catches a missing value. The
             // pattern also accepts an empty string.
@@ -13,6 +13,8 @@ namespace ValreVia.Views.ScriptInstructions.Validators {
                 .Matches(ValidateErrors.OnlyDigitRegExPattern)
                 .NotNull()
                 .WithMessage(ValidateErrors.AddressVarError);
+            // The variable-instruction rules of VARValidator.2.cs belong to the same validator.
+            addVarInstructionRules();
         }
     }
 }

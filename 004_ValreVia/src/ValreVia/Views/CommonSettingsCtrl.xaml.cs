@@ -1,0 +1,37 @@
+using System.Windows;
+using System.Windows.Controls;
+using ValreVia.UI.Models;
+
+namespace ValreVia.Views
+{
+    /// <summary>
+    /// Editor of CommonSettingsVM (common panel settings); its DataContext is the object selected in the tree.
+    /// </summary>
+    public partial class CommonSettingsCtrl : UserControl
+    {
+        public CommonSettingsCtrl()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Typing in a text box or picking in a combo box marks the edited object as changed; changes
+        /// made by the program (a new DataContext) happen without the focus and are not counted.
+        /// </summary>
+        private void onEdited(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource is TextBox or ComboBox && ((UIElement)e.OriginalSource).IsKeyboardFocusWithin)
+                (DataContext as RubiconVisualObjectBase)?.RaiseChangesCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// A PasswordBox has no bindable password: each change is handed to the view model, which
+        /// keeps it as the panel's PIN when it is a number.
+        /// </summary>
+        private void password_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            (DataContext as CommonSettingsVM)?.PasswordChanged.Execute(password.Password);
+            (DataContext as RubiconVisualObjectBase)?.RaiseChangesCommand.Execute(null);
+        }
+    }
+}
