@@ -42,6 +42,7 @@ namespace AreasVisualGraph
 		{
 			Source = source;
 			Sink = sink;
+			Stroke = Brushes.Black;
 
 			// One 10x10 circle is reused and moved to the arrow's end each time the geometry is
 			// rebuilt.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace AreasVisualGraph
 {
@@ -28,7 +29,7 @@ namespace AreasVisualGraph
 				dc.UpdateChildren();
 		}
 
-		internal Vertex Vertex
+		public Vertex Vertex
 		{
 			get => (Vertex) GetValue(VertexProperty);
 			set => SetValue(VertexProperty, value);
@@ -63,6 +64,8 @@ namespace AreasVisualGraph
 		public DesignerCanvas()
 		{
 			AllowDrop = true;
+			// Without a background the empty parts of the canvas are not hit, so drops there never arrive.
+			Background = Brushes.Transparent;
 			RefreshCommand = new RoutedCommand();
 			var cb = new CommandBinding(RefreshCommand);
 			cb.CanExecute += Cb_CanExecute;
@@ -93,6 +96,8 @@ namespace AreasVisualGraph
 		public void UpdateChildren()
 		{
 			Children.Clear();
+			// The editor is reused across areas, so no vertex just leaves the canvas empty.
+			if (Vertex == null) return;
 
 			// The shown vertex becomes Base here, so ArrangeChildren places it in the middle.
 			Vertex.Type = VertexType.Base;

@@ -87,6 +87,8 @@ namespace AreasVisualGraph
 		{
 			Vertex = vertex;
 			AllowDrop = false;
+			// A framed name is the visible content; there is no style or template for this view.
+			Content = new Border { Background = Brushes.White, BorderBrush = Brushes.Black, BorderThickness = new Thickness(1), Padding = new Thickness(4), Child = new TextBlock { Text = vertex.DisplayName } };
 
 			MouseDown += VertexView_MouseDown;
 			// A high z-index keeps vertex views above the arrow lines.

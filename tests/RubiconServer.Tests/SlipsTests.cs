@@ -85,5 +85,14 @@ namespace RubiconServer.Tests
 
             Assert.Equal(FileUtils.FILEHEADERLEN, FileUtils.GetFileData(file, out _).Length - file.FileData.Length);
         }
+
+        [Fact]
+        public void Ladoga_SNID_gives_back_the_address_it_was_built_with()
+        {
+            var snid = new RunModule.LadogaSNID(7, 5, 2, RunModule.Protocol.LadogaDevTypes.PD_RK);
+
+            Assert.Equal(5, snid.Address);
+            Assert.Equal(2, snid.Element);
+        }
     }
 }
