@@ -1,15 +1,16 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Collections.Generic;
 using ResourceLibrary.Properties;
 using ValreVia.UI.Models.Objects;
-using RubiconServer.Structs;
 
 namespace ValreVia.UI.Models
 {
     internal class AdditionalParamsManager
     {
+        private readonly BinaryFormatter _binaryFormatter;
         private string path => Path.Combine(_ppk.CFG.SDCardPath,
             string.Format(Notifications.AddParamsFileNamePattern, _ppk.SerialNumber));
 
@@ -21,13 +22,14 @@ namespace ValreVia.UI.Models
 
         public AdditionalParamsManager(PPKVM ppk)
         {
+            _binaryFormatter = new BinaryFormatter();
             _ppk = ppk;
             try
             {
                 using (var fs = new FileStream(path, FileMode.OpenOrCreate))
                 {
                     if (fs.Length > 0)
-                        _addParams = deserialize(fs);
+                        _addParams = _binaryFormatter.Deserialize(fs) as Dictionary<long, Dictionary<string, object>>;
                     if (_addParams == null)
                         _addParams = new Dictionary<long, Dictionary<string, object>>();
 
@@ -71,7 +73,7 @@ namespace ValreVia.UI.Models
             {
                 using (var fs = new FileStream(path, FileMode.OpenOrCreate))
                 {
-                    serialize(fs, _addParams);
+                    _binaryFormatter.Serialize(fs, _addParams);
                 }
             }
             catch (Exception)
@@ -102,69 +104,6 @@ namespace ValreVia.UI.Models
                     addParams.Remove(paramName);
                 }
             }
-        }
-
-        // The side file holds strings, bools and SUVersion values (the only kinds the callers store),
-        // written with BinaryWriter: per id its parameters as name, kind byte and value. BinaryFormatter,
-        // which wrote this file before, is not available on .NET 10.
-        private const byte NULLVALUE = 0, STRINGVALUE = 1, BOOLVALUE = 2, SUVERSIONVALUE = 3;
-
-        private static void serialize(Stream stream, Dictionary<long, Dictionary<string, object>> addParams)
-        {
-            using var writer = new BinaryWriter(stream, System.Text.Encoding.UTF8, true);
-            writer.Write(addParams.Count);
-            foreach (var (id, values) in addParams)
-            {
-                writer.Write(id);
-                writer.Write(values.Count);
-                foreach (var (name, value) in values)
-                {
-                    writer.Write(name);
-                    switch (value)
-                    {
-                        case string str:
-                            writer.Write(STRINGVALUE);
-                            writer.Write(str);
-                            break;
-                        case bool b:
-                            writer.Write(BOOLVALUE);
-                            writer.Write(b);
-                            break;
-                        case SUVersion ver:
-                            writer.Write(SUVERSIONVALUE);
-                            writer.Write(ver.Version);
-                            writer.Write(ver.Build);
-                            writer.Write(ver.Time.Ticks);
-                            break;
-                        default:
-                            writer.Write(NULLVALUE);
-                            break;
-                    }
-                }
-            }
-        }
-
-        private static Dictionary<long, Dictionary<string, object>> deserialize(Stream stream)
-        {
-            using var reader = new BinaryReader(stream, System.Text.Encoding.UTF8, true);
-            var addParams = new Dictionary<long, Dictionary<string, object>>();
-            for (int i = reader.ReadInt32(); i > 0; i--)
-            {
-                var values = new Dictionary<string, object>();
-                addParams[reader.ReadInt64()] = values;
-                for (int j = reader.ReadInt32(); j > 0; j--)
-                {
-                    var name = reader.ReadString();
-                    values[name] = reader.ReadByte() switch
-                    {
-                        STRINGVALUE => reader.ReadString(),
-                        BOOLVALUE => reader.ReadBoolean(),
-                        SUVERSIONVALUE => new SUVersion { Version = reader.ReadUInt32(), Build = reader.ReadUInt32(), Time = new DateTime(reader.ReadInt64()) },
-                        _ => null,
-                    };
-                }
-            }
-            return addParams;
         }
     }
 }
