@@ -94,6 +94,8 @@ namespace ValreVia.UI
             ViewModelLocationProvider
                 .Register<RubiconServerControls.Views.Dialogs.AddTCOWindow, 
                     ViewModels.AddTCOWindowViewModel>();
+            ViewModelLocationProvider
+                .Register<RubiconServerControls.Views.Dialogs.ChangeVersionDialog, ValreVia.ViewModels.ChangeVersionDialogViewModel>();
         }
 
 

@@ -149,7 +149,7 @@ namespace ValreVia.UI.Helpers {
         }
 
         public static void ShowConfigurationStatuses(UI.Models.Objects.PPKVM ppkvm, List<RequestedStatus> statuses) {
-
+            ppkvm.ShowConfigurationStatuses(statuses);
         }
         internal static void FillTCORequests(ICollection<RequestStruct> list, Area area, SNID areaSnid) {
             foreach(TCO tco in area.TCOs) {

@@ -346,9 +346,19 @@ namespace ValreVia.UI.Models
             }
         }
 
+        /// <summary>
+        /// Settings of the address device of an address TCO: the device on the same wire (line) and
+        /// address of the panel or KA2 the TCO belongs to, opened and stored by its wire.
+        /// </summary>
         private void showAUSettings()
         {
-
+            if (!CFG.ID.IsAddrAnalogTCO()) return;
+            var ppk = TreeHelper.GetPPK(PPKId);
+            var wires = CFG.DeviceID.DeviceType == NetDevType.KA2
+                ? ppk.RS485.Children.OfType<Objects.SU.KA2VM>().FirstOrDefault(k => k.CFG.HID.Equals(CFG.DeviceID))?.AddressWires
+                : ppk.AddressWires;
+            var wire = CFG.ID.AddrGetLineNumber() == 1 ? wires?.Wire1 : wires?.Wire2;
+            wire?.ShowSettingsCommand.Execute(wire.AUDevices.FirstOrDefault(a => a.Address == Address));
         }
 
         void usecaseCtrl_Checked()

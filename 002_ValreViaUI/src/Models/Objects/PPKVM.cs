@@ -41,7 +41,7 @@ namespace ValreVia.UI.Models.Objects
 
         private DelegateCommand _syncTime;
 
-        private DelegateCommand _changeVersionCommand;
+        private DelegateCommand<PPKType?> _changeVersionCommand;
 
         private DelegateCommand _setDefaultNameCommand;
 
@@ -236,12 +236,12 @@ namespace ValreVia.UI.Models.Objects
             }
         }
 
-        public DelegateCommand ChangeVersionCommand
+        public DelegateCommand<PPKType?> ChangeVersionCommand
         {
             get
             {
                 return _changeVersionCommand ??
-                       (_changeVersionCommand = new DelegateCommand(changeVersion));
+                       (_changeVersionCommand = new DelegateCommand<PPKType?>(changeVersion));
             }
         }
 
@@ -760,8 +760,16 @@ namespace ValreVia.UI.Models.Objects
 
         private void setDefaultName() => Name = CFG.DefaultName;
 
-        private void changeVersion()
+        // смена типа прибора: только если конфигурация помещается в пределы нового типа
+        private void changeVersion(PPKType? version)
         {
+            if (version == null || version == Version) return;
+            DialogWindowService.ShowChangeVersionDialog(version.Value, Counter.Calculate, res =>
+            {
+                if (res.Result != Prism.Services.Dialogs.ButtonResult.OK) return;
+                Version = version.Value;
+                IPCFG.PPKVersion = version.Value;
+            });
         }
 
         //взять настройки из настроек ip устройства
