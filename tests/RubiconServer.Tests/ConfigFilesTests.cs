@@ -36,7 +36,7 @@ namespace RubiconServer.Tests
         {
             var area = new Area(0x4001) { Name = "Склад" };
             area.AddTCO(new TCO(TCOType.SYS_INPUT) { ID = 0x2801 });
-            area.AddTCO(new TCO(TCOType.SYS_OUTPUT) { ID = 0x2201 });
+            area.AddTCO(new TCO(TCOType.SYS_OUTPUT) { ID = 0x2201, Usecase = TCUsecase.RELAY_AVT });
             var script = new Script(1) { Name = "Пуск" };
             script.Instructions.Add(new Instruction { Type = InstructionType.Command, Evcode = 0x21 });
             var sms = new SMSCommands();
@@ -113,6 +113,7 @@ namespace RubiconServer.Tests
             var area = ((AreaFile)read["4001.rcf"]).ConfigObject;
             Assert.Equal("Склад", area.Name);
             Assert.Equal(new ushort[] { 0x2801, 0x2201 }, area.TCOs.Select(t => t.ID));
+            Assert.Equal(TCUsecase.RELAY_AVT, area.TCOs.Last().Usecase); // a use case 003 got for the editor
             Assert.Equal(new[] { "Иванов", "Петров" }, ((UserDBFile)read["1040.rcf"]).Users.Select(u => u.Name));
             var device = ((NetDevFile)read["5001.rcf"]).ConfigObject;
             Assert.IsType<SKIU02>(device);

@@ -14,6 +14,9 @@ namespace RubiconServer.Tests
         public void MembersOfferedInListsHaveTheirOwnText()
         {
             Assert.False(string.IsNullOrEmpty(ReaderInterface.Rs485.GetString()));
+            Assert.False(string.IsNullOrEmpty(ReaderInterface.Wiegand44.GetString()));
+            // The use-case filter lists every TCUsecase member.
+            Assert.All(System.Enum.GetValues<TCUsecase>(), uc => Assert.DoesNotContain("Неизвестная", uc.GetString()));
             Assert.False(string.IsNullOrEmpty(ConfigType.Ladoga_zones.GetString()));
             var unknown = ((BusterMode)0xFF).GetString();
             Assert.NotEqual(unknown, BusterMode.OnTamper.GetString());

@@ -238,6 +238,12 @@ namespace RubiconServer.Extensions
                     return "Выход \"На охране\"";
                 case TCUsecase.ALL:
                     return "Все";
+                case TCUsecase.TC_UNDEFINED:
+                    return "Не задано";
+                case TCUsecase.FAILURE_AU:
+                    return "Неисправность АУ";
+                case TCUsecase.TCO_SCRIPT:
+                    return "Ссылка на скрипт";
                 case TCUsecase.RELAY:
                     return "Выход \"Реле\"";
                 case TCUsecase.START_OTV:
