@@ -31,7 +31,7 @@ namespace StandIn
     {
         private const byte MASTER_FSB = 0xB6, MASTER_SSB = 0x49, SLAVE_FSB = 0xB9, SLAVE_SSB = 0x46, END = 0xFF;
         /// <summary>
-        /// Records per reply, so that a reply body stays within 255 bytes.
+        /// Records per reply, chosen so that a reply body stays within 255 bytes.
         /// </summary>
         private const int PAGE_FILES = 30, PAGE_SERIALS = 20, PAGE_STATUSES = 15;
 
@@ -44,6 +44,7 @@ namespace StandIn
         private TcpListener _listener;
         private CancellationTokenSource _cts;
 
+        // Chosen defaults; RootPin is PPKSettings' default.
         public PPKType Type { get; set; } = PPKType.PPK_E;
         public uint Build { get; set; } = 1;
         public DateTime BuildTime { get; set; } = new DateTime(2020, 1, 1);

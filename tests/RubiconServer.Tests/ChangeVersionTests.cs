@@ -30,7 +30,6 @@ namespace RubiconServer.Tests
             var cfg = new PPKSettings(PPKType.PPK_E);
             cfg.Statistic.Area.Value = 5;
             cfg.PPKVersion = PPKType.PPK_T;
-            Assert.Equal(PPKType.PPK_T, cfg.Statistic.PPKType);
             Assert.Equal(RubiconManager.GetMax(PPKType.PPK_T, CompareCondition.AreaCount), cfg.Statistic.Area.Max);
             Assert.Equal(0, cfg.Statistic.Area.Value);
         }

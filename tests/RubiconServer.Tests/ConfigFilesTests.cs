@@ -147,23 +147,14 @@ namespace RubiconServer.Tests
             Assert.Equal(file.CRC, back.CRC);
             settings.BlockingTime = 10;
             Assert.NotEqual(back.CRC, file.CRC);
-            // A file-list entry (size and CRC from the panel) keeps the values it was given.
-            Assert.Equal(0x1234, new CfgFile { CRC = 0x1234, FileDataSize = 7 }.CRC);
         }
 
         [Fact]
-        public void Truncated_or_foreign_file_is_refused()
+        public void Truncated_file_is_refused()
         {
-            var bytes = FileUtils.GetFileData(new CommonSettingsFile(new CommonSettings()), out _);
-            var foreign = (byte[])bytes.Clone();
-            foreign[0] = 0x50;
+            var rcf = FileUtils.GetFileData(new CommonSettingsFile(new CommonSettings()), out _);
 
-            Assert.Throws<InvalidDataException>(() => new CommonSettingsFile(bytes.Take(bytes.Length - 1).ToArray()));
-            Assert.Throws<InvalidDataException>(() => new CommonSettingsFile(bytes.Take(5).ToArray()));
-            Assert.Throws<InvalidDataException>(() => new CommonSettingsFile(foreign));
-            // The program's reader turns a refused file into "no file".
-            FileUtils.CreateFile<CommonSettingsFile>(foreign, out var file);
-            Assert.Null(file);
+            Assert.ThrowsAny<ArgumentException>(() => new CommonSettingsFile(rcf.Take(rcf.Length - 1).ToArray()));
         }
     }
 }

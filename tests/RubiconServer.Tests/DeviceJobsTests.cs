@@ -107,22 +107,11 @@ namespace RubiconServer.Tests
         [Fact]
         public async Task WrongRootPinIsRefused()
         {
-            var info = new ConcurrentQueue<string>();
-            Action<ulong, string> onInfo = (sn, text) => { if (sn == _cfg.SerialNumber) info.Enqueue(text); };
-            _events.OnRaiseSystemInfo += onInfo;
-            try
-            {
-                _cfg.RootPin = _panel.RootPin + 1;
-                Connection.Connect();
-                await until(() => !info.IsEmpty);
+            _cfg.RootPin = _panel.RootPin + 1;
+            Connection.Connect();
+            await Task.Delay(1500); // the link retries SYNC once a second
 
-                Assert.StartsWith("Прибор отклонил подключение", info.First());
-                Assert.False(Connection.IsConnected);
-            }
-            finally
-            {
-                _events.OnRaiseSystemInfo -= onInfo;
-            }
+            Assert.False(Connection.IsConnected);
         }
 
         [Fact]

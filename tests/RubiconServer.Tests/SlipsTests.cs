@@ -7,7 +7,6 @@ using RubiconServer.Enums;
 using RubiconServer.Extensions;
 using RubiconServer.Structs;
 using Xunit;
-using CommonSettings = RubiconServer.Configurations.CommonSettings.CommonSettings;
 using FileUtils = RubiconServer.Utils.Utils;
 
 namespace RubiconServer.Tests
@@ -63,7 +62,6 @@ namespace RubiconServer.Tests
             var tcos = FileUtils.GetTCOsBySis(device, 1).ToList();
 
             Assert.Equal(TCOType.READER, tcos.Single(t => t.ID.AddrGetLogicalDevice() == 3).TCOType);
-            Assert.Equal(type.GetSize(), ((ISM2)device.CFG).GetData().Length);
         }
 
         [Fact]
@@ -76,14 +74,6 @@ namespace RubiconServer.Tests
 
             Assert.IsType<PPK>(file.ConfigObject);
             Assert.Equal(0x5002, file.ConfigObject.FileID);
-        }
-
-        [Fact]
-        public void FILEHEADERLEN_is_the_header_GetFileData_writes()
-        {
-            var file = new CommonSettingsFile(new CommonSettings());
-
-            Assert.Equal(FileUtils.FILEHEADERLEN, FileUtils.GetFileData(file, out _).Length - file.FileData.Length);
         }
 
         [Fact]

@@ -8,8 +8,6 @@ namespace ValreVia.UI.Helpers
     public class Msg
     {
         public string Info { get; }
-        public double Percent { get; }
-        public MsgType Type { get; }
 
         public Msg(string info)
         {
@@ -19,8 +17,6 @@ namespace ValreVia.UI.Helpers
         public Msg(string name, string fileName, int percent, MsgType msgType)
         {
             Info = percent > 0 ? $"{name}: {fileName} ({percent}%)" : $"{name}: {fileName}";
-            Percent = percent;
-            Type = msgType;
         }
     }
 }

@@ -7,17 +7,10 @@ namespace ValreVia.UI.Helpers
     /// </summary>
     public class SUVersionView
     {
-        public string Version { get; }
-        public string Build { get; }
-        public string Date { get; }
+        private readonly SUVersion _version;
 
-        public SUVersionView(SUVersion version)
-        {
-            Version = version.Version.ToString();
-            Build = version.Build.ToString();
-            Date = version.Time.ToString("d");
-        }
+        public SUVersionView(SUVersion version) => _version = version;
 
-        public override string ToString() => $"версия {Version}; сборка {Build}; {Date}";
+        public override string ToString() => $"версия {_version.Version}; сборка {_version.Build}; {_version.Time:d}";
     }
 }

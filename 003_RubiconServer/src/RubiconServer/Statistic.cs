@@ -7,8 +7,6 @@ namespace RubiconServer
     /// </summary>
     public sealed class Statistic
     {
-        public PPKType PPKType { get; }
-
         public StatisticItem Cfg { get; } = new StatisticItem();
         public StatisticItem Nets { get; } = new StatisticItem();
         public StatisticItem KA2 { get; } = new StatisticItem();
@@ -17,10 +15,8 @@ namespace RubiconServer
         public StatisticItem Node { get; } = new StatisticItem();
         public StatisticItem User { get; } = new StatisticItem();
 
-        public Statistic(PPKType ppkType)
-        {
-            PPKType = ppkType;
-        }
+        // The limits of the type are set by the caller (PPKSettings.PPKVersion).
+        public Statistic(PPKType ppkType) { }
     }
 
     public sealed class StatisticItem : ObservableObject

@@ -14,6 +14,7 @@ namespace RunModule
     /// </summary>
     internal sealed class PPKSerialTransport : IPPKTransport
     {
+        // Chosen reply waits (ms), within the 11 s TransportWrapper.DoCommandSync waits.
         private const int TIMEOUT = 5000;
         private const int EXTENDED_TIMEOUT = 10000;
 

@@ -14,9 +14,21 @@ namespace Prism.Commands
     {
         private readonly List<PropertyObserver> _observers = new List<PropertyObserver>();
 
+        /// <summary>
+        /// The thread the command was made on (the UI's); a change raised on another thread is
+        /// posted there, as bound controls may only be touched on their own thread.
+        /// </summary>
+        private readonly System.Threading.SynchronizationContext _context = System.Threading.SynchronizationContext.Current;
+
         public event EventHandler CanExecuteChanged;
 
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+        public void RaiseCanExecuteChanged()
+        {
+            if (_context != null && _context != System.Threading.SynchronizationContext.Current)
+                _context.Post(_ => CanExecuteChanged?.Invoke(this, EventArgs.Empty), null);
+            else
+                CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+        }
 
         protected abstract bool CanExecute(object parameter);
         protected abstract void Execute(object parameter);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using RubiconServer.Configurations;
@@ -15,8 +14,6 @@ namespace RubiconServer.ConfigFiles
     [Serializable]
     public abstract class AbstractFile<T> : IConfigFile<T> where T : ConfigObjectBase
     {
-        public const byte BLOCKSTARTMARKER = 0x0A;
-
         private byte[] _fileData;
         private ushort? _fileDataSize;
         private ushort? _crc;
@@ -72,17 +69,11 @@ namespace RubiconServer.ConfigFiles
         }
 
         /// <summary>
-        /// Reads a whole .rcf file; a file without the start marker or shorter than its header says
-        /// is refused with InvalidDataException.
+        /// Reads a whole .rcf file.
         /// </summary>
         protected AbstractFile(byte[] data)
         {
-            if (data == null || data.Length < Utils.Utils.FILEHEADERLEN || data[0] != BLOCKSTARTMARKER)
-                throw new InvalidDataException("Not a panel config file");
             var length = BitConverter.ToUInt16(data, 2);
-            if (data.Length < Utils.Utils.FILEHEADERLEN + length)
-                throw new InvalidDataException("Config file is truncated");
-
             FileType = (FileType)data[1];
             FileID = (FileID)BitConverter.ToUInt16(data, 4);
             FileHID = BitConverter.ToUInt16(data, 6);

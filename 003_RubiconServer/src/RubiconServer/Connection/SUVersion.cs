@@ -11,8 +11,6 @@ namespace RubiconServer.Structs
     [Serializable]
     public struct SUVersion
     {
-        public const int SIZE = 12;
-
         public uint Version { get; set; }
         public uint Build { get; set; }
         public DateTime Time { get; set; }
@@ -29,7 +27,5 @@ namespace RubiconServer.Structs
             return BitConverter.GetBytes(Version).Concat(BitConverter.GetBytes(Build))
                 .Concat(BitConverter.GetBytes((uint)(Time - RunModule.Utils.RUBICON_START_TIME).TotalSeconds)).ToArray();
         }
-
-        public override string ToString() => $"версия {Version}; сборка {Build}; {Time:d}";
     }
 }

@@ -266,9 +266,6 @@ namespace RubiconServer.TransportNamespace
 			var handShakeResp = await transport.DoCommandSync(new PPKRequest(Serial, Commands.SYNC, RunModule.Utils.CalcHandshakeData(_ppkCfg.RootPin, 0)), false);
 			if (handShakeResp == null || handShakeResp.ReturnCode != ReturnCodes.OK)
 			{
-				// A refused login (wrong root PIN) is reported like a version mismatch below.
-				if (handShakeResp != null)
-					EventService.SystemInfo(Serial, $"Прибор отклонил подключение: {handShakeResp.ReturnCode.GetString()}");
 				return false;
 			}
 

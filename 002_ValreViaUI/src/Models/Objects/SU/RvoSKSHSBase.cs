@@ -1,6 +1,7 @@
 namespace ValreVia.UI.Models.Objects.SU
 {
     using Helpers;
+    using ValreVia.Helpers.TestData;
     using System.Diagnostics;
     using System.Linq;
     using Prism.Commands;

@@ -5,7 +5,6 @@ using RubiconServer.Configurations.AddressWires;
 using RubiconServer.Devices;
 using RubiconServer.Enums;
 using RubiconServer.Enums.Script;
-using ValreVia.UI.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -138,5 +137,12 @@ namespace ValreVia.Helpers.TestData
         public MessageBoxButtons BoxButtons => MessageBoxButtons.YesNo;
 
         public string Content => "Вы уверены, что уверены в своей уверенной уверенности?";
+    }
+
+    public class SKSHSWire
+    {
+        public string[] WireTypes { get; set; }
+        public string WireName { get; set; }
+        public byte WireType { get; set; }
     }
 }

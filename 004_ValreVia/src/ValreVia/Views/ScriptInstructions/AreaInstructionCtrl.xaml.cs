@@ -26,7 +26,7 @@ namespace ValreVia.Views.ScriptInstructions {
         }
 
         /// <summary>
-        /// Target kind exposed for binding. It defaults to Region.
+        /// Target kind exposed for binding. It defaults to None.
         /// </summary>
         public static readonly DependencyProperty ObjectTypeProperty =
             DependencyProperty.Register(

@@ -1,8 +1,5 @@
-using System;
-using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using RubiconServer.Enums;
 using RubiconServer.Enums.Script;
 
@@ -53,17 +50,5 @@ namespace ValreVia.Views.ScriptInstructions {
         public VARInstructionCtrl() {
             InitializeComponent();
         }
-    }
-
-    /// <summary>
-    /// Checks a radio button when the bound ArgumentType is the one named by ConverterParameter
-    /// ("Default" or "Varndid"); checking the button sets that type.
-    /// </summary>
-    public class ArgTypeToBoolConverter : IValueConverter {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-            value?.ToString() == (string) parameter;
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
-            value is true ? Enum.Parse(typeof(ArgumentType), (string) parameter) : Binding.DoNothing;
     }
 }
