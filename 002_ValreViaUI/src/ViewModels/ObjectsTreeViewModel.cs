@@ -85,10 +85,10 @@ namespace ValreVia.UI.ViewModels
         /// re-evaluated when Selected changes.
         /// </summary>
         public DelegateCommand ReadConfiguration => _readConfiguration ?? 
-            (_readConfiguration = new DelegateCommand(readConfiguration, connected).ObservesProperty(() => Selected));
+            (_readConfiguration = new DelegateCommand(readConfiguration, connected).ObservesProperty(() => Selected).ObservesProperty(() => Selected.Connected));
 
         public DelegateCommand WriteConfiguration => _writeConfiguration ?? 
-            (_writeConfiguration = new DelegateCommand(writeConfiguration, connected).ObservesProperty(() => Selected));
+            (_writeConfiguration = new DelegateCommand(writeConfiguration, connected).ObservesProperty(() => Selected).ObservesProperty(() => Selected.Connected));
 
         public DelegateCommand<bool?> OnAppExit => _onAppExit ?? (_onAppExit = new DelegateCommand<bool?>(onAppExit));
 

@@ -123,7 +123,7 @@ namespace ValreVia.UI.ViewModels
                     DialogWindowService.ShowConfirmDialog(Notifications.DocumentationNotFound, null, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                     return;
                 }
-                Process.Start(files[0]);
+                Process.Start(new ProcessStartInfo(files[0]) { UseShellExecute = true });
             }
             catch
             {

@@ -133,7 +133,7 @@ namespace ValreVia.UI.Models.Objects
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpKD2);
+            Process.Start(new ProcessStartInfo(Notifications.HelpKD2) { UseShellExecute = true });
         }
 
         #endregion

@@ -16,7 +16,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpBIS01);
+            Process.Start(new ProcessStartInfo(Notifications.HelpBIS01) { UseShellExecute = true });
         }
     }
 }

@@ -22,7 +22,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpBISR);
+            Process.Start(new ProcessStartInfo(Notifications.HelpBISR) { UseShellExecute = true });
         }
     }
 }

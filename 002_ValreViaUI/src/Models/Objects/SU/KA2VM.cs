@@ -80,7 +80,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpKA2);
+            Process.Start(new ProcessStartInfo(Notifications.HelpKA2) { UseShellExecute = true });
         }
 
         protected override void OnUpdate()

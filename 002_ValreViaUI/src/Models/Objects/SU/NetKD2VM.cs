@@ -16,7 +16,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpKD2);
+            Process.Start(new ProcessStartInfo(Notifications.HelpKD2) { UseShellExecute = true });
         }
 
         private void init()

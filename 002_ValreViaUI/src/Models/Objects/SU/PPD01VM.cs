@@ -21,7 +21,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpPPD);
+            Process.Start(new ProcessStartInfo(Notifications.HelpPPD) { UseShellExecute = true });
         }
     }
 }

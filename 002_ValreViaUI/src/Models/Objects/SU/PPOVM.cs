@@ -21,7 +21,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpPPO);
+            Process.Start(new ProcessStartInfo(Notifications.HelpPPO) { UseShellExecute = true });
         }
     }
 }

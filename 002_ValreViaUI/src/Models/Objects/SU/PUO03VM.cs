@@ -55,7 +55,7 @@ namespace ValreVia.UI.Models.Objects.SU
             }
 
             
-            Process.Start(help);
+            Process.Start(new ProcessStartInfo(help) { UseShellExecute = true });
         }
     }
 }

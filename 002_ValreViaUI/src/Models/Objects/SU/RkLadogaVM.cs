@@ -199,7 +199,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            System.Diagnostics.Process.Start(Notifications.HelpLadoga);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Notifications.HelpLadoga) { UseShellExecute = true });
         }
 
        

@@ -63,7 +63,7 @@ namespace ValreVia.UI.Models.Objects.SU
                     break;
             }
 
-            Process.Start(url);
+            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
         }
 
         #endregion Методы

@@ -21,7 +21,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpSKUP);
+            Process.Start(new ProcessStartInfo(Notifications.HelpSKUP) { UseShellExecute = true });
         }
     }
 }

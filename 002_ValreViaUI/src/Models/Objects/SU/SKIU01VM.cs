@@ -34,7 +34,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpSKIU01);
+            Process.Start(new ProcessStartInfo(Notifications.HelpSKIU01) { UseShellExecute = true });
         }
     }
 }

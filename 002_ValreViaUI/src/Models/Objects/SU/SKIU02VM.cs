@@ -42,7 +42,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         public override void GetHelp()
         {
-            Process.Start(Notifications.HelpSKIU02);
+            Process.Start(new ProcessStartInfo(Notifications.HelpSKIU02) { UseShellExecute = true });
         }
     }
 }

@@ -51,7 +51,7 @@ namespace ValreVia.UI.Models.Objects.SU
             _cfg.SaveRelays();
         }
 
-        public override void GetHelp() => Process.Start(Notifications.HelpSKIU06);
+        public override void GetHelp() => Process.Start(new ProcessStartInfo(Notifications.HelpSKIU06) { UseShellExecute = true });
 
         #endregion Методы
     }

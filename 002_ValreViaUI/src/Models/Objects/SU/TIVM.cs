@@ -73,7 +73,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         #region Методы
 
-        public override void GetHelp() => Process.Start(Notifications.HelpTI);
+        public override void GetHelp() => Process.Start(new ProcessStartInfo(Notifications.HelpTI) { UseShellExecute = true });
 
         #endregion Методы
     }
