@@ -295,7 +295,7 @@ namespace ValreVia.UI.Models
         {
             if (!CanDelete) { return false; }
             var result = true;
-            DialogWindowService.ShowConfirmDialog(Notifications.ReadWarning, res =>
+            DialogWindowService.ShowConfirmDialog(Notifications.RemoveWarning, res =>
             {
                 result = res.Result is Prism.Services.Dialogs.ButtonResult.Yes or Prism.Services.Dialogs.ButtonResult.OK;
             }, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
