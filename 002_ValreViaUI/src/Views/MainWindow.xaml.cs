@@ -24,6 +24,17 @@ public partial class MainWindow : Window
         e.Cancel = vm.GetCanClose();
     }
 
+    /// <summary>
+    /// Typing in a text box or picking in a combo box of the editor marks the selected object as
+    /// changed; changes made by the program (a new DataContext) happen without the focus and are
+    /// not counted.
+    /// </summary>
+    private void editor_OnEdited(object sender, RoutedEventArgs e)
+    {
+        if (e.OriginalSource is System.Windows.Controls.TextBox or System.Windows.Controls.ComboBox && ((UIElement)e.OriginalSource).IsKeyboardFocusWithin)
+            ((ObjectsTreeViewModel)objectsTree.DataContext).Selected?.RaiseChangesCommand.Execute(null);
+    }
+
     private void Thumb_OnDragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
     {
         var actualHeight = ScrollViewer.ActualHeight;

@@ -15,16 +15,6 @@ namespace ValreVia.Views
         }
 
         /// <summary>
-        /// Typing in a text box or picking in a combo box marks the edited object as changed; changes
-        /// made by the program (a new DataContext) happen without the focus and are not counted.
-        /// </summary>
-        private void onEdited(object sender, RoutedEventArgs e)
-        {
-            if (e.OriginalSource is TextBox or ComboBox && ((UIElement)e.OriginalSource).IsKeyboardFocusWithin)
-                (DataContext as RubiconVisualObjectBase)?.RaiseChangesCommand.Execute(null);
-        }
-
-        /// <summary>
         /// A PasswordBox has no bindable password: each change is handed to the view model, which
         /// keeps it as the panel's PIN when it is a number.
         /// </summary>

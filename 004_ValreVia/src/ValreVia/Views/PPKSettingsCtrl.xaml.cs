@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 using ValreVia.UI.Models;
 
@@ -12,16 +11,6 @@ namespace ValreVia.Views
         public PPKSettingsCtrl()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Typing in a text box or picking in a combo box marks the edited object as changed; changes
-        /// made by the program (a new DataContext) happen without the focus and are not counted.
-        /// </summary>
-        private void onEdited(object sender, RoutedEventArgs e)
-        {
-            if (e.OriginalSource is TextBox or ComboBox && ((UIElement)e.OriginalSource).IsKeyboardFocusWithin)
-                (DataContext as RubiconVisualObjectBase)?.RaiseChangesCommand.Execute(null);
         }
     }
 }
