@@ -62,9 +62,12 @@ namespace ValreVia.UI.Models
             }
 
             BusyFlag = true;
-            await RubiconConnection.RemoveConfiguration(FileID);
+            await removeFromPanel();
             BusyFlag = false;
         }
+
+        /// <summary>The panel command that removes this object's configuration.</summary>
+        protected virtual System.Threading.Tasks.Task<ICmdResponce> removeFromPanel() => RubiconConnection.RemoveConfiguration(FileID);
 
         public override void Delete()
         {

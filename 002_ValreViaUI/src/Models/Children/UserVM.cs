@@ -120,28 +120,8 @@ namespace ValreVia.UI.Models.Children
             StateContext.ChangeState(ObjectState.SAVED_WRITED);
         }
 
-        /// <summary>Удаляет пользователя из прибора (после подтверждения)</summary>
-        protected override async void RemoveConfiguration()
-        {
-            if (BusyFlag)
-            {
-                return;
-            }
-
-            bool result = false;
-            DialogWindowService.ShowConfirmDialog(string.Format(Notifications.DeleteFromPPKPattern, Name),
-                                                  res => result = res.Result == ButtonResult.Yes,
-                                                  System.Windows.Forms.MessageBoxButtons.YesNo,
-                                                  System.Windows.Forms.MessageBoxIcon.Warning);
-            if (!result)
-            {
-                return;
-            }
-
-            BusyFlag = true;
-            await RubiconConnection.DeleteUser(CFG);
-            BusyFlag = false;
-        }
+        /// <summary>Удаляет пользователя из прибора: пользователи лежат в общей базе, а не в своем файле</summary>
+        protected override Task<ICmdResponce> removeFromPanel() => RubiconConnection.DeleteUser(CFG);
 
         /// <summary>
         /// Removes the user from the tree; UsersVM then rewrites the database without it. The database
