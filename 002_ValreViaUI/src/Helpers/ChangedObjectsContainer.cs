@@ -114,23 +114,11 @@ namespace ValreVia.UI.Helpers
 
         public void SaveChanges()
         {
-            // Removal is deferred until after the loop because changing the dictionary while
-            // enumerating its keys would throw.
-            var ppks = _objects.Select(pair => pair.Key);
-            foreach (var ppk in ppks)
+            // The keys are copied first because SaveChanges(Guid) removes each entry it saves.
+            foreach (var ppk in _objects.Keys.ToList())
             {
-                foreach (var obj in _objects[ppk])
-                {
-                    obj.ApplyChanges();
-                }
-
-                // Only objects implementing IGetConfig reach the save; the others get ApplyChanges
-                // but are then cleared.
-                ConfigManager.Save(ppk, _objects[ppk].OfType<IGetConfig>()
-                    .Select(c => c.Config));
+                SaveChanges(ppk);
             }
-
-            _objects.Clear();
         }
 
         public void SaveChanges<T>(Guid ppk)

@@ -202,10 +202,11 @@ namespace ValreVia.UI.Helpers
         }
 
         /// <summary>
-        /// Clears the two lookups and the visible tree together so they stay consistent.
+        /// Clears the two lookups, the visible tree and the unsaved objects together so they stay consistent.
         /// </summary>
         public static void Clear()
         {
+            App.ChangedObjects.Clear();
             _ppks.Clear();
             _kd2Collection.Clear();
             RubiconObjects.Clear();
@@ -267,9 +268,9 @@ namespace ValreVia.UI.Helpers
             RubiconObjects.Remove(obj);
         }
 
-        public static void AddTCO(Guid ppkId, Action<IDialogResult> onTcoWindowClosed, TCOSelectMode tcoSelectMode)
+        public static void AddTCO(Guid ppkId, Action<IDialogResult> onTcoWindowClosed, TCOSelectMode tcoSelectMode, Guid areaId = default)
         {
-            DialogWindowService.ShowAddTcoWindow(ppkId, onTcoWindowClosed, tcoSelectMode);
+            DialogWindowService.ShowAddTcoWindow(ppkId, onTcoWindowClosed, tcoSelectMode, areaId);
         }
 
         /// <summary>

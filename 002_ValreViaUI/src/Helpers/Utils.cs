@@ -97,16 +97,15 @@ namespace ValreVia.UI.Helpers {
                 var fName = System.IO.Path.GetFileName(dir);
                 if(fName == null) continue;
                 if(ppkRx.IsMatch(fName)) {
-                    // The id is read from the fourth character on, so this assumes a prefix three
-                    // characters long. A digit run too large for uint fails TryParse and is
+                    // The id follows the prefix. A digit run too large for uint fails TryParse and is
                     // dropped.
-                    if(uint.TryParse(fName.Substring(3, fName.Length - 3), out uint result)) ppkIds.Add(result);
+                    if(uint.TryParse(fName.Substring(ResourceLibrary.Properties.Notifications.FolderName.Length), out uint result)) ppkIds.Add(result);
                     // A name that matches the panel pattern is never tested against the KD2
                     // pattern.
                     continue;
                 }
                 // KD2 ids must fit in ushort; larger numbers, such as 70000, are silently dropped.
-                if(kd2rx.IsMatch(fName) && ushort.TryParse(fName.Substring(3, fName.Length - 3), out ushort kd2result)) kd2ids.Add(kd2result);
+                if(kd2rx.IsMatch(fName) && ushort.TryParse(fName.Substring(ResourceLibrary.Properties.Notifications.KD2FolderName.Length), out ushort kd2result)) kd2ids.Add(kd2result);
             }
             return Tuple.Create(ppkIds.AsEnumerable(), kd2ids.AsEnumerable());
         }

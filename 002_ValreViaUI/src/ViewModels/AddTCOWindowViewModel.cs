@@ -224,9 +224,8 @@ namespace ValreVia.UI.ViewModels
 			switch (MultiAreaSelectMode)
 			{
 				case TCOSelectMode.OneArea:
-					// Throws if the PPK has no areas; in OneArea mode the first area is the only
-					// target.
-					SelectedArea = Areas.First();
+					// In OneArea mode the area whose editor opened the dialog is the only target.
+					SelectedArea = Areas.First(a => a.ID == parameters.GetValue<Guid>("AreaID"));
 					Title = "Добавление ТС в область: " + SelectedArea.Name;
 					AddressWiresVisibility = Visibility.Collapsed;
 					break;

@@ -45,6 +45,7 @@ namespace ValreVia.UI.Helpers.Extensions {
                 WireSettings2 = ppkvm.AddressWires.Wire2.CFG,
                 TimeZones = ppkvm.Calendar.Children.Select(c=>c.CFG).ToList(),
                 IpDevices = ppkvm.Ethernet.Children.Select(c=>c.CFG).ToList(),
+                UdpSettings = ppkvm.Udp.CFG,
             };
             return cfgInfo;
         }

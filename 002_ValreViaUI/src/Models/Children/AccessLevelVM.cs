@@ -203,10 +203,9 @@ namespace ValreVia.UI.Models.Children
             if (SelectedAccessRule == null || area == null)
                 return;
 
-            // Only the display name is updated here. The rule's ID is not changed.
+            SelectedAccessRule.ID = area.AreaID;
             SelectedAccessRule.ObjectName = area.Name;
-
-            return;
+            RaiseChanges();
         }
 
         private void init()

@@ -376,7 +376,7 @@ namespace ValreVia.UI.Models.Children
 
         #region PrivateMethods
 
-        private void showAddTCODialog() => TreeHelper.AddTCO(PPKId, onTCOWindowClosed, TCOSelectMode.OneArea);
+        private void showAddTCODialog() => TreeHelper.AddTCO(PPKId, onTCOWindowClosed, TCOSelectMode.OneArea, ID);
         private IEnumerable<Area> getParents(Area area) => TreeHelper.GetAreasConfigs(PPKId).Except(new Area[] { CFG }).Where(a => a.Exist(area.AreaID));
         /// <summary>
         /// A cancelled dialog changes nothing. If the result holds both "Areas" and "Scripts", only

@@ -486,10 +486,17 @@ namespace ValreVia.UI.Models.Children
                     break;
             }
 
+            // CFG.Instructions is kept in step with the view list, so both move the same index.
             if (direction == "Up")
+            {
                 Instructions.Move(index, index - 1);
+                CFG.Instructions.Move(index, index - 1);
+            }
             else if (direction == "Down")
+            {
                 Instructions.Move(index, index + 1);
+                CFG.Instructions.Move(index, index + 1);
+            }
 
             RaiseChanges();
         }

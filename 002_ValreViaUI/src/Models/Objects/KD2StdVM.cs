@@ -136,6 +136,14 @@ namespace ValreVia.UI.Models.Objects
             Process.Start(new ProcessStartInfo(Notifications.HelpKD2) { UseShellExecute = true });
         }
 
+        /// <summary>
+        /// Every edit is saved at once, as a rename is.
+        /// </summary>
+        protected override void RaiseChanges(object prop = null)
+        {
+            ConfigManager.Save(CFG);
+        }
+
         #endregion
     }
 }

@@ -321,30 +321,39 @@ namespace ValreVia.UI.Models.Objects
                 {
                     case CommonSettings cfg:
                         CommonSettings.Update(cfg);
+                        CommonSettings.RaiseChangesCommand.Execute(null);
                         break;
                     case RS485Settings cfg:
                         RS485.Update(cfg);
+                        RS485.RaiseChangesCommand.Execute(null);
                         break;
                     case PeripheryConf cfg:
                         Periphery.Update(cfg);
+                        Periphery.RaiseChangesCommand.Execute(null);
                         break;
                     case AISettings cfg:
                         AddressWires.Update(cfg);
+                        AddressWires.RaiseChangesCommand.Execute(null);
                         break;
                     case RS232Settings cfg:
                         Rs232.Update(cfg);
+                        Rs232.RaiseChangesCommand.Execute(null);
                         break;
                     case IPDeviceSettings cfg:
                         Ethernet.Update(cfg);
+                        Ethernet.RaiseChangesCommand.Execute(null);
                         break;
                     case RubiconServer.Configurations.CalendarAndTimeZones.Calendar cfg:
                         Calendar.Update(cfg);
+                        Calendar.RaiseChangesCommand.Execute(null);
                         break;
                     case SMSCommands cfg:
                         SmsCommands.Update(cfg);
+                        SmsCommands.RaiseChangesCommand.Execute(null);
                         break;
                     case RubiconServer.Configurations.UDP.UDPServerSettings cfg:
                         Udp.Update(cfg);
+                        Udp.RaiseChangesCommand.Execute(null);
                         break;
                     default:
                         continue;
@@ -407,7 +416,7 @@ namespace ValreVia.UI.Models.Objects
         {
             if (BusyFlag)
                 return;
-            if (!AllowDelete()) return;
+            if (!confirm(ResourceLibrary.Properties.Notifications.ReadWarning)) return;
             BusyFlag = true;
             notifyObservers(false);
             UpdateChildren(await RubiconConnection.Read.Full());
@@ -417,6 +426,15 @@ namespace ValreVia.UI.Models.Objects
             foreach (var rvo in App.ChangedObjects.GetUnsavedObjects())
                 rvo.StateContext.ChangeState(ObjectState.SAVED_WRITED);
             App.ChangedObjects.Clear();
+        }
+
+        private static bool confirm(string warning)
+        {
+            var allow = false;
+            DialogWindowService.ShowConfirmDialog(warning,
+                res => allow = res.Result == Prism.Services.Dialogs.ButtonResult.Yes,
+                System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning);
+            return allow;
         }
 
         private void notifyObservers(bool value)
@@ -430,11 +448,7 @@ namespace ValreVia.UI.Models.Objects
             if (BusyFlag)
                 return;
             App.ChangedObjects.SaveChanges(PPKId);
-            var allow = false;
-            DialogWindowService.ShowConfirmDialog(ResourceLibrary.Properties.Notifications.ReadWarning,
-                res => allow = res.Result == Prism.Services.Dialogs.ButtonResult.Yes,
-                System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning);
-            if (!allow)
+            if (!confirm(ResourceLibrary.Properties.Notifications.WriteWarning))
                 return;
             BusyFlag = true;
             notifyObservers(false);
@@ -456,6 +470,7 @@ namespace ValreVia.UI.Models.Objects
         {
             CFG = configInfo.RubiconConfig;
             CommonSettings.Init(configInfo.CommonSettings);
+            CFG.RootPin = CommonSettings.CFG.RootPin;
             Periphery.Init(configInfo.PeripheryConf);
             AddressWires.Init(configInfo.AISettings);
             AddressWires.Wire1.Init(configInfo.WireSettings1);

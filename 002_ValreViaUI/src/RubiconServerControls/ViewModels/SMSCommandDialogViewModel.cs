@@ -35,7 +35,7 @@ namespace RubiconServerControls.ViewModels
         private DelegateCommand _cancelCommand;
         private string _keyWord;
 
-        private readonly ComboBoxItem<TCO> _empty = new ComboBoxItem<TCO>(new TCO(), "Нет");
+        private readonly ComboBoxItem<TCO> _empty = new ComboBoxItem<TCO>(null, "Нет");
 
         public event Action<IDialogResult> RequestClose;
 
@@ -126,8 +126,8 @@ namespace RubiconServerControls.ViewModels
             // after it.
             SelectedArea = _areas.Find(a => a.AreaID.Equals(_smsCommand.Area.ID));
             // If the area is not found, TCOs is null here. If the zone is not found, SelectedTCO
-            // becomes null.
-            SelectedTCO = TCOs.FirstOrDefault(t => t.Value.ID.Equals(_smsCommand.TC.ID));
+            // becomes null. The "Нет" entry stands for zone 0.
+            SelectedTCO = TCOs.FirstOrDefault(t => (t.Value?.ID ?? (ushort)0).Equals(_smsCommand.TC.ID));
             SelectedCommand = _smsCommand.EvCode;
 
             RaisePropertyChanged(nameof(Areas));
@@ -166,8 +166,7 @@ namespace RubiconServerControls.ViewModels
             _smsCommand.Pattern = KeyWord;
             _smsCommand.Area.ID = SelectedArea.AreaID;
 
-            // The "Нет" entry holds a new TCO, not null. A zone of 0 is written only when Value is
-            // null.
+            // The "Нет" entry holds null: a zone of 0 is written for it.
             if (SelectedTCO.Value == null)
             {
                 _smsCommand.TC.ID = 0;

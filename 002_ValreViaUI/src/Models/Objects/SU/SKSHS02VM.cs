@@ -44,7 +44,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         #region Методы
 
-        public override void GetHelp() => Process.Start(new ProcessStartInfo(Notifications.Device_SKSHS02) { UseShellExecute = true });
+        public override void GetHelp() => Process.Start(new ProcessStartInfo(Notifications.HelpSKSHS02) { UseShellExecute = true });
 
         #endregion Методы
     }

@@ -44,7 +44,7 @@ namespace ValreVia.UI.Models.Objects.SU
 
         #region Методы
 
-        public override void GetHelp() => Process.Start(new ProcessStartInfo(Notifications.Device_SKSHS04) { UseShellExecute = true });
+        public override void GetHelp() => Process.Start(new ProcessStartInfo(Notifications.HelpSKSHS04) { UseShellExecute = true });
 
         #endregion Методы
     }
