@@ -10,7 +10,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using RubiconServer.ConfigFiles;
 using RubiconServer.Configurations;
+using RubiconServer.Configurations.RkLadoga;
+using RubiconServer.Configurations.Users;
 using RubiconServer.Data;
 using RubiconServer.Enums;
 using RubiconServer.Enums.Ladoga;
@@ -23,9 +26,10 @@ using Utils = RunModule.Utils;
 namespace StandIn
 {
     /// <summary>
-    /// A panel in memory: identity, clock, root PIN, files (.rcf bytes by id), users (records by
-    /// number), event log, object statuses, address-device serials per loop, radio devices and
-    /// network-device versions. Each TCP client is one session that must log in with SYNC first.
+    /// A panel in memory: identity, clock, root PIN, files (.rcf bytes by id; the users are the
+    /// user-database file, the bound radio devices their receiver's file), event log, object
+    /// statuses, address-device serials per loop and network-device versions. Each TCP client is
+    /// one session that must log in with SYNC first.
     /// </summary>
     public sealed class PanelStandIn
     {
@@ -52,7 +56,6 @@ namespace StandIn
         public uint RootPin { get; set; } = 777;
         public DateTime Clock { get => DateTime.Now + _clockOffset; set => _clockOffset = value - DateTime.Now; }
         public Dictionary<ushort, byte[]> Files { get; } = new Dictionary<ushort, byte[]>();
-        public Dictionary<ushort, byte[]> Users { get; } = new Dictionary<ushort, byte[]>();
         /// <summary>
         /// Event records as LogEvent reads them; the record at position i has index i + 1.
         /// </summary>
@@ -65,10 +68,6 @@ namespace StandIn
         /// Serials a search finds, per loop (0xA000, 0xB000).
         /// </summary>
         public Dictionary<ushort, List<SNID>> AddressDevices { get; } = new Dictionary<ushort, List<SNID>>();
-        /// <summary>
-        /// Bound radio devices: (receiver complex id, address) -> type.
-        /// </summary>
-        public Dictionary<(uint, byte), TalraliaType> RadioDevices { get; } = new Dictionary<(uint, byte), TalraliaType>();
         /// <summary>
         /// Firmware version of each network device, by its file id.
         /// </summary>
@@ -341,8 +340,9 @@ namespace StandIn
 
         /// <summary>
         /// FIND_ON/FIND_OFF start and stop the serial search on the loop the SNID names; any other
-        /// command acts on the object (ARM/DISARM set and clear its armed flag, RESET clears its
-        /// alarm states), queues its new status and logs the command.
+        /// command acts on the object (ARM/DISARM set and clear its armed flag, DISABLE/ENABLE its
+        /// bypass, TURN_ON/TURN_OFF its on flag, BLOCK/RELEASE/OPEN_DOOR its access point state,
+        /// RESET clears its alarm states), queues its new status and logs the command.
         /// </summary>
         private void control(SNID target, CMDCODE code, ushort user)
         {
@@ -355,6 +355,13 @@ namespace StandIn
             var objStatus = status(new SNID(), target);
             if (code == CMDCODE.CMDCODE_ARM || code == CMDCODE.CMDCODE_DISARM)
                 objStatus.Status.AlarmEnabled = code == CMDCODE.CMDCODE_ARM;
+            if (code == CMDCODE.CMDCODE_DISABLE || code == CMDCODE.CMDCODE_ENABLE)
+                objStatus.Status.Bypass = code == CMDCODE.CMDCODE_DISABLE ? BypassState.DISABLE : BypassState.NOT;
+            if (code == CMDCODE.CMDCODE_TURN_ON || code == CMDCODE.CMDCODE_TURN_OFF)
+                objStatus.Status.OnOff = code == CMDCODE.CMDCODE_TURN_ON;
+            if (code == CMDCODE.ACCODE_BLOCK || code == CMDCODE.ACCODE_RELEASE || code == CMDCODE.ACCODE_OPEN_DOOR)
+                objStatus.Status.APState = code == CMDCODE.ACCODE_BLOCK ? AccessPointState.BLOCKED
+                    : code == CMDCODE.ACCODE_RELEASE ? AccessPointState.DEBLOCKED : AccessPointState.AUPSUCCESS;
             if (code == CMDCODE.CMDCODE_RESET)
                 objStatus.Status.Data[0] = 0;
             _changedStatuses.Enqueue(objStatus);
@@ -364,46 +371,70 @@ namespace StandIn
         /// <summary>
         /// USER: read [1][u16 number] -> [1][record]; write [2][record]; delete [3][u16 number]
         /// (RunModule.Utils.GetUserWriteData / GetUserDeleteData). A record starts with its size
-        /// byte, then the number.
+        /// byte, then the number. The users read and changed are those of the user-database file,
+        /// kept in number order.
         /// </summary>
         private (ReturnCodes, byte[]) user(byte[] data)
         {
+            var users = Files.TryGetValue((ushort)FileID.USERDB_FILE, out var db) ? new UserDBFile(db).Users : new List<User>();
+            var found = users.FirstOrDefault(u => u.Number == BitConverter.ToUInt16(data, (USER_CMD)data[0] == USER_CMD.WRITE ? 2 : 1));
             switch ((USER_CMD)data[0])
             {
                 case USER_CMD.READ:
-                    return Users.TryGetValue(BitConverter.ToUInt16(data, 1), out var record)
-                        ? (ReturnCodes.OK, new[] { data[0] }.Concat(record).ToArray())
+                    return found != null
+                        ? (ReturnCodes.OK, new[] { data[0] }.Concat(found.GetData()).ToArray())
                         : (ReturnCodes.USERNOTFOUND, new byte[0]);
                 case USER_CMD.WRITE:
-                    Users[BitConverter.ToUInt16(data, 2)] = data.Skip(1).ToArray();
-                    return (ReturnCodes.OK, new byte[0]);
+                    users.Remove(found);
+                    users.Add(new User(data.Skip(1).ToArray()));
+                    break;
                 default:
-                    return (Users.Remove(BitConverter.ToUInt16(data, 1)) ? ReturnCodes.OK : ReturnCodes.USERNOTFOUND, new byte[0]);
+                    if (!users.Remove(found))
+                        return (ReturnCodes.USERNOTFOUND, new byte[0]);
+                    break;
             }
+            Files[(ushort)FileID.USERDB_FILE] = RubiconServer.Utils.Utils.GetFileData(new UserDBFile(users.OrderBy(u => u.Number)), out _);
+            return (ReturnCodes.OK, new byte[0]);
         }
 
         /// <summary>
         /// WIRELESS [command][u32 receiver complex id][address][type] (Utils.GetStartData and its
-        /// siblings): bind puts the device at the address, delete removes it, erase removes all of
-        /// the receiver's devices.
+        /// siblings) change the panel's list of bound devices, the device slots of the receiver's
+        /// own file (RkLadoga, in the network-device range): bind puts the device at the address,
+        /// bound, with the address as its serial (chosen: the stand-in has no radio device to give
+        /// one), delete clears a bound slot, erase clears every slot. Without the receiver's file
+        /// the panel answers ERROR.
         /// </summary>
         private (ReturnCodes, byte[]) wireless(byte[] data)
         {
-            var receiver = BitConverter.ToUInt32(data, 1);
+            var (first, last) = RubiconServer.Utils.Utils.GetIds(FileID.NET_DEVICES);
+            var id = Files.Keys.FirstOrDefault(k => k >= first && k <= last
+                && new NetDevFile(Files[k]).ConfigObject is RkLadoga rk && rk.HID.ComplexID == BitConverter.ToUInt32(data, 1));
+            if (id == 0)
+                return (ReturnCodes.ERROR, new byte[0]);
+            var receiver = (RkLadoga)new NetDevFile(Files[id]).ConfigObject;
             switch ((LadogaBindCommands)data[0])
             {
                 case LadogaBindCommands.START_BIND:
-                    RadioDevices[(receiver, data[5])] = (TalraliaType)data[6];
-                    return (ReturnCodes.OK, new byte[0]);
+                    var device = receiver.Devices.FirstOrDefault(d => d.Address == data[5])
+                        ?? receiver.AddDevice(data[5], (TalraliaType)data[6], TimingInterval.INTERVAL_NOT, 0);
+                    device.Type = (TalraliaType)data[6];
+                    device.SerialNumber = data[5];
+                    device.Binded = true;
+                    break;
                 case LadogaBindCommands.DELETE:
-                    return (RadioDevices.Remove((receiver, data[5])) ? ReturnCodes.OK : ReturnCodes.ERROR, new byte[0]);
+                    var bound = receiver.Devices.FirstOrDefault(d => d.Address == data[5] && d.Binded);
+                    if (bound == null)
+                        return (ReturnCodes.ERROR, new byte[0]);
+                    bound.Erase();
+                    break;
                 case LadogaBindCommands.ERASE_ALL:
-                    foreach (var key in RadioDevices.Keys.Where(k => k.Item1 == receiver).ToList())
-                        RadioDevices.Remove(key);
-                    return (ReturnCodes.OK, new byte[0]);
-                default:
-                    return (ReturnCodes.OK, new byte[0]);
+                    foreach (var each in receiver.Devices)
+                        each.Erase();
+                    break;
             }
+            Files[id] = Files[id].Take(RubiconServer.Utils.Utils.FILEHEADERLEN).Concat(receiver.GetData()).ToArray();
+            return (ReturnCodes.OK, new byte[0]);
         }
 
         /// <summary>

@@ -187,13 +187,19 @@ namespace RubiconServer.Tests
             var user = new User(5) { PinCode = 1234 };
 
             Assert.True((await Connection.WriteUser(user)).IsSuccessful);
+            Assert.True((await Connection.WriteUser(new User(6))).IsSuccessful);
             var read = await Connection.Read.OneUser(5);
             Assert.True(read.IsSuccessful);
             Assert.Equal(user.GetData(), read.Result.GetData());
+            Assert.Equal(new ushort[] { 5, 6 }, (await Connection.Read.Users()).Select(u => u.Number));
 
             Assert.True((await Connection.DeleteUser(user)).IsSuccessful);
-            Assert.Empty(_panel.Users);
+            Assert.Equal(new ushort[] { 6 }, (await Connection.Read.Users()).Select(u => u.Number));
             Assert.False((await Connection.Read.OneUser(5)).IsSuccessful);
+
+            // A database write and the one-user read see the same users.
+            Assert.True((await Connection.WriteConfiguration(FileID.USERDB_FILE, new[] { new User(1), new User(3) })).IsSuccessful);
+            Assert.True((await Connection.Read.OneUser(3)).IsSuccessful);
         }
 
         [Fact]
@@ -220,8 +226,25 @@ namespace RubiconServer.Tests
                 Assert.Equal(CMDCODE.CMDCODE_ARM, logged.Command);
                 Assert.Equal(0x4003, logged.SnidDest.ID);
                 Assert.Equal(7, logged.UserNum);
-                var polled = await Connection.GetStatuses(new List<RequestStruct> { new RequestStruct { AreaSNID = new SNID(), TcoSNID = area.ObjSNID } }, 0);
-                Assert.True(polled.Single().Status.AlarmEnabled);
+                var request = new List<RequestStruct> { new RequestStruct { AreaSNID = new SNID(), TcoSNID = area.ObjSNID } };
+                Assert.True((await Connection.GetStatuses(request, 0)).Single().Status.AlarmEnabled);
+
+                // Every other command of the area and TCO views changes the status it reports.
+                foreach (var (cmd, shows) in new (CMDCODE, Func<ExtendedStatus, bool>)[]
+                {
+                    (CMDCODE.CMDCODE_DISABLE, s => s.Bypass == BypassState.DISABLE),
+                    (CMDCODE.CMDCODE_ENABLE, s => s.Bypass == BypassState.NOT),
+                    (CMDCODE.CMDCODE_TURN_ON, s => s.OnOff),
+                    (CMDCODE.CMDCODE_TURN_OFF, s => !s.OnOff),
+                    (CMDCODE.ACCODE_BLOCK, s => s.APState == AccessPointState.BLOCKED),
+                    (CMDCODE.ACCODE_RELEASE, s => s.APState == AccessPointState.DEBLOCKED),
+                    (CMDCODE.ACCODE_OPEN_DOOR, s => s.APState == AccessPointState.AUPSUCCESS),
+                    (CMDCODE.CMDCODE_RESET, s => s.APState == AccessPointState.NORM),
+                })
+                {
+                    Assert.True((await Connection.SendCommand(area, 7, cmd)).IsSuccessful);
+                    Assert.True(shows((await Connection.GetStatuses(request, 0)).Single().Status), cmd.ToString());
+                }
             }
             finally
             {
@@ -260,19 +283,22 @@ namespace RubiconServer.Tests
         public async Task BindsRemovesAndErasesRadioDevices()
         {
             await connect();
-            var receiver = new RkLadoga { SerialNumber = 9 };
-            var id = receiver.HID.ComplexID;
+            var receiver = new RkLadoga { SerialNumber = 9, FileID = 0x5001 };
+            await Connection.WriteConfiguration(FileID.NET_DEVICES, receiver);
             var completed = new List<bool>();
             Action<bool, string> onCompleted = (ok, error) => completed.Add(ok);
+            // As RkLadogaVM re-reads the receiver's own file after each step.
+            async Task<IEnumerable<(byte, TalraliaType, bool, ushort)>> bound() =>
+                ((RkLadoga)(await Connection.Read.OneNetDevice((FileID)receiver.FileID)).Result).Devices.Select(d => (d.Address, d.Type, d.Binded, d.SerialNumber));
 
             await receiver.StartBindDeviceAsync(3, TalraliaType.PD_RK, Connection, null, onCompleted);
             await receiver.StartBindDeviceAsync(4, TalraliaType.IPR_RK, Connection, null, onCompleted);
-            Assert.Equal(TalraliaType.PD_RK, _panel.RadioDevices[(id, 3)]);
+            Assert.Equal(new[] { ((byte)3, TalraliaType.PD_RK, true, (ushort)3), ((byte)4, TalraliaType.IPR_RK, true, (ushort)4) }, await bound());
             await receiver.RemoveDeviceAsync(3, Connection, null, onCompleted);
-            Assert.Equal(new[] { (id, (byte)4) }, _panel.RadioDevices.Keys);
+            Assert.Equal(new[] { ((byte)4, TalraliaType.IPR_RK, true, (ushort)4) }, await bound());
             await receiver.AsyncErase(Connection, null, onCompleted);
 
-            Assert.Empty(_panel.RadioDevices);
+            Assert.Empty(await bound());
             Assert.Equal(new[] { true, true, true, true }, completed);
         }
 
@@ -287,6 +313,16 @@ namespace RubiconServer.Tests
 
             Assert.True(read.IsSuccessful);
             Assert.Equal(version, read.Result);
+
+            // Writing the devices as RS485VM.writeNetDevices does: the group is removed first, so a
+            // device removed in the program is gone from the panel.
+            var devices = Enumerable.Range(0x5001, 3).Select(i => new RkLadoga { FileID = (ushort)i }).ToList();
+            await Connection.WriteConfiguration(FileID.NET_DEVICES, devices);
+            devices.RemoveAt(2);
+            Assert.True((await Connection.RemoveConfiguration(FileID.NET_DEVICES)).IsSuccessful);
+            await Connection.WriteConfiguration(FileID.NET_DEVICES, devices);
+            await Connection.WriteConfiguration(FileID.RS485_CONF, new RS485Settings());
+            Assert.Equal(new ushort[] { 0x5001, 0x5002 }, (await Connection.Read.RS485()).Result.Devices.Select(d => d.FileID));
         }
     }
 }

@@ -68,7 +68,8 @@ namespace RunModule
 
         /// <summary>
         /// REMOVE_FILE request. Chosen, not known: the file id (u16 LE); the reply has no payload
-        /// (OK, or FILENOTFOUND).
+        /// (OK, or FILENOTFOUND). A group id is never sent: PPKConnection.RemoveConfiguration lists
+        /// the group's files and removes each.
         /// </summary>
         internal static byte[] GetRemoveFileData(ushort fileId)
         {

@@ -106,9 +106,14 @@ namespace RubiconServer
         /// <summary>
         /// Removes every file the panel lists.
         /// </summary>
-        public async Task<ICmdResponce> RemoveAllConfigurations()
+        public Task<ICmdResponce> RemoveAllConfigurations() => removeFiles(1, ushort.MaxValue);
+
+        /// <summary>
+        /// Removes every file the panel lists from from to to, one by one.
+        /// </summary>
+        private async Task<ICmdResponce> removeFiles(ushort from, ushort to)
         {
-            foreach (var file in await ReadFiles(1, ushort.MaxValue))
+            foreach (var file in await ReadFiles(from, to))
             {
                 var resp = await RemoveConfiguration((FileID)file.ID);
                 if (!resp.IsSuccessful)
@@ -125,8 +130,14 @@ namespace RubiconServer
                 : new CmdResponce<SUVersion?>(false, null, msg);
         }
 
+        /// <summary>
+        /// A group id (AREAS, NET_DEVICES, ...) removes every file of the group's id range
+        /// (Utils.GetIds), as ConfigManager.Delete does locally; REMOVE_FILE itself takes one file
+        /// id (RunModule.Utils.GetRemoveFileData).
+        /// </summary>
         public async Task<ICmdResponce> RemoveConfiguration(FileID fileID) =>
-            result(await Transport.RemoveFile(RunModule.Utils.GetRemoveFileData((ushort)fileID)));
+            Utils.Utils.GetIds(fileID) is { } group ? await removeFiles(group.Item1, group.Item2)
+                : result(await Transport.RemoveFile(RunModule.Utils.GetRemoveFileData((ushort)fileID)));
 
         /// <summary>
         /// The file id comes from the object's own file.

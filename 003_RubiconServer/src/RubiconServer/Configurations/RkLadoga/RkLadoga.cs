@@ -47,7 +47,7 @@ namespace RubiconServer.Configurations.RkLadoga
 		public bool Binded
 		{
 			get { return Utils.Utils.GetBit(_data[_startIndex + 2], 7); }
-			private set { _data[_startIndex + 2] = Utils.Utils.SetBit(_data[_startIndex + 2], 7, value); }
+			internal set { _data[_startIndex + 2] = Utils.Utils.SetBit(_data[_startIndex + 2], 7, value); }
 		}
 
 		public Timings Timing { get { return _timing ?? (_timing = new Timings(_data, _startIndex + 3)); } }
