@@ -433,7 +433,7 @@ namespace StandIn
                         each.Erase();
                     break;
             }
-            Files[id] = Files[id].Take(RubiconServer.Utils.Utils.FILEHEADERLEN).Concat(receiver.GetData()).ToArray();
+            Files[id] = RubiconServer.Utils.Utils.GetFileData(new RkLadogaFile(receiver), out _);
             return (ReturnCodes.OK, new byte[0]);
         }
 
