@@ -112,7 +112,7 @@ namespace AreasVisualGraph
 			all.AddRange(Vertex.GetRelatedViews());
 
 
-			foreach (var item in all)
+			foreach (var item in all.Distinct())
 				Children.Add(item);
 
 
