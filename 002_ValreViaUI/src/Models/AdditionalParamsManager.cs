@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Collections.Generic;
@@ -22,7 +23,7 @@ namespace ValreVia.UI.Models
 
         public AdditionalParamsManager(PPKVM ppk)
         {
-            _binaryFormatter = new BinaryFormatter();
+            _binaryFormatter = new BinaryFormatter { Binder = new RestrictedBinder() };
             _ppk = ppk;
             try
             {
@@ -103,6 +104,35 @@ namespace ValreVia.UI.Models
                 {
                     addParams.Remove(paramName);
                 }
+            }
+        }
+
+        private sealed class RestrictedBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName);
+                if (!IsAllowed(type))
+                    throw new SerializationException("Type not allowed: " + typeName);
+                return type;
+            }
+
+            private static bool IsAllowed(Type t)
+            {
+                if (t == null) return false;
+                if (t.IsArray) return IsAllowed(t.GetElementType());
+                if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)
+                    || t == typeof(DateTime) || t == typeof(TimeSpan) || t == typeof(Guid) || t == typeof(object))
+                    return true;
+                var isKnown = t.Assembly == typeof(AdditionalParamsManager).Assembly
+                    || t.Assembly == typeof(RubiconServer.Structs.SUVersion).Assembly
+                    || (t.Assembly == typeof(object).Assembly
+                        && (t.Namespace == "System.Collections.Generic"
+                            || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Nullable<>))));
+                if (!isKnown) return false;
+                foreach (var arg in t.GetGenericArguments())
+                    if (!IsAllowed(arg)) return false;
+                return true;
             }
         }
     }
