@@ -134,12 +134,24 @@ namespace ValreVia.UI.Models
                 var oldCfgFileName = getCfgFileName(dirWithOldNum, ppk.SerialNumber, false);
                 var newCfgFileName = getCfgFileName(dirWithOldNum, newSerial, false);
 
-                if (File.Exists(oldCfgFileName))
+                var hadOldCfgFile = File.Exists(oldCfgFileName);
+                if (hadOldCfgFile)
                     File.Move(oldCfgFileName, newCfgFileName);
                 else
                     File.Create(newCfgFileName).Close();
                 var dirWithNewNumber = Utils.GetRubiconDirectory(newSerial);
-                Directory.Move(dirWithOldNum, dirWithNewNumber);
+                try
+                {
+                    Directory.Move(dirWithOldNum, dirWithNewNumber);
+                }
+                catch (Exception)
+                {
+                    if (hadOldCfgFile)
+                        File.Move(newCfgFileName, oldCfgFileName);
+                    else
+                        File.Delete(newCfgFileName);
+                    return false;
+                }
                 // SDCardPath must follow the move, because the binary reads and writes use it as
                 // their folder.
                 ppk.SDCardPath = dirWithNewNumber;
@@ -636,7 +648,11 @@ namespace ValreVia.UI.Models
         /// </summary>
         private static void save(byte[] data, Stream fileStream)
         {
-            if (data == null) return;
+            if (data == null)
+            {
+                fileStream.Close();
+                return;
+            }
             try
             {
                 fileStream.Write(data, 0, data.Length);
@@ -828,7 +844,7 @@ namespace ValreVia.UI.Models
                         CRC = item.CRC16,
                         FileDataSize = item.Size
                     });
-                    from = (ushort)(item.ID + 1);
+                    from = (ushort)Math.Max(from, item.ID + 1);
                 }
             } while (rubiconFiles.Count > 0);
             return files;
