@@ -88,8 +88,13 @@ namespace ValreVia.UI.Models.Objects
             }
             var ppk = TreeHelper.GetPPK(PPKId);
             // A new view model is built for every config and subscribed to the panel. Children
-            // that already exist are not removed here, so each call to OnUpdate or DefaultACUpdate
-            // adds another full set.
+            // that already exist are unsubscribed and removed first, so each call to OnUpdate or
+            // DefaultACUpdate leaves exactly one set.
+            foreach (var old in InternalChildren)
+            {
+                old.UnSubscriber?.Dispose();
+            }
+            InternalChildren.Clear();
             var childrens = Configs.Select(al => new AccessLevelVM(al, PPKId));
             foreach (var child in childrens)
             {
