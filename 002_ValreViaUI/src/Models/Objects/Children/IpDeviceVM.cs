@@ -30,10 +30,10 @@ namespace ValreVia.UI.Models.Objects.Children
         private ObservableCollection<AreaVM> _currentAreas;
 
         /// <summary>
-        /// Static, so the serial list is shared by every instance and built on first use from the
-        /// panel of whichever instance reads it first; refreshPPKs rebuilds it for all.
+        /// Per instance, so the serial list is built on first use from this instance's panel;
+        /// refreshPPKs rebuilds it.
         /// </summary>
-        private static ObservableCollection<ushort> _ppkSerials;
+        private ObservableCollection<ushort> _ppkSerials;
         private DelegateCommand _refreshAreasCommand;
         private PPKVM _selectedPPK;
 
@@ -153,7 +153,7 @@ namespace ValreVia.UI.Models.Objects.Children
 
         private void initAreas()
         {
-            // A serial missing from the shared list leaves the current areas untouched.
+            // A serial missing from the serial list leaves the current areas untouched.
             if (!PPKSerials.Contains(CFG.Serial))
                 return;
 
