@@ -423,9 +423,10 @@ namespace ValreVia.UI.Models.Objects
             SaveChildren();
             BusyFlag = false;
             notifyObservers(true);
-            foreach (var rvo in App.ChangedObjects.GetUnsavedObjects())
+            var unsaved = App.ChangedObjects.GetUnsavedObjects().Where(o => o.PPKId == PPKId).ToList();
+            foreach (var rvo in unsaved)
                 rvo.StateContext.ChangeState(ObjectState.SAVED_WRITED);
-            App.ChangedObjects.Clear();
+            App.ChangedObjects.Remove(PPKId, unsaved);
         }
 
         private static bool confirm(string warning)
