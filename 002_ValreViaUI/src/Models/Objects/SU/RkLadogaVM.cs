@@ -73,14 +73,13 @@ namespace ValreVia.UI.Models.Objects.SU
 
         private void showAddingDevicePopup()
         {
-            // Address 32 means the range is used up, so the popup does not open.
-            if(RkDeviceData.Address == 32)
+            // With no free address left the popup does not open.
+            if(RkAddresses.Count == 0)
             {
                 return;
             }
 
             AddingDevicePopupIsOpen = !AddingDevicePopupIsOpen;
-            // First throws if no free address remains.
             RkDeviceData.Address = RkAddresses.First();
         }
 
@@ -111,6 +110,11 @@ namespace ValreVia.UI.Models.Objects.SU
 
             if (RkDeviceData.Address == 32)
             {
+                if (exited)
+                {
+                    RaiseChanges();
+                    RaisePropertyChanged(nameof(RkAddresses));
+                }
                 return;
             }
 
@@ -120,7 +124,7 @@ namespace ValreVia.UI.Models.Objects.SU
             }
 
             // The next address may already be taken, so it falls back to the lowest free one.
-            if (!RkAddresses.Contains(RkDeviceData.Address))
+            if (!RkAddresses.Contains(RkDeviceData.Address) && RkAddresses.Count > 0)
             {
                 RkDeviceData.Address = RkAddresses.First();
             }
@@ -151,8 +155,11 @@ namespace ValreVia.UI.Models.Objects.SU
 
         private void bind()
         {
-            // SelectedDevice must be set or this throws. An already bound device gets an error
+            // Nothing happens without a selected device. An already bound device gets an error
             // message instead.
+            if (SelectedDevice is null)
+                return;
+
             if (!SelectedDevice.Binded)
             {
                 DialogWindowService.ShowRkBindingDialog(SelectedDevice, _cfg, RubiconConnection, ValreVia.Helpers.RkBindingCmdType.Read, res => 
@@ -207,13 +214,17 @@ namespace ValreVia.UI.Models.Objects.SU
         public string BindError { get; set; }
 
         /// <summary>
-        /// Only the device list is refreshed. RkAddresses is not rebuilt from the new config.
+        /// The device list is refreshed and RkAddresses is rebuilt from the new config.
         /// </summary>
         protected override void OnUpdate()
         {
             RkDevices.Clear();
 
             RkDevices.AddRange(_cfg.Devices);
+
+            RkAddresses.Clear();
+            foreach (var address in Enumerable.Range(1, 31).Select(d => (byte)d).Except(RkDevices.Select(d => d.Address)))
+                RkAddresses.Add(address);
         }
     }
 }
