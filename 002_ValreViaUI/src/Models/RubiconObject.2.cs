@@ -64,21 +64,23 @@ namespace ValreVia.UI.Models
         }
 
         /// <summary>
-        /// Unlike the derived class, there is no BusyFlag guard here, and the local copy is saved
-        /// and marked written even when the read fails.
+        /// Unlike the derived class, there is no BusyFlag guard here; the local copy is saved
+        /// and marked written only when the read succeeds.
         /// </summary>
         public sealed override async void ReadConfiguration()
         {
+            var resp = await readConfiguration();
+            if (!resp.IsSuccessful)
+            {
+                return;
+            }
+
             if (StateContext.IsDirty)
             {
                 App.ChangedObjects.Remove(PPKId, this);
             }
 
-            var resp = await readConfiguration();
-            if (resp.IsSuccessful)
-            {
-                Update(resp.Result);
-            }
+            Update(resp.Result);
 
             // Save(false) leaves the state alone so the SAVED_WRITED below is the final state.
             Save(false);
