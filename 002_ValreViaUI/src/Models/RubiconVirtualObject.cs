@@ -82,30 +82,35 @@ namespace ValreVia.UI.Models
                 App.ChangedObjects.SaveChanges(PPKId);
             }
             BusyFlag = true;
-            var ch = await ReadChildrenConfigurations();
-            // Except is given ConfigObjectBaseComparer, so "absent locally" is decided by that
-            // comparer and not by reference.
-            foreach (var c in ch.Except(Configs, new ConfigObjectBaseComparer()))
+            try
             {
-                switch (c)
+                var ch = await ReadChildrenConfigurations();
+                // Except is given ConfigObjectBaseComparer, so "absent locally" is decided by that
+                // comparer and not by reference.
+                foreach (var c in ch.Except(Configs, new ConfigObjectBaseComparer()))
                 {
-                    case RubiconServer.Configurations.Areas.Area a:
-                        // Areas are removed by the file id taken from ObjSNID.ID; scripts and
-                        // access levels use their own FileID.
-                        _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)a.ObjSNID.ID);
-                        break;
-                    case RubiconServer.Configurations.Scripts.Script s:
-                        _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)s.FileID);
-                        break;
-                    case RubiconServer.Configurations.AccessLevels.AccessLevel lvl:
-                        _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)lvl.FileID);
-                        break;
+                    switch (c)
+                    {
+                        case RubiconServer.Configurations.Areas.Area a:
+                            // Areas are removed by the file id taken from ObjSNID.ID; scripts and
+                            // access levels use their own FileID.
+                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)a.ObjSNID.ID);
+                            break;
+                        case RubiconServer.Configurations.Scripts.Script s:
+                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)s.FileID);
+                            break;
+                        case RubiconServer.Configurations.AccessLevels.AccessLevel lvl:
+                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)lvl.FileID);
+                            break;
+                    }
                 }
+                _ = await RubiconConnection.WriteConfiguration(FileID, Configs);
             }
-            _ = await RubiconConnection.WriteConfiguration(FileID, Configs);
-            // BusyFlag is reset only when the awaits complete; an exception above leaves it set
-            // and blocks later reads and writes.
-            BusyFlag = false;
+            finally
+            {
+                // BusyFlag is reset whether the awaits complete or throw.
+                BusyFlag = false;
+            }
             Save(false);
             StateContext.ChangeState(ObjectState.SAVED_WRITED);
             foreach (var child in Children)
@@ -125,15 +130,26 @@ namespace ValreVia.UI.Models
         public override async void ReadConfiguration()
         {
             if (BusyFlag) { return; }
+            BusyFlag = true;
+            IEnumerable<TChild> list;
+            try
+            {
+                list = await ReadChildrenConfigurations();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            finally
+            {
+                BusyFlag = false;
+            }
             if (StateContext.IsDirty)
             {
                 // Pending local changes for this node's children are discarded, because the
                 // panel's data replaces them.
                 App.ChangedObjects.Remove(PPKId, Children);
             }
-            BusyFlag = true;
-            var list = await ReadChildrenConfigurations();
-            BusyFlag = false;
             Update(list);
             // The stored file is deleted before the fresh Configs are saved, so the old content is
             // not kept.
