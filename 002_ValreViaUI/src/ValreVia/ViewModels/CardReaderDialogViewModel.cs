@@ -315,14 +315,14 @@ namespace ValreVia.ViewModels
                     break;
                 // Any other command leaves the type as iButton and the code as 0. If a user number
                 // between 1 and 65534 is present, this reports that the code already belongs to
-                // that user. First throws if no user with that number is in Users.
+                // that user. The name is left empty if no user with that number is in Users.
                 default:
                     {
                         if (ev.Command != 0 && ev.UserNum > 0 && ev.UserNum < 65535)
                         {
-                            var user = Users.First(u => u.Number == ev.UserNum);
+                            var user = Users.FirstOrDefault(u => u.Number == ev.UserNum);
 
-                            error = string.Format("Ошибка чтения кода! Идентификатор уже привязан к пользователю {0}: '{1}'", user.Name, user.Number);
+                            error = string.Format("Ошибка чтения кода! Идентификатор уже привязан к пользователю {0}: '{1}'", user?.Name, ev.UserNum);
                         }
                         break;
                     }
