@@ -85,7 +85,10 @@ namespace ValreVia.ViewModels
             {
                 // The count and the limit are computed off the UI thread; the token only stops
                 // tasks not yet started, so cancel halts the loop at the next condition.
-                var c = await Task.Run(() =>
+                ConditionView c;
+                try
+                {
+                c = await Task.Run(() =>
                 {
                     var count = counter(condition);
                     var max = RubiconManager.GetMax(_targetVersion, condition);
@@ -98,6 +101,11 @@ namespace ValreVia.ViewModels
                         ErrorInfo = RubiconManager.GetConvertConditionDescription(condition, _targetVersion, count, max)
                     };
                 }, _tokenSource.Token);
+                }
+                catch (OperationCanceledException)
+                {
+                    return;
+                }
                 // CheckableParams is bound to the view, so rows are added on the UI dispatcher.
                 await ValreVia.UI.App.AppDispatcher.InvokeAsync(() => { CheckableParams.Add(c); });
             }
