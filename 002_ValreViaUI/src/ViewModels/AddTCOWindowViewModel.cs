@@ -378,6 +378,7 @@ namespace ValreVia.UI.ViewModels
 		private void removeTCO(TCOVM tco)
 		{
 			TCOs.Remove(tco);
+			RaisePropertyChanged("_canClose");
 
 			if (MultiAreaSelectMode == TCOSelectMode.Script)
 			{
