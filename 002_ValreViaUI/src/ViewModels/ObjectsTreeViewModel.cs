@@ -216,8 +216,11 @@ namespace ValreVia.UI.ViewModels
         {
             // The content is hidden and detached before deletion so the editor is not left bound
             // to a removed object.
-            Content.Visibility = Visibility.Hidden;
-            Content.DataContext = null;
+            if (Content != null)
+            {
+                Content.Visibility = Visibility.Hidden;
+                Content.DataContext = null;
+            }
 
             if (Selected is IDeletable deletable)
             {
