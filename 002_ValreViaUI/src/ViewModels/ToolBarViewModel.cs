@@ -30,7 +30,7 @@ namespace ValreVia.UI.ViewModels
         public bool Connected
         {
             get => _connect;
-            set => ApplicationCommands.Connect.Execute(null);
+            set { SetProperty(ref _connect, value); ApplicationCommands.Connect.Execute(null); }
         }
 
         public DelegateCommand OnRaiseChangesCommand => _onRaiseChanges ??= new DelegateCommand(onRaiseChanges);
