@@ -58,9 +58,9 @@ namespace RubiconServer.Configurations.CalendarAndTimeZones
         {
             get
             {
-                // A non-zero year makes this true regardless of the stored flag. The flag is kept
+                // A zero year makes this true regardless of the stored flag. The flag is kept
                 // only in memory and is not part of the bytes.
-                if (Year != 0)
+                if (Year == 0)
                     return true;
                 else
                     return _isEveryYear;
