@@ -31,7 +31,7 @@ namespace RubiconServer.Configurations.CalendarAndTimeZones
                 // Clamps to the end hour instead of throwing.
                 if (value > ToHour)
                     value = ToHour;
-                From = new TimeSpan(value, From.Minutes, 0);
+                From = new TimeSpan(value, value == ToHour ? Math.Min(From.Minutes, ToMin) : From.Minutes, 0);
                 OnPropertyChanged(nameof(FromHour));
             }
         }
