@@ -168,7 +168,7 @@ namespace RubiconServer.Configurations
 			IsActive = ppkSettings.IsActive;
 			ConnectionType = ppkSettings.ConnectionType;
 			IButtonReader = ppkSettings.IButtonReader;
-			// RootPin is not copied; the copy keeps the default 777.
+			RootPin = ppkSettings.RootPin;
 			WiegandReader = ppkSettings.WiegandReader;
 		}
 
