@@ -282,7 +282,7 @@ namespace RubiconServer.Configurations.Users
 		/// <returns>Состояние</returns>
 		public override byte[] GetData()
 		{
-			int accessLevels = AccessLevels.Count;
+			int accessLevels = Math.Min(AccessLevels.Count, 7);
 			// Block size is the 5 byte header plus one byte per access level plus the attributes
 			// marked by flags. The first byte holds this size, so it must stay under 256.
 			int dataCount = DATALENGTH + getAttributeSizes() + accessLevels;
@@ -567,7 +567,7 @@ namespace RubiconServer.Configurations.Users
 			UserFlag flags = UserFlags;
 			byte accessLevelCount = (byte)AccessLevels.Count;
 			// Only three bits are available for the count, so eight or more levels are recorded as
-			// 7 while every level is still written.
+			// 7 and only the first seven levels are written.
 			if (accessLevelCount >= 8)
 			{
 				accessLevelCount = 7;
