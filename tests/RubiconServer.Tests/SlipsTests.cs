@@ -77,6 +77,17 @@ namespace RubiconServer.Tests
         }
 
         [Fact]
+        public void KD2_read_logs_flag_leaves_the_Wiegand_reader_alone()
+        {
+            var accessPoint = new KD2().AP1;
+
+            accessPoint.ReadLogs = true;
+            accessPoint.ReadLogs = false;
+
+            Assert.Equal(ReaderInterface.Wiegand26, accessPoint.ReaderInterface);
+        }
+
+        [Fact]
         public void Ladoga_SNID_gives_back_the_address_it_was_built_with()
         {
             var snid = new RunModule.LadogaSNID(7, 5, 2, RunModule.Protocol.LadogaDevTypes.PD_RK);

@@ -16,9 +16,8 @@ namespace RubiconServer.Enums
         FULL_LOAD = 0x20, //!< Присылать данные Все или НЕ искать в базе
         IBUTTON26 = 0x40,
         /// <summary>
-        /// READ_LOGS includes the WIEGAND bit (0x01). Setting it also enables WIEGAND, and
-        /// HasFlag(READ_LOGS) needs both bits.
+        /// READ_LOGS is a single bit (0x80), independent of WIEGAND.
         /// </summary>
-        READ_LOGS = 0x80 | 0x01, // 129
+        READ_LOGS = 0x80, // 128
     }
 }
