@@ -1478,10 +1478,11 @@ namespace RubiconServer.Extensions
             configFiles.AddRange(rc.RS485Settings.Devices.GetFilePacks());
             configFiles.Add(rc.RS485Settings.GetFilePack());
 
-            // The null-conditional passes the time-zone collection straight to GetFilePacks. When
-            // Calendar is null, that null value becomes the extension method's argument.
-            configFiles.AddRange((rc.Calendar?.TimeZones).GetFilePacks());
-            configFiles.Add(rc.Calendar.GetFilePack());
+            // The null-conditional passes the time-zone collection to GetFilePacks. When
+            // Calendar is null, no time-zone or calendar files are added.
+            configFiles.AddRange(rc.Calendar?.TimeZones?.GetFilePacks() ?? Array.Empty<ICongigFile>());
+            if (rc.Calendar != null)
+                configFiles.Add(rc.Calendar.GetFilePack());
 
             // Which optional files are included depends only on the panel model. PPK gets the
             // address-wire files. PPK_M adds scripts. PPK_E adds scripts, SMS, periphery, RS-232
