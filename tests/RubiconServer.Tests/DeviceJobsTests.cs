@@ -159,6 +159,10 @@ namespace RubiconServer.Tests
             foreach (var id in expected.Keys)
                 Assert.Equal(expected[id], actual[id]);
             Assert.Equal(expected.Count, _panel.Files.Count);
+
+            // A file that does not parse is left out as a read error; the full read still ends.
+            _panel.Files[0x4002] = _panel.Files[0x4002].SkipLast(1).ToArray();
+            Assert.Single((await Connection.Read.Full()).AreasList);
         }
 
         private static Dictionary<FileID, byte[]> files(RubiconConfigInfo rc) =>

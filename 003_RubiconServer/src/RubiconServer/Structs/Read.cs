@@ -211,6 +211,8 @@ namespace RubiconServer.Structs
 
 			_percent = 0;
 			_fullRead = true;
+			try
+			{
 
 			// The object initializer awaits these reads one at a time in the order written, so
 			// progress rises in that order. A failed part leaves a null or empty entry rather than
@@ -236,12 +238,17 @@ namespace RubiconServer.Structs
 				NDevices = (await NetDevices()).ToList()
 			};
 
-			// The flags are reset only when every read completes; an exception would leave
-			// _fullRead set, and later Full() calls would return null.
+			// The flags are reset when every read completes; if a read throws, the finally block
+			// below clears _fullRead.
 			_fullRead = false;
 			_percent = 0;
 			_connection.ShowProgress("Чтение конфигурации завершено", 100, MsgType.Info);
 			return ppk;
+			}
+			finally
+			{
+				_fullRead = false;
+			}
 		}
 
 		private async Task<System.Collections.Generic.IEnumerable<T>> readConfigs<T, TFile>(FileID fileId)
@@ -309,8 +316,8 @@ namespace RubiconServer.Structs
 			where TFile : IConfigFile<T>
 		{
 			var (file, err) = await readFile<T, TFile>(fileID);
-			return !string.IsNullOrEmpty(err)
-				? Tuple.Create<T, string>(null, err)
+			return !string.IsNullOrEmpty(err) || file == null
+				? Tuple.Create<T, string>(null, string.IsNullOrEmpty(err) ? Resources.ReadingError : err)
 				: Tuple.Create(file.ConfigObject, string.Empty);
 		}
 
