@@ -55,8 +55,9 @@ namespace RubiconServer.TransportNamespace
 		/// <param name="connectionParams"></param>
 		public void Init(PPKSettings ppkCfg, object connectionParams)
 		{
-            // Only the previous source is disposed here; a loop already running keeps using the
-            // token it captured before this call.
+            // The previous source is cancelled so a loop already running ends, then it is
+            // disposed.
+            _transportCTS?.Cancel();
             _transportCTS?.Dispose();
             _transportCTS = new CancellationTokenSource();
 			var token = _transportCTS.Token;
@@ -126,6 +127,9 @@ namespace RubiconServer.TransportNamespace
 					throw new ArgumentException("Некорректный тип интерфейса связи");
 			}
 
+			var connectedTransport = _rbcTransport;
+			try
+			{
 			if (_rbcTransport.IsReady)
 			{
 				// These calls go through the shared command queue and read _rbcTransport, so the
@@ -150,10 +154,13 @@ namespace RubiconServer.TransportNamespace
 			{
 				// Whichever ends first, polling or the transport's own work task, ends this
 				// connection attempt.
+				var pollCTS = CancellationTokenSource.CreateLinkedTokenSource(token);
 				await Task.WhenAny(
-					poll(_rbcTransport, token),
+					poll(_rbcTransport, pollCTS.Token),
 					_rbcTransport.WorkTask
 				);
+				pollCTS.Cancel();
+				pollCTS.Dispose();
 				if (_rbcTransport.WorkTask.IsFaulted)
 				{
 					// Rethrown so the retry loop in Init records the message and reconnects after
@@ -162,6 +169,12 @@ namespace RubiconServer.TransportNamespace
 				}
 
 				_rbcTransport.Dispose();
+			}
+			}
+			finally
+			{
+				if (connectedTransport != null && !connectedTransport.IsDisposed)
+					connectedTransport.Dispose();
 			}
         }
 
