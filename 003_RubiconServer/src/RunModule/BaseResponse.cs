@@ -118,13 +118,14 @@ namespace RunModule
 
                 // A start byte was just seen inside the body. Only a following 0 makes it an
                 // escaped data byte. Anything else means a new frame has begun, so the state
-                // resets without consuming this byte and the byte is checked again as a possible
-                // frame start.
+                // resets, the start byte is put back in front of this byte, and both are checked
+                // again as a possible frame start.
                 if (nextStartByte != null)
                 {
                     if (curByte != 0)
                     {
                         state = ParseState.Initial;
+                        data.Insert(0, nextStartByte.Value);
                         nextStartByte = null;
                         continue;
                     }
