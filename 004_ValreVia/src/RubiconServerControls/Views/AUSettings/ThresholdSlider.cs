@@ -14,10 +14,10 @@ namespace RubiconServerControls.Views.AUSettings
         /// Registered as a dependency property so XAML can bind it.
         /// </summary>
         public static readonly DependencyProperty MinProperty =
-            DependencyProperty.Register(nameof(Min), typeof(int), typeof(ThresholdSlider), new PropertyMetadata(null));
+            DependencyProperty.Register(nameof(Min), typeof(int), typeof(ThresholdSlider), new PropertyMetadata(0));
 
         public static readonly DependencyProperty MaxProperty =
-            DependencyProperty.Register(nameof(Max), typeof(int), typeof(ThresholdSlider), new PropertyMetadata(null));
+            DependencyProperty.Register(nameof(Max), typeof(int), typeof(ThresholdSlider), new PropertyMetadata(0));
 
         public int Min
         {
