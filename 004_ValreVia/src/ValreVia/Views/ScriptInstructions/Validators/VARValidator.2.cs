@@ -18,7 +18,7 @@ namespace ValreVia.Views.ScriptInstructions.Validators
                                 .Matches(ValidateErrors.OnlyDigitRegExPattern).WithMessage(ValidateErrors.AddressVarError);
             // Digits alone still allow "300"; TryParse into a byte rejects anything above 255, so
             // "255" passes and "256" fails.
-            RuleFor(v => byte.TryParse(v.VAR1, out num)).NotEqual(false).WithMessage(ValidateErrors.ArgumentByteValueError);
+            RuleFor(v => v.VAR1).Must(s => byte.TryParse(s, out num)).WithMessage(ValidateErrors.ArgumentByteValueError);
            
 
             // These three rules apply only when the argument is another variable; other argument
