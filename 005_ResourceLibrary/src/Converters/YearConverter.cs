@@ -48,10 +48,10 @@ namespace ResourceLibrary.Converters
             {
                 if (value is bool isEveryYear && isEveryYear)
                 {
-                    return 0;
+                    return (byte)0;
                 }
                 // Clearing the every-year box stores 10, which displays as 2010.
-                return 10;
+                return (byte)10;
             }
 
             if (value == null || !int.TryParse(value.ToString(), out int year))
