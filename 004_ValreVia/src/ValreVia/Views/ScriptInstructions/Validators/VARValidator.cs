@@ -13,7 +13,7 @@ namespace ValreVia.Views.ScriptInstructions.Validators {
                 .Matches(ValidateErrors.OnlyDigitRegExPattern)
                 .NotNull()
                 .WithMessage(ValidateErrors.AddressVarError);
-            // The variable-instruction rules of VARValidator.2.cs belong to the same validator.
+            // The variable-instruction rules of VARValidator.VarInstructionRules.cs belong to the same validator.
             addVarInstructionRules();
         }
     }
