@@ -88,19 +88,19 @@ namespace ValreVia.ViewModels
                 ConditionView c;
                 try
                 {
-                c = await Task.Run(() =>
-                {
-                    var count = counter(condition);
-                    var max = RubiconManager.GetMax(_targetVersion, condition);
-                    // A condition passes when the target version's limit is at least the current
-                    // count, e.g. 10 used against a limit of 8 fails.
-                    return new ConditionView
+                    c = await Task.Run(() =>
                     {
-                        IsSuccess = max >= count,
-                        Name = condition.GetString(),
-                        ErrorInfo = RubiconManager.GetConvertConditionDescription(condition, _targetVersion, count, max)
-                    };
-                }, _tokenSource.Token);
+                        var count = counter(condition);
+                        var max = RubiconManager.GetMax(_targetVersion, condition);
+                        // A condition passes when the target version's limit is at least the current
+                        // count, e.g. 10 used against a limit of 8 fails.
+                        return new ConditionView
+                        {
+                            IsSuccess = max >= count,
+                            Name = condition.GetString(),
+                            ErrorInfo = RubiconManager.GetConvertConditionDescription(condition, _targetVersion, count, max)
+                        };
+                    }, _tokenSource.Token);
                 }
                 catch (OperationCanceledException)
                 {

@@ -213,37 +213,36 @@ namespace RubiconServer.Structs
 			_fullRead = true;
 			try
 			{
+				// The object initializer awaits these reads one at a time in the order written, so
+				// progress rises in that order. A failed part leaves a null or empty entry rather than
+				// stopping the read.
+				RubiconConfigInfo ppk = new RubiconConfigInfo(_connection.CFG)
+				{
+					CommonSettings = (await CommonSettings()).Result,
+					RS485Settings = (await RS485()).Result,
+					AISettings = (await AISettings()).Result,
+					RS232Settings = (await RS232()).Result,
+					SMSCommands = (await SMSCommands()).Result,
+					WireSettings1 = (await Wire1()).Result,
+					WireSettings2 = (await Wire2()).Result,
+					AreasList = (await Areas()).ToList(),
+					UsersList = (await Users()).ToList(),
+					AccessLevels = (await AccessLevels()).ToList(),
+					IPDeviceSettings = (await EthernetSettings()).Result,
+					Scripts = (await Scripts()).ToList(),
+					Calendar = (await Calendar()).Result,
+					PeripheryConf = (await Periphery()).Result,
+					UdpSettings = (await UDP()).Result,
+					IpDevices = (await IPDevices()).ToList(),
+					NDevices = (await NetDevices()).ToList()
+				};
 
-			// The object initializer awaits these reads one at a time in the order written, so
-			// progress rises in that order. A failed part leaves a null or empty entry rather than
-			// stopping the read.
-			RubiconConfigInfo ppk = new RubiconConfigInfo(_connection.CFG)
-			{
-				CommonSettings = (await CommonSettings()).Result,
-				RS485Settings = (await RS485()).Result,
-				AISettings = (await AISettings()).Result,
-				RS232Settings = (await RS232()).Result,
-				SMSCommands = (await SMSCommands()).Result,
-				WireSettings1 = (await Wire1()).Result,
-				WireSettings2 = (await Wire2()).Result,
-				AreasList = (await Areas()).ToList(),
-				UsersList = (await Users()).ToList(),
-				AccessLevels = (await AccessLevels()).ToList(),
-				IPDeviceSettings = (await EthernetSettings()).Result,
-				Scripts = (await Scripts()).ToList(),
-				Calendar = (await Calendar()).Result,
-				PeripheryConf = (await Periphery()).Result,
-				UdpSettings = (await UDP()).Result,
-				IpDevices = (await IPDevices()).ToList(),
-				NDevices = (await NetDevices()).ToList()
-			};
-
-			// The flags are reset when every read completes; if a read throws, the finally block
-			// below clears _fullRead.
-			_fullRead = false;
-			_percent = 0;
-			_connection.ShowProgress("Чтение конфигурации завершено", 100, MsgType.Info);
-			return ppk;
+				// The flags are reset when every read completes; if a read throws, the finally block
+				// below clears _fullRead.
+				_fullRead = false;
+				_percent = 0;
+				_connection.ShowProgress("Чтение конфигурации завершено", 100, MsgType.Info);
+				return ppk;
 			}
 			finally
 			{

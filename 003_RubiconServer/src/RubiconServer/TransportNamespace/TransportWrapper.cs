@@ -130,46 +130,46 @@ namespace RubiconServer.TransportNamespace
 			var connectedTransport = _rbcTransport;
 			try
 			{
-			if (_rbcTransport.IsReady)
-			{
-				// These calls go through the shared command queue and read _rbcTransport, so the
-				// field must be assigned before they run.
-				var versionResponce = await GetVersion();
-				var firmwVersion = new FirmwareVersion(versionResponce.Data.ToArray());
-
-				var timeResponce = await GetSystemTime(new byte[] { 5, 1 }); // Specific attributes for clock
-				// The clock value is a little-endian uint32 starting at byte offset 2 of the reply
-				// to the {5, 1} request.
-				DateTime time = Configurations.CalendarAndTimeZones.Clock.UnpackTime(BitConverter.ToUInt32(timeResponce.Data.ToArray(), 2));
-
-				EventService.RaiseConnected(Serial, firmwVersion.ToString(), time.ToString("G"));
-			}
-			_rbcTransport.OnChannelOpened += onChannelOpened;
-			_rbcTransport.OnChannelClosed += onChannelClosed;
-			_rbcTransport.OnChannelFailed += onChannelFailed;
-
-			_connectionParams = connectionParams;
-
-			if (Transport != null)
-			{
-				// Whichever ends first, polling or the transport's own work task, ends this
-				// connection attempt.
-				var pollCTS = CancellationTokenSource.CreateLinkedTokenSource(token);
-				await Task.WhenAny(
-					poll(_rbcTransport, pollCTS.Token),
-					_rbcTransport.WorkTask
-				);
-				pollCTS.Cancel();
-				pollCTS.Dispose();
-				if (_rbcTransport.WorkTask.IsFaulted)
+				if (_rbcTransport.IsReady)
 				{
-					// Rethrown so the retry loop in Init records the message and reconnects after
-					// its delay.
-					throw _rbcTransport.WorkTask.Exception;
-				}
+					// These calls go through the shared command queue and read _rbcTransport, so the
+					// field must be assigned before they run.
+					var versionResponce = await GetVersion();
+					var firmwVersion = new FirmwareVersion(versionResponce.Data.ToArray());
 
-				_rbcTransport.Dispose();
-			}
+					var timeResponce = await GetSystemTime(new byte[] { 5, 1 }); // Specific attributes for clock
+					// The clock value is a little-endian uint32 starting at byte offset 2 of the reply
+					// to the {5, 1} request.
+					DateTime time = Configurations.CalendarAndTimeZones.Clock.UnpackTime(BitConverter.ToUInt32(timeResponce.Data.ToArray(), 2));
+
+					EventService.RaiseConnected(Serial, firmwVersion.ToString(), time.ToString("G"));
+				}
+				_rbcTransport.OnChannelOpened += onChannelOpened;
+				_rbcTransport.OnChannelClosed += onChannelClosed;
+				_rbcTransport.OnChannelFailed += onChannelFailed;
+
+				_connectionParams = connectionParams;
+
+				if (Transport != null)
+				{
+					// Whichever ends first, polling or the transport's own work task, ends this
+					// connection attempt.
+					var pollCTS = CancellationTokenSource.CreateLinkedTokenSource(token);
+					await Task.WhenAny(
+						poll(_rbcTransport, pollCTS.Token),
+						_rbcTransport.WorkTask
+					);
+					pollCTS.Cancel();
+					pollCTS.Dispose();
+					if (_rbcTransport.WorkTask.IsFaulted)
+					{
+						// Rethrown so the retry loop in Init records the message and reconnects after
+						// its delay.
+						throw _rbcTransport.WorkTask.Exception;
+					}
+
+					_rbcTransport.Dispose();
+				}
 			}
 			finally
 			{
