@@ -3,7 +3,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 
-namespace ResourceLibrary.Convertersss
+namespace ResourceLibrary.Converters
 {
     public class DayTypeConverter : IValueConverter
     {
