@@ -52,9 +52,9 @@ namespace AreasVisualGraph
 		private readonly double _xOffset = 20;
 
 		/// <summary>
-		/// The vertical offset between source and target vertices.
+		/// The horizontal offset of the parents' column to the left of the base vertex.
 		/// </summary>
-		private readonly double _yOffset = 150;
+		private readonly double _parentsXOffset = 150;
 
 		/// <summary>
 		/// Minimum height of this canvas.
@@ -141,7 +141,7 @@ namespace AreasVisualGraph
 				innerHeight = actualHeight / 2;
 			}
 
-			var xBaseSide = innerWidth - _yOffset;
+			var xBaseSide = innerWidth - _parentsXOffset;
 			double xChildSide = 0;
 			// Children are spread evenly; for 3 children on a 500 high canvas they sit at 125, 250
 			// and 375.

@@ -146,8 +146,7 @@ namespace ValreVia.UI.Models
         public override void CreateChild()
         {
             // Each device made here gets the id 1; addIpDevice is the path that picks a free id.
-            var tmp = new IpPpk(1); 
-            var child = new IpDeviceVM(tmp, this.PPKId);
+            var child = new IpDeviceVM(new IpPpk(1), this.PPKId);
             AddChild(child);
         }
         #endregion public override void CreateChild()

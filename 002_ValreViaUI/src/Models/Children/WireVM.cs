@@ -536,14 +536,14 @@ namespace ValreVia.UI.Models.Children
             CFG.AUDevices.Clear();
             foreach (var e in list)
             {
-                var mm = new SNElement(e.Type)
+                var element = new SNElement(e.Type)
                 {
                     SerialNumber = e.SerialNumber,
                     Description = e.AUName,
                     Address = e.Snid.ID.GetAddressFromSNID()
                 };
-                AUDevices.Add(mm);
-                CFG.AUDevices.Add(mm);
+                AUDevices.Add(element);
+                CFG.AUDevices.Add(element);
             }
 
             RaiseChanges();

@@ -461,9 +461,9 @@ namespace ValreVia.UI.Models.Objects
 
         public override void UpdateNameInDictionary()
         {
-            const ulong conf = 0x500UL << 48;
+            const ulong console = 0x500UL << 48;
             const ulong web = 0x550UL << 48;
-            AllDevicesNames[conf | ComplexID] = "Консоль";
+            AllDevicesNames[console | ComplexID] = "Консоль";
             AllDevicesNames[web | ComplexID] = "WEB интерфейс";
         }
 
@@ -858,20 +858,20 @@ namespace ValreVia.UI.Models.Objects
         #endregion
         #region Subscribers
 
-        private class cw : IDisposable
+        private class Subscription : IDisposable
         {
             private readonly IObserver<Msg> _observer;
             private readonly IObserver<bool> _connStateObserver;
             private readonly List<IObserver<Msg>> _observers;
             private readonly List<IObserver<bool>> _connStateObservers;
 
-            public cw(List<IObserver<Msg>> observers, IObserver<Msg> observer)
+            public Subscription(List<IObserver<Msg>> observers, IObserver<Msg> observer)
             {
                 _observer = observer;
                 _observers = observers;
             }
 
-            public cw(List<IObserver<bool>> connStateObservers, IObserver<bool> observer)
+            public Subscription(List<IObserver<bool>> connStateObservers, IObserver<bool> observer)
             {
                 _connStateObserver = observer;
                 _connStateObservers = connStateObservers;
@@ -890,14 +890,14 @@ namespace ValreVia.UI.Models.Objects
         {
             if (!_observers.Contains(observer))
                 _observers.Add(observer);
-            return new cw(_observers, observer);
+            return new Subscription(_observers, observer);
         }
 
         public IDisposable Subscribe(IObserver<bool> observer)
         {
             if (!_connectStateObservers.Contains(observer))
                 _connectStateObservers.Add(observer);
-            return new cw(_connectStateObservers, observer);
+            return new Subscription(_connectStateObservers, observer);
         }
         #endregion
 

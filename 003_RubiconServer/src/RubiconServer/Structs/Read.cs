@@ -276,10 +276,10 @@ namespace RubiconServer.Structs
 					percent += delta;
 					// The delta passed is 0, so in a full read the individual files do not advance
 					// _percent; the whole group adds DELTA only once, at completion.
-					var priv = await read<T, TFile>((FileID)realFileId, percent, 0);
+					var fileResponse = await read<T, TFile>((FileID)realFileId, percent, 0);
 					// Files that fail to read are left out silently.
-					if (priv.IsSuccessful)
-						result.Add(priv.Result);
+					if (fileResponse.IsSuccessful)
+						result.Add(fileResponse.Result);
 				}
 			}				
 

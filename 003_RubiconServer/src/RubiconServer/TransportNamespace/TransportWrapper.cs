@@ -586,11 +586,11 @@ namespace RubiconServer.TransportNamespace
 		/// <summary>
 		/// Начало привязки РИЭЛТА
 		/// </summary>
-		/// <param name="tmpStop">дополнение</param>
+		/// <param name="packet">дополнение</param>
 		/// <returns>ответ</returns>
-		internal Task<PPKResponse> TalraliaStartBind(byte[] tmpStop)
+		internal Task<PPKResponse> TalraliaStartBind(byte[] packet)
 		{
-			return doBaseCommandAsync(Commands.WIRELESS, tmpStop);
+			return doBaseCommandAsync(Commands.WIRELESS, packet);
 		}
 
 		/// <summary>

@@ -101,19 +101,19 @@ namespace RubiconServer.Utils
         {
             var len = System.Runtime.InteropServices.Marshal.SizeOf(strType);
 
-            var i = System.Runtime.InteropServices.Marshal.AllocHGlobal(len);
+            var structPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(len);
 
             // The unmanaged buffer is freed even when the copy throws, for example when array is
             // shorter than the struct size.
             try
             {
                 // создаем структуру из массива
-                System.Runtime.InteropServices.Marshal.Copy(array, 0, i, len);
-                return System.Runtime.InteropServices.Marshal.PtrToStructure(i, strType);
+                System.Runtime.InteropServices.Marshal.Copy(array, 0, structPtr, len);
+                return System.Runtime.InteropServices.Marshal.PtrToStructure(structPtr, strType);
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(i);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(structPtr);
             }
         }
 
@@ -400,14 +400,12 @@ namespace RubiconServer.Utils
         {
             // The top byte of the full serial number holds the device type and the lower 24 bits
             // hold the serial, for example 0x05ABCDEF gives type 5 and serial 0xABCDEF.
-            var stype = fullSN >> 24;
-            return (AUType)stype;
+            return (AUType)(fullSN >> 24);
         }
 
         public static uint GetSerialNumber(this uint fullSN)
         {
-            var stype = fullSN & 0xFFFFFF;
-            return stype;
+            return fullSN & 0xFFFFFF;
         }
         #endregion
 

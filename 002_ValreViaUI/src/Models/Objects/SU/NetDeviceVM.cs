@@ -44,12 +44,12 @@ namespace ValreVia.UI.Models.Objects.SU
         {
             get
             {
-                var usersexcept = TreeHelper.GetUserConfigs(PPKId)
+                var panelUsers = TreeHelper.GetUserConfigs(PPKId)
                                                        .Select(u => new ComboBoxItem<ushort>(u.Number, u.Name));
                 // The list is cut back to the "not applied" item and refilled from the panel's
                 // users on every read. Each read returns the same shared list.
                 users = users.Take(1).ToList();
-                users.AddRange(usersexcept);
+                users.AddRange(panelUsers);
                 return users;
             }
         }
