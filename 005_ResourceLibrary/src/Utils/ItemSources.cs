@@ -112,11 +112,11 @@ namespace ResourceLibrary.Utils
         /// </summary>
         public static IEnumerable<ComboBoxItem<ushort>> VarConditionTypes { get;} = new[]
                                                                                     {
-                                                                                        new ComboBoxItem<ushort>(1377, CMDCODE.SCRIPTCODE_CONDITION_EQUAL.GetString()),
-                                                                                        new ComboBoxItem<ushort>(1378, CMDCODE.SCRIPTCODE_CONDITION_NOT_EQUAL.GetString()), new ComboBoxItem<ushort>(1379, CMDCODE.SCRIPTCODE_CONDITION_MORE.GetString()),
-                                                                                        new ComboBoxItem<ushort>(1381, CMDCODE.SCRIPTCODE_CONDITION_MORE_OR_EQUAL.GetString()), 
-                                                                                        new ComboBoxItem<ushort>(1380, CMDCODE.SCRIPTCODE_CONDITION_LESS.GetString()), 
-                                                                                        new ComboBoxItem<ushort>(1382, CMDCODE.SCRIPTCODE_CONDITION_LESS_OR_EQUAL.GetString())
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_CONDITION_EQUAL, CMDCODE.SCRIPTCODE_CONDITION_EQUAL.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_CONDITION_NOT_EQUAL, CMDCODE.SCRIPTCODE_CONDITION_NOT_EQUAL.GetString()), new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_CONDITION_MORE, CMDCODE.SCRIPTCODE_CONDITION_MORE.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_CONDITION_MORE_OR_EQUAL, CMDCODE.SCRIPTCODE_CONDITION_MORE_OR_EQUAL.GetString()), 
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_CONDITION_LESS, CMDCODE.SCRIPTCODE_CONDITION_LESS.GetString()), 
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_CONDITION_LESS_OR_EQUAL, CMDCODE.SCRIPTCODE_CONDITION_LESS_OR_EQUAL.GetString())
                                                                                     };
 
         /// <summary>
@@ -132,44 +132,44 @@ namespace ResourceLibrary.Utils
 
         public static IEnumerable<ComboBoxItem<ushort>> NOPActions => _nopActions ??= new[]
                                                                                       {
-                                                                                          new ComboBoxItem<ushort>(1312, CMDCODE.SCRIPTCODE_GOTO.GetString()),
-                                                                                          new ComboBoxItem<ushort>(1313, CMDCODE.SCRIPTCODE_PAUSE.GetString()),
-                                                                                          new ComboBoxItem<ushort>(1314, CMDCODE.SCRIPTCODE_END.GetString()),
-                                                                                          new ComboBoxItem<ushort>(1315, CMDCODE.SCRIPTCODE_NOP.GetString())
+                                                                                          new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_GOTO, CMDCODE.SCRIPTCODE_GOTO.GetString()),
+                                                                                          new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_PAUSE, CMDCODE.SCRIPTCODE_PAUSE.GetString()),
+                                                                                          new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_END, CMDCODE.SCRIPTCODE_END.GetString()),
+                                                                                          new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_NOP, CMDCODE.SCRIPTCODE_NOP.GetString())
                                                                                       };
 
         public static IEnumerable<ComboBoxItem<ushort>> AreaActions => _areaActions ??= new[]
                                                                                         {
-                                                                                            new ComboBoxItem<ushort>(1, CMDCODE.CMDCODE_RESET.GetString()),
-                                                                                            new ComboBoxItem<ushort>(60, CMDCODE.CMDCODE_ARM.GetString()),
-                                                                                            new ComboBoxItem<ushort>(61, CMDCODE.CMDCODE_DISARM.GetString()),
-                                                                                            new ComboBoxItem<ushort>(52, CMDCODE.CMDCODE_DISABLE_ALL_NONNORM.GetString()),
-                                                                                            new ComboBoxItem<ushort>(53, CMDCODE.CMDCODE_ENABLE_ALL_DISABLED.GetString()),
-                                                                                            new ComboBoxItem<ushort>(96, CMDCODE.EVCODE_TECH_SIGNAL_ON.GetString()),
-                                                                                            new ComboBoxItem<ushort>(97, CMDCODE.EVCODE_TECH_SIGNAL_OFF.GetString())
+                                                                                            new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_RESET, CMDCODE.CMDCODE_RESET.GetString()),
+                                                                                            new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_ARM, CMDCODE.CMDCODE_ARM.GetString()),
+                                                                                            new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_DISARM, CMDCODE.CMDCODE_DISARM.GetString()),
+                                                                                            new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_DISABLE_ALL_NONNORM, CMDCODE.CMDCODE_DISABLE_ALL_NONNORM.GetString()),
+                                                                                            new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_ENABLE_ALL_DISABLED, CMDCODE.CMDCODE_ENABLE_ALL_DISABLED.GetString()),
+                                                                                            new ComboBoxItem<ushort>((ushort)CMDCODE.EVCODE_TECH_SIGNAL_ON, CMDCODE.EVCODE_TECH_SIGNAL_ON.GetString()),
+                                                                                            new ComboBoxItem<ushort>((ushort)CMDCODE.EVCODE_TECH_SIGNAL_OFF, CMDCODE.EVCODE_TECH_SIGNAL_OFF.GetString())
                                                                                         };
 
         public static IEnumerable<ComboBoxItem<ushort>> TCOEvents => _tcoEvents ??= new[]
                                                                                     {
-                                                                                        new ComboBoxItem<ushort>(1, CMDCODE.CMDCODE_RESET.GetString()),
-                                                                                        new ComboBoxItem<ushort>(10, CMDCODE.CMDCODE_TURN_ON.GetString()),
-                                                                                        new ComboBoxItem<ushort>(11, CMDCODE.CMDCODE_TURN_OFF.GetString()),
-                                                                                        new ComboBoxItem<ushort>(50, CMDCODE.CMDCODE_DISABLE.GetString()),
-                                                                                        new ComboBoxItem<ushort>(51, CMDCODE.CMDCODE_ENABLE.GetString()),
-                                                                                        new ComboBoxItem<ushort>(865, CMDCODE.ACCODE_OPEN_DOOR.GetString()),
-                                                                                        new ComboBoxItem<ushort>(859, CMDCODE.ACCODE_BLOCK.GetString()),
-                                                                                        new ComboBoxItem<ushort>(860, CMDCODE.ACCODE_RELEASE.GetString()),
-                                                                                        new ComboBoxItem<ushort>(260, CMDCODE.LEDCODE_ATTENTION.GetString()),
-                                                                                        new ComboBoxItem<ushort>(261, CMDCODE.LEDCODE_FIRE.GetString()),
-                                                                                        new ComboBoxItem<ushort>(262, CMDCODE.LEDCODE_ALARM.GetString()),
-                                                                                        new ComboBoxItem<ushort>(265, CMDCODE.LEDCODE_ARM_DELAY.GetString()),
-                                                                                        new ComboBoxItem<ushort>(263, CMDCODE.LEDCODE_ALARM_DELAY.GetString()),
-                                                                                        new ComboBoxItem<ushort>(267, CMDCODE.LEDCODE_FAULT.GetString()),
-                                                                                        new ComboBoxItem<ushort>(266, CMDCODE.LEDCODE_NOT_READY.GetString()),
-                                                                                        new ComboBoxItem<ushort>(264, CMDCODE.LEDCODE_ARMED.GetString()),
-                                                                                        new ComboBoxItem<ushort>(269, CMDCODE.LEDCODE_EVACUATION.GetString()),
-                                                                                        new ComboBoxItem<ushort>(270, CMDCODE.LEDCODE_START.GetString()),
-                                                                                        new ComboBoxItem<ushort>(271, CMDCODE.LEDCODE_ACCOMPLISHED.GetString())
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_RESET, CMDCODE.CMDCODE_RESET.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_TURN_ON, CMDCODE.CMDCODE_TURN_ON.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_TURN_OFF, CMDCODE.CMDCODE_TURN_OFF.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_DISABLE, CMDCODE.CMDCODE_DISABLE.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_ENABLE, CMDCODE.CMDCODE_ENABLE.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.ACCODE_OPEN_DOOR, CMDCODE.ACCODE_OPEN_DOOR.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.ACCODE_BLOCK, CMDCODE.ACCODE_BLOCK.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.ACCODE_RELEASE, CMDCODE.ACCODE_RELEASE.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_ATTENTION, CMDCODE.LEDCODE_ATTENTION.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_FIRE, CMDCODE.LEDCODE_FIRE.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_ALARM, CMDCODE.LEDCODE_ALARM.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_ARM_DELAY, CMDCODE.LEDCODE_ARM_DELAY.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_ALARM_DELAY, CMDCODE.LEDCODE_ALARM_DELAY.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_FAULT, CMDCODE.LEDCODE_FAULT.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_NOT_READY, CMDCODE.LEDCODE_NOT_READY.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_ARMED, CMDCODE.LEDCODE_ARMED.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_EVACUATION, CMDCODE.LEDCODE_EVACUATION.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_START, CMDCODE.LEDCODE_START.GetString()),
+                                                                                        new ComboBoxItem<ushort>((ushort)CMDCODE.LEDCODE_ACCOMPLISHED, CMDCODE.LEDCODE_ACCOMPLISHED.GetString())
                                                                                     };
 
         public static IEnumerable<ComboBoxItem<TCUsecase>> TCOUsecases
@@ -191,11 +191,11 @@ namespace ResourceLibrary.Utils
         public static IEnumerable<ComboBoxItem<ushort>> VarActions =>
             _varActions ??= new[]
                            {
-                               new ComboBoxItem<ushort>(1393, CMDCODE.SCRIPTCODE_OPERATOR_SET.GetString()),
-                               new ComboBoxItem<ushort>(1394, CMDCODE.SCRIPTCODE_OPERATOR_MINUS.GetString()),
-                               new ComboBoxItem<ushort>(1395, CMDCODE.SCRIPTCODE_OPERATOR_PLUS.GetString()),
-                               new ComboBoxItem<ushort>(1396, CMDCODE.SCRIPTCODE_OPERATOR_DIVIDE.GetString()),
-                               new ComboBoxItem<ushort>(1397, CMDCODE.SCRIPTCODE_OPERATOR_MULTIPLY.GetString())
+                               new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_OPERATOR_SET, CMDCODE.SCRIPTCODE_OPERATOR_SET.GetString()),
+                               new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_OPERATOR_MINUS, CMDCODE.SCRIPTCODE_OPERATOR_MINUS.GetString()),
+                               new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_OPERATOR_PLUS, CMDCODE.SCRIPTCODE_OPERATOR_PLUS.GetString()),
+                               new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_OPERATOR_DIVIDE, CMDCODE.SCRIPTCODE_OPERATOR_DIVIDE.GetString()),
+                               new ComboBoxItem<ushort>((ushort)CMDCODE.SCRIPTCODE_OPERATOR_MULTIPLY, CMDCODE.SCRIPTCODE_OPERATOR_MULTIPLY.GetString())
                            };
 
         /// <summary>
@@ -373,10 +373,10 @@ namespace ResourceLibrary.Utils
         private static IEnumerable<ComboBoxItem<ushort>> createScriptEvents() =>
             new[]
             {
-                new ComboBoxItem<ushort>(0, "Нет"), new ComboBoxItem<ushort>(862, CMDCODE.ACCODE_ACCESS_ALLOWED.GetString()),
-                new ComboBoxItem<ushort>(863, CMDCODE.ACCODE_ACCESS_DENY.GetString()), new ComboBoxItem<ushort>(858, CMDCODE.ACCODE_ACCESS_PASSED.GetString()),
-                new ComboBoxItem<ushort>(864, CMDCODE.ACCODE_ACCESS_PASSED_BY_BUTTON.GetString()), 
-                new ComboBoxItem<ushort>(62, CMDCODE.CMDCODE_ARM_FAULT.GetString()), 
+                new ComboBoxItem<ushort>(0, "Нет"), new ComboBoxItem<ushort>((ushort)CMDCODE.ACCODE_ACCESS_ALLOWED, CMDCODE.ACCODE_ACCESS_ALLOWED.GetString()),
+                new ComboBoxItem<ushort>((ushort)CMDCODE.ACCODE_ACCESS_DENY, CMDCODE.ACCODE_ACCESS_DENY.GetString()), new ComboBoxItem<ushort>((ushort)CMDCODE.ACCODE_ACCESS_PASSED, CMDCODE.ACCODE_ACCESS_PASSED.GetString()),
+                new ComboBoxItem<ushort>((ushort)CMDCODE.ACCODE_ACCESS_PASSED_BY_BUTTON, CMDCODE.ACCODE_ACCESS_PASSED_BY_BUTTON.GetString()), 
+                new ComboBoxItem<ushort>((ushort)CMDCODE.CMDCODE_ARM_FAULT, CMDCODE.CMDCODE_ARM_FAULT.GetString()), 
             };
 
         /// <summary>

@@ -55,15 +55,15 @@ namespace ValreVia.Views.ScriptInstructions {
         private void onChange() {
             switch (ObjectType) {
                 case ConfigType.None: {
-                    Action = 1312;
+                    Action = (ushort)CMDCODE.SCRIPTCODE_GOTO;
                     break;
                 }
                 case ConfigType.ZONE: {
                     if (InstructionType == InstructionType.Condition) {
-                        Action = 1377;
+                        Action = (ushort)CMDCODE.SCRIPTCODE_CONDITION_EQUAL;
                     }
                     else {
-                        Action = 1;
+                        Action = (ushort)CMDCODE.CMDCODE_RESET;
                     }
                     // 16384 is the lowest identifier that getObjectType maps to TC, so the reset
                     // area stays in the TC range.
@@ -72,10 +72,10 @@ namespace ValreVia.Views.ScriptInstructions {
                 }
                 case ConfigType.TCO: {
                     if (InstructionType == InstructionType.Condition) {
-                        Evcode = 1377;
+                        Evcode = (ushort)CMDCODE.SCRIPTCODE_CONDITION_EQUAL;
                     }
                     else {
-                        Evcode = 1;
+                        Evcode = (ushort)CMDCODE.CMDCODE_RESET;
                     }
                     break;
                 }
@@ -86,10 +86,10 @@ namespace ValreVia.Views.ScriptInstructions {
                     VarID = 0;
                     ArgumentVarType = 0;
                     if (InstructionType == InstructionType.Condition) {
-                        Action = 1377;
+                        Action = (ushort)CMDCODE.SCRIPTCODE_CONDITION_EQUAL;
                     }
                     else {
-                        Action = 1393;
+                        Action = (ushort)CMDCODE.SCRIPTCODE_OPERATOR_SET;
                     }
                     break;
                 }
@@ -337,7 +337,7 @@ namespace ValreVia.Views.ScriptInstructions {
                     result = _scriptValidator.Validate(this);
                     if (result.IsValid) {
                         switch (Action) {
-                            case 1312: {
+                            case (ushort)CMDCODE.SCRIPTCODE_GOTO: {
                                 // Values above 65535 are rejected even though they fit in a uint,
                                 // because the label is stored as a 16-bit number.
                                 if (!uint.TryParse(Label, out var label) || label > 0xFFFF) {
@@ -350,13 +350,13 @@ namespace ValreVia.Views.ScriptInstructions {
                                 InstructionInstance.Ndid.ID = Script;
                                 break;
                             }
-                            case 1313: {
+                            case (ushort)CMDCODE.SCRIPTCODE_PAUSE: {
                                 // The validator allows an empty Label here, and uint.Parse throws
                                 // on an empty string instead of returning a failure.
                                 InstructionInstance.Time = TimeSpan.FromSeconds(uint.Parse(Label));
                                 break;
                             }
-                            case 1314: {
+                            case (ushort)CMDCODE.SCRIPTCODE_END: {
                                 InstructionInstance.ArgType = ArgType;
                                 if (uint.TryParse(Label, out var label)) {
                                     if (InstructionInstance.ArgType == ArgumentType.Default) {

@@ -1,17 +1,18 @@
 using FluentValidation;
+using RubiconServer.Data;
 using RubiconServer.Enums.Script;
 
 namespace ValreVia.Views.ScriptInstructions.Validators {
     class ScriptValidator : AbstractValidator<InstructionView> {
         public ScriptValidator() {
             // The digit pattern also matches an empty string, so NotEmpty is what rejects a blank
-            // label. Because of the When placement, only the pattern check is limited to action
-            // 1312.
+            // label. Because of the When placement, only the pattern check is limited to the GOTO
+            // action.
             RuleFor(v => v.Label)
                 .NotEmpty()
                 .WithMessage(ValidateErrors.LabelError)
                 .Matches(ValidateErrors.OnlyDigitRegExPattern)
-                .When(v => v.Action == (ushort)1312)
+                .When(v => v.Action == (ushort)CMDCODE.SCRIPTCODE_GOTO)
                 .WithMessage(ValidateErrors.LabelError);
 
             // NotNull lets an empty string through, so a blank time passes this rule.
@@ -19,7 +20,7 @@ namespace ValreVia.Views.ScriptInstructions.Validators {
                 .NotNull()
                 .WithMessage(ValidateErrors.TimeError)
                 .Matches(ValidateErrors.OnlyDigitRegExPattern)
-                .When(v => v.Action == (ushort) 1313)
+                .When(v => v.Action == (ushort)CMDCODE.SCRIPTCODE_PAUSE)
                 .WithMessage(ValidateErrors.TimeError);
             
             RuleFor(v => v.ArgumentVarType)
