@@ -591,28 +591,28 @@ namespace ValreVia.UI.Models
             switch (fileId)
             {
                 case FileID.AREAS:
-                    from = 16385;
-                    to = 20479;
+                    from = Area.FIRST_AREA_ID;
+                    to = Area.LAST_AREA_ID;
                     break;
                 case FileID.ACCESSLEVELS:
-                    from = 24576;
-                    to = 24831;
+                    from = AccessLevel.FIRST_AL;
+                    to = AccessLevel.LAST_AL;
                     break;
                 case FileID.TIMEZONES:
-                    from = 25089;
-                    to = 25104;
+                    from = TimeZone.FIRST_TZ;
+                    to = TimeZone.LAST_TZ;
                     break;
                 case FileID.SCRIPTS:
-                    from = 12289;
-                    to = 14335;
+                    from = Script.FIRST_FILE_ID;
+                    to = Script.LAST_FILE_ID;
                     break;
                 case FileID.NET_DEVICES:
-                    from = 20481;
-                    to = 24575;
+                    from = NetDevice.FIRST_DEVICE_ID;
+                    to = NetDevice.LAST_DEVICE_ID;
                     break;
                 case FileID.IP_DEVICES:
-                    from = 28673;
-                    to = 32767;
+                    from = IpDeviceBase.FIRST_FILE_ID;
+                    to = IpDeviceBase.LAST_FILE_ID;
                     break;
             }
             return Tuple.Create(from, to);
@@ -801,18 +801,18 @@ namespace ValreVia.UI.Models
                     // Ids outside the named cases are sorted by range into multi-file kinds. These
                     // ranges must agree with getIds.
                     var fileId = (ushort)fileID;
-                    if (fileId >= 24576 && fileId <= 24831)
+                    if (fileId >= AccessLevel.FIRST_AL && fileId <= AccessLevel.LAST_AL)
                         configFile = readFile<AccessLevelFile>(fileName);
-                    else if (fileId >= 12289 && fileId <= 14335)
+                    else if (fileId >= Script.FIRST_FILE_ID && fileId <= Script.LAST_FILE_ID)
                         configFile = readFile<ScriptFile>(fileName);
-                    else if (fileId >= 20481 && fileId <= 24575)
+                    else if (fileId >= NetDevice.FIRST_DEVICE_ID && fileId <= NetDevice.LAST_DEVICE_ID)
                         configFile = readFile<NetDevFile>(fileName);
 
-                    else if (fileId >= 25089 && fileId <= 25104)
+                    else if (fileId >= TimeZone.FIRST_TZ && fileId <= TimeZone.LAST_TZ)
                         configFile = readFile<TimeZoneFile>(fileName);
-                    else if (fileId >= 16385 && fileId <= 20479)
+                    else if (fileId >= Area.FIRST_AREA_ID && fileId <= Area.LAST_AREA_ID)
                         configFile = readFile<AreaFile>(fileName);
-                    else if (fileId >= 28673 && fileId <= 32767)
+                    else if (fileId >= IpDeviceBase.FIRST_FILE_ID && fileId <= IpDeviceBase.LAST_FILE_ID)
                         configFile = readFile<IpPpkFile>(fileName);
                     break;
 

@@ -341,9 +341,8 @@ namespace ValreVia.UI.Models.Children
                     if (id == 0)
                         return "Нет";
 
-                    // 12289..14335 is 0x3001..0x37FF, the script ID range; a script absent from
-                    // the tree gets the hex name.
-                    if (id >= 12289 && id <= 14335)   // Сценарии нет в списке сценариев
+                    // A script absent from the tree gets the hex name.
+                    if (id >= Script.FIRST_FILE_ID && id <= Script.LAST_FILE_ID)   // Сценарии нет в списке сценариев
                     {
                         var scriptCFG = TreeHelper.GetScript(PPKId, id);
                         return scriptCFG == null ? getDefaultName(id) : scriptCFG.Name;

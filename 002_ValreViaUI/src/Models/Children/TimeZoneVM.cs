@@ -133,6 +133,6 @@ namespace ValreVia.UI.Models.Children
         #endregion
 
         /// <summary>Обновляет имя в словаре имен устройств</summary>
-        public override void UpdateNameInDictionary() => RubiconVisualObjectBase.AllDevicesNames[((ulong)(CFG.Number + 25089 - 1) << 48) | TreeHelper.GetPPKComplexID(PPKId)] = Name;
+        public override void UpdateNameInDictionary() => RubiconVisualObjectBase.AllDevicesNames[((ulong)(CFG.Number + TimeZone.FIRST_TZ - 1) << 48) | TreeHelper.GetPPKComplexID(PPKId)] = Name;
     }
 }

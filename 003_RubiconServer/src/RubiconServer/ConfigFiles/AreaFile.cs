@@ -1,4 +1,5 @@
 using RubiconServer.Configurations.Areas;
+using RubiconServer.Configurations.Scripts;
 using RubiconServer.Enums;
 using RubiconServer.SNIDs;
 using RubiconServer.Utils;
@@ -91,7 +92,7 @@ namespace RubiconServer.ConfigFiles
                 var snid = new SNID(dataIn, offset);
 
                 // SNIDs in 0x4001..0x4FFF are nested areas; their last 4 bytes are left zeroed.
-                if (snid.ID > (ushort)0x4000 && snid.ID <= (ushort)0x4FFF)
+                if (snid.ID >= Area.FIRST_AREA_ID && snid.ID <= Area.LAST_AREA_ID)
                 {
                     var mb = new byte[AreaLink.DATALENGTH];
                     Array.Clear(mb, 0, AreaLink.DATALENGTH);
@@ -100,7 +101,7 @@ namespace RubiconServer.ConfigFiles
                     ConfigObject.AddTCO(new AreaLink(new Area(mb), mb));
                 }
                 else
-                if (snid.ID >= (ushort)0x3001 && snid.ID <= (ushort)0x37FF)
+                if (snid.ID >= Script.FIRST_FILE_ID && snid.ID <= Script.LAST_FILE_ID)
                 {
                     var mb = new byte[12];
                     Array.Copy(dataIn, offset, mb, 0, mb.Length);

@@ -13,7 +13,7 @@ namespace RubiconServer.ConfigFiles
         public IpPpkFile(IpPpk ppk) : base(ppk)
         {
             // A device without an identifier yet gets 0x7001 as its default.
-            FileID = (FileID)(ppk.FileID == 0 ? (ushort)0x7001 : ppk.FileID);
+            FileID = (FileID)(ppk.FileID == 0 ? IpDeviceBase.FIRST_FILE_ID : ppk.FileID);
         }
 
         public IpPpkFile(byte[] data) : base(data)

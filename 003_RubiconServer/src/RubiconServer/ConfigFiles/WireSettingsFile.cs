@@ -19,7 +19,7 @@ namespace RubiconServer.ConfigFiles
         public WireSettingsFile(WireSettings wireSettings) : base(wireSettings)
         {
             // For example, loop 3 gives file ID 0x1203.
-            FileID = (FileID)(wireSettings.WireNumber + 0x1200);
+            FileID = FileID.WIRE_V2 + wireSettings.WireNumber;
         }
 
         public WireSettingsFile(byte[] data) : base(data)

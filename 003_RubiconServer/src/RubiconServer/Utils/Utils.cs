@@ -1,11 +1,14 @@
 using RubiconServer.AUSettings;
 using RubiconServer.ConfigFiles;
 using RubiconServer.Configurations;
+using RubiconServer.Configurations.AccessLevels;
 using RubiconServer.Configurations.AddressWires;
 using RubiconServer.Configurations.Areas;
+using RubiconServer.Configurations.Devices.IP;
 using RubiconServer.Configurations.Devices.Net;
 using RubiconServer.Configurations.Periphery;
 using RubiconServer.Configurations.RS232;
+using RubiconServer.Configurations.Scripts;
 using RubiconServer.Devices;
 using RubiconServer.Enums;
 using RubiconServer.Enums.Ladoga;
@@ -1808,15 +1811,15 @@ namespace RubiconServer.Utils
                 case FileID.AREAS:
                     return Tuple.Create((ushort)0x4000, (ushort)0x4FFF);
                 case FileID.ACCESSLEVELS:
-                    return Tuple.Create((ushort)0x6000, (ushort)0x60FF);
+                    return Tuple.Create(AccessLevel.FIRST_AL, AccessLevel.LAST_AL);
                 case FileID.SCRIPTS:
-                    return Tuple.Create((ushort)0x3001, (ushort)0x37FF);
+                    return Tuple.Create(Script.FIRST_FILE_ID, Script.LAST_FILE_ID);
                 case FileID.TIMEZONES:
-                    return Tuple.Create((ushort)0x6201, (ushort)0x6210);
+                    return Tuple.Create(Configurations.CalendarAndTimeZones.TimeZone.FIRST_TZ, Configurations.CalendarAndTimeZones.TimeZone.LAST_TZ);
                 case FileID.IP_DEVICES:
-                    return Tuple.Create((ushort)0x7001, (ushort)0x7FFF);
+                    return Tuple.Create(IpDeviceBase.FIRST_FILE_ID, IpDeviceBase.LAST_FILE_ID);
                 case FileID.NET_DEVICES:
-                    return Tuple.Create((ushort)0x5001, (ushort)0x5FFF);
+                    return Tuple.Create(NetDevice.FIRST_DEVICE_ID, NetDevice.LAST_DEVICE_ID);
             }
             return null;
         }
