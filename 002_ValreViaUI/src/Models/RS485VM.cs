@@ -119,7 +119,7 @@ namespace ValreVia.UI.Models
 
         public override void UpdateNameInDictionary()
         {
-            AllDevicesNames[(ulong)ObjectType.RS485 | (ulong)TreeHelper.GetPPKComplexID(PPKId)] = $"Настройки {Name}";
+            AllDevicesNames[(ulong)ObjectType.RS485 | TreeHelper.GetPPKComplexID(PPKId)] = $"Настройки {Name}";
         }
 
         public void ShowStatuses(IEnumerable<RequestedStatus> statusesCollection)

@@ -94,13 +94,13 @@ namespace ValreVia.UI.Models
                         case RubiconServer.Configurations.Areas.Area a:
                             // Areas are removed by the file id taken from ObjSNID.ID; scripts and
                             // access levels use their own FileID.
-                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)a.ObjSNID.ID);
+                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)a.ObjSNID.ID);
                             break;
                         case RubiconServer.Configurations.Scripts.Script s:
-                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)s.FileID);
+                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)s.FileID);
                             break;
                         case RubiconServer.Configurations.AccessLevels.AccessLevel lvl:
-                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)(int)lvl.FileID);
+                            _ = await RubiconConnection.RemoveConfiguration((RubiconServer.Enums.FileID)lvl.FileID);
                             break;
                     }
                 }

@@ -173,7 +173,7 @@ namespace ValreVia.UI.Models
 
         public override void UpdateNameInDictionary()
         {
-            AllDevicesNames[(ulong)ObjectType.SMSGid | (ulong)TreeHelper.GetPPKComplexID(PPKId)] = Name;
+            AllDevicesNames[(ulong)ObjectType.SMSGid | TreeHelper.GetPPKComplexID(PPKId)] = Name;
         }
         #endregion
     }

@@ -321,7 +321,7 @@ namespace ValreVia.UI.Models.Children
                     }
                     // Falls back to the hex form when the group is missing from VarTypes, e.g.
                     // 0x2A05 gives "[2a05]".
-                    return getDefaultName((ushort)id);
+                    return getDefaultName(id);
 
                 case >= 64 and <= 79: // Области
 
@@ -334,7 +334,7 @@ namespace ValreVia.UI.Models.Children
                     var area = TreeHelper.GetAreasConfigs(PPKId).FirstOrDefault(a => a.AreaID == id);
                     if (area != null)
                         return area.Name;
-                    return new Area((ushort)id).Name;
+                    return new Area(id).Name;
 
                 default: // Не найден объект в сценарии
 

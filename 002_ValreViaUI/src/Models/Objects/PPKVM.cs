@@ -389,7 +389,7 @@ namespace ValreVia.UI.Models.Objects
         public void SetSettingsFromEthernet()
         {
             CFG.HostName = Ethernet.CFG.Ip.ToString();
-            CFG.HostPort = (int) Ethernet.CFG.Server.Port;
+            CFG.HostPort = Ethernet.CFG.Server.Port;
             RaisePropertyChanged(nameof(CFG));
         }
 
@@ -620,7 +620,7 @@ namespace ValreVia.UI.Models.Objects
                 foreach (var child in Children)
                 {
                     child.UnSubscriber = Subscribe((IObserver<bool>) child);
-                    AllDevicesNames[((ulong) (uint) child.FileID << 48) | ComplexID] = child.Name;
+                    AllDevicesNames[((ulong)child.FileID << 48) | ComplexID] = child.Name;
                 }
 
                 AddressWires.Wire1.UnSubscriber = Subscribe((IObserver<bool>) AddressWires.Wire1);

@@ -34,7 +34,7 @@ namespace RubiconServer.Configurations
 			{
 				// Only the top byte is replaced; the lower three bytes keep the serial number and
 				// the low byte.
-				ComplexID = ((uint)(byte)(int)value << 24) | (ComplexID & 0x00FFFFFF);
+				ComplexID = ((uint)(byte)value << 24) | (ComplexID & 0x00FFFFFF);
 			}
 		}
 
@@ -141,7 +141,7 @@ namespace RubiconServer.Configurations
 		{
 			// Type plus serial number can collide, for example type 1 with serial 2 and type 2
 			// with serial 1; equal objects still share a hash.
-			return ((ushort)(int)DeviceType + SerialNumber).GetHashCode();
+			return ((ushort)DeviceType + SerialNumber).GetHashCode();
 		}
 
 		/// <summary>

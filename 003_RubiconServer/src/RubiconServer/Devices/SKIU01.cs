@@ -172,7 +172,7 @@ namespace RubiconServer.Devices
 			for (int i = HeaderSize + 8; i < (HeaderSize + DATALENGTH); i++)
 			{
 				//StateConnLost
-				SKIURelays[num].StateConnLost = (byte)Utils.Utils.GetBits(Data[i], 0, 2);
+				SKIURelays[num].StateConnLost = Utils.Utils.GetBits(Data[i], 0, 2);
 
 				//ShortControl
 				SKIURelays[num].ShortControl = !Utils.Utils.GetBit(Data[i], 2);

@@ -381,7 +381,7 @@ namespace RubiconServer.Configurations.AddressWires
                 var serial = BitConverter.ToUInt32(snData, 0);
                 // The record length depends on the type in the serial number's top byte: 4 header
                 // bytes plus the type's size.
-                var size = ((AUType)(int)(serial >> 24)).GetSize();
+                var size = ((AUType)(serial >> 24)).GetSize();
 
                 var destData = new byte[4 + size];
 

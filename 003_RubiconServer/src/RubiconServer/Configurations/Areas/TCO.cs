@@ -321,7 +321,7 @@ namespace RubiconServer.Configurations.Areas
             {
                 // For most groups the low byte is the instance number. In the indicator, relay,
                 // output and direction groups, 0 gives the bare name with no number.
-                switch ((int)ID >> 8)
+                switch (ID >> 8)
                 {
                     case 0x20:
                         name.Append("Индикатор ");
@@ -422,7 +422,7 @@ namespace RubiconServer.Configurations.Areas
                             // IDs with high byte 0xE0 carry a section kind in bits 4..7 (0x4
                             // global, 0x8 local) and a zero-based index in bits 0..3, shown
                             // one-based. For example, 0xE042 gives "Глобальный раздел 3".
-                            if ((ushort)((int)ID >> 8) == 0xE0)
+                            if ((ID >> 8) == 0xE0)
                             {
                                 if ((byte)ID == 0)
                                 {

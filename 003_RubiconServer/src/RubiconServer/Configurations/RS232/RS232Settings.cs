@@ -40,7 +40,7 @@ namespace RubiconServer.Configurations.RS232
 						clearConfigData();
 						Modem.EnableSendSMS = true;
 						Modem.EnableReceiveSMS = true;
-						Modem.EnabledGPRS = (byte)0;
+						Modem.EnabledGPRS = 0;
 						// 300000 ms is five minutes.
 						Modem.Timeout = 300000;//5 минут
 						Modem.Interval = 0;

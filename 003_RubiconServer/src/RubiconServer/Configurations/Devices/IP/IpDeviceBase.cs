@@ -17,7 +17,7 @@ namespace RubiconServer.Configurations.Devices.IP
         public ushort Serial
         {
             get => Hid.SerialNumber;
-            set => Hid.SerialNumber = (ushort)(value);
+            set => Hid.SerialNumber = value;
         }
 
         public NetDevType HwType { get; protected set; }
