@@ -100,14 +100,12 @@ namespace ValreVia.UI.Helpers
 
         public static IEnumerable<NetDeviceVM> GetNetDevices(Guid ppkid)
         {
-            var devices = new List<NetDeviceVM>();
-            return _ppks.ContainsKey(ppkid) ? _ppks[ppkid].GetDevices() : devices;
+            return _ppks.ContainsKey(ppkid) ? _ppks[ppkid].GetDevices() : new List<NetDeviceVM>();
         }
 
         public static IEnumerable<Area> GetAreasConfigs(Guid ppkid)
         {
-            var ars = new List<Area>();
-            return !_ppks.ContainsKey(ppkid) ? ars : _ppks[ppkid].Areas.Configs;
+            return !_ppks.ContainsKey(ppkid) ? new List<Area>() : _ppks[ppkid].Areas.Configs;
         }
 
         public static KA2VM GetKA2ByWireID(Guid ppkId, Guid wireId) => _ppks[ppkId].RS485.Children.OfType<KA2VM>().FirstOrDefault(ka => ka.ContainsChild(wireId));
@@ -184,8 +182,7 @@ namespace ValreVia.UI.Helpers
         /// </summary>
         public static void Remove(Guid ppkId, Guid id)
         {
-            var p = findParent(_ppks[ppkId].Children, id);
-            p?.RemoveChild(id);
+            findParent(_ppks[ppkId].Children, id)?.RemoveChild(id);
         }
 
         public static IEnumerable<PPKVM> GetPPKs()
@@ -299,8 +296,7 @@ namespace ValreVia.UI.Helpers
 
         public static void RaiseChanges(Guid ppkId, Guid areaid)
         {
-            var area = _ppks[ppkId].Areas.Children.FirstOrDefault(ch => ch.ID.Equals(areaid));
-            area?.RaiseChangesCommand.Execute(null);
+            _ppks[ppkId].Areas.Children.FirstOrDefault(ch => ch.ID.Equals(areaid))?.RaiseChangesCommand.Execute(null);
         }
 
         /// <summary>

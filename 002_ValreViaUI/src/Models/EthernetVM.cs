@@ -116,8 +116,7 @@ namespace ValreVia.UI.Models
             }
             foreach (var ip in ipDevices.OfType<IpPpk>())
             {
-                var _ip = new IpDeviceVM(ip, PPKId);
-                AddChild(_ip);
+                AddChild(new IpDeviceVM(ip, PPKId));
             }
         }
         #endregion public void UpdateIpDevices(IEnumerable<IpDeviceBase> ipDevices)
@@ -202,11 +201,9 @@ namespace ValreVia.UI.Models
         /// </summary>
         private async void readIpDevices()
         {
-            var _resp = await RubiconConnection.Read.IPDevices();
-            var devices = _resp;
             // The response is copied to a list once, so the same devices fill the tree and are
             // saved.
-            var rp = devices.ToList();
+            var rp = (await RubiconConnection.Read.IPDevices()).ToList();
             UpdateIpDevices(rp);
             // Old device files are deleted before saving, so devices no longer on the panel do not
             // stay behind.

@@ -294,8 +294,7 @@ namespace RubiconServer.TransportNamespace
 				return false;
 			}
 
-			var ver = versionResponce.Data.ToArray();
-			var firmwVersion = new FirmwareVersion(ver);
+			var firmwVersion = new FirmwareVersion(versionResponce.Data.ToArray());
 
             if (_ppkCfg.PPKVersion == PPKType.Unknown || _ppkCfg.PPKVersion != firmwVersion.BaseVersion)
 			{

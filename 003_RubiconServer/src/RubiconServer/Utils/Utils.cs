@@ -352,8 +352,7 @@ namespace RubiconServer.Utils
             // array.
             if (data != null && data.Length >= length + offset)
             {
-                var lenName = length;
-                return new string(CodePagesEncodingProvider.Instance.GetEncoding(1251).GetChars(data, offset, lenName));
+                return new string(CodePagesEncodingProvider.Instance.GetEncoding(1251).GetChars(data, offset, length));
             }
 
             return "";
