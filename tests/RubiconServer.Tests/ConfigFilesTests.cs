@@ -113,7 +113,7 @@ namespace RubiconServer.Tests
             var area = ((AreaFile)read["4001.rcf"]).ConfigObject;
             Assert.Equal("Склад", area.Name);
             Assert.Equal(new ushort[] { 0x2801, 0x2201 }, area.TCOs.Select(t => t.ID));
-            Assert.Equal(TCUsecase.RELAY_AVT, area.TCOs.Last().Usecase); // a use case 003 got for the editor
+            Assert.Equal(TCUsecase.RELAY_AVT, area.TCOs.Last().Usecase); // a use case the TCO editor offers
             Assert.Equal(new[] { "Иванов", "Петров" }, ((UserDBFile)read["1040.rcf"]).Users.Select(u => u.Name));
             var device = ((NetDevFile)read["5001.rcf"]).ConfigObject;
             Assert.IsType<SKIU02>(device);

@@ -11,7 +11,7 @@ using FileUtils = RubiconServer.Utils.Utils;
 
 namespace RubiconServer.Tests
 {
-    public class SlipsTests
+    public class DeviceDataTests
     {
         [Fact]
         public void SKIU06_relay_control_flags_survive_save_and_load()
