@@ -63,10 +63,7 @@ namespace ValreVia.UI.Models.Objects.SU
         private void init()
         {
             RkDevices = new ObservableCollection<RkDevice>(_cfg.Devices);
-            // Addresses 1 to 31 not taken by a loaded device are offered as free.
-            var tmpList = Enumerable.Range(1, 31).Select(d => (byte)d).Except(RkDevices.Select(d => d.Address));
-
-            RkAddresses = new SortedObservableCollection<byte>(tmpList);
+            RkAddresses = new SortedObservableCollection<byte>(freeAddresses());
 
             UpdateNameInDictionary();
         }
@@ -223,8 +220,13 @@ namespace ValreVia.UI.Models.Objects.SU
             RkDevices.AddRange(_cfg.Devices);
 
             RkAddresses.Clear();
-            foreach (var address in Enumerable.Range(1, 31).Select(d => (byte)d).Except(RkDevices.Select(d => d.Address)))
+            foreach (var address in freeAddresses())
                 RkAddresses.Add(address);
         }
+
+        /// <summary>
+        /// Addresses 1 to 31 not taken by a device in RkDevices are offered as free.
+        /// </summary>
+        private IEnumerable<byte> freeAddresses() => Enumerable.Range(1, 31).Select(d => (byte)d).Except(RkDevices.Select(d => d.Address));
     }
 }
