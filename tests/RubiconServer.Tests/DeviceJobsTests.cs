@@ -3,6 +3,8 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using RubiconServer;
@@ -112,6 +114,34 @@ namespace RubiconServer.Tests
             await Task.Delay(1500); // the link retries SYNC once a second
 
             Assert.False(Connection.IsConnected);
+        }
+
+        [Fact]
+        public async Task GoesOnToTheHandshakeWhenTheVersionQueryGetsNoReply()
+        {
+            // A panel that takes requests and answers none, so the version and clock queries time out.
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            _cfg.HostPort = ((IPEndPoint)silent.LocalEndpoint).Port;
+            try
+            {
+                Connection.Connect();
+                using var client = await silent.AcceptTcpClientAsync();
+                using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(15));
+                var received = new List<byte>();
+                var buffer = new byte[256];
+                // A request frame is B6 49 type serial(2) length command ...
+                while (!Enumerable.Range(0, Math.Max(0, received.Count - 6)).Any(i => received[i] == 0xB6 && received[i + 1] == 0x49 && received[i + 6] == (byte)RunModule.Protocol.Commands.SYNC))
+                {
+                    var count = await client.GetStream().ReadAsync(buffer, 0, buffer.Length, timeout.Token);
+                    Assert.True(count > 0, "the link was dropped before SYNC");
+                    received.AddRange(buffer.Take(count));
+                }
+            }
+            finally
+            {
+                silent.Stop();
+            }
         }
 
         [Fact]

@@ -135,14 +135,18 @@ namespace RubiconServer.TransportNamespace
 					// These calls go through the shared command queue and read _rbcTransport, so the
 					// field must be assigned before they run.
 					var versionResponce = await GetVersion();
-					var firmwVersion = new FirmwareVersion(versionResponce.Data.ToArray());
-
 					var timeResponce = await GetSystemTime(new byte[] { 5, 1 }); // Specific attributes for clock
-					// The clock value is a little-endian uint32 starting at byte offset 2 of the reply
-					// to the {5, 1} request.
-					DateTime time = Configurations.CalendarAndTimeZones.Clock.UnpackTime(BitConverter.ToUInt32(timeResponce.Data.ToArray(), 2));
+					// A query that gets no reply or a refusal announces nothing; polling still goes on
+					// to the handshake, which asks for both again.
+					if (versionResponce?.ReturnCode == ReturnCodes.OK && timeResponce?.ReturnCode == ReturnCodes.OK)
+					{
+						var firmwVersion = new FirmwareVersion(versionResponce.Data.ToArray());
+						// The clock value is a little-endian uint32 starting at byte offset 2 of the reply
+						// to the {5, 1} request.
+						DateTime time = Configurations.CalendarAndTimeZones.Clock.UnpackTime(BitConverter.ToUInt32(timeResponce.Data.ToArray(), 2));
 
-					EventService.RaiseConnected(Serial, firmwVersion.ToString(), time.ToString("G"));
+						EventService.RaiseConnected(Serial, firmwVersion.ToString(), time.ToString("G"));
+					}
 				}
 				_rbcTransport.OnChannelOpened += onChannelOpened;
 				_rbcTransport.OnChannelClosed += onChannelClosed;
