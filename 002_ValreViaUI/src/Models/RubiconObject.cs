@@ -75,8 +75,19 @@ namespace ValreVia.UI.Models
             }
 
             BusyFlag = true;
-            var resp = await readConfiguration();
-            BusyFlag = false;
+            ICmdResponce<T> resp;
+            try
+            {
+                resp = await readConfiguration();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            finally
+            {
+                BusyFlag = false;
+            }
             // On a failed read BusyFlag is already cleared and the local config and state stay as
             // they were.
             if (!resp.IsSuccessful)
@@ -113,51 +124,64 @@ namespace ValreVia.UI.Models
                     App.ChangedObjects.SaveChanges(PPKId);
                 }
                 BusyFlag = true;
-                // Result is used without checking IsSuccessful; a null result matches the default
-                // arm and removes nothing.
-                var resp = (await readConfiguration()).Result;
-                // Items are matched with ConfigObjectBaseComparer, so removal depends on that
-                // comparer's notion of identity, not on reference equality.
-                IEnumerable<ConfigObjectBase> removed = resp switch
+                bool written;
+                try
                 {
-                    RS485Settings rs485 => rs485.Devices.Except<ConfigObjectBase>((CFG as RS485Settings).Devices, new ConfigObjectBaseComparer()),
-                    Calendar calendar => calendar.TimeZones.Except<ConfigObjectBase>((CFG as Calendar).TimeZones, new ConfigObjectBaseComparer()),
-                    _ => Array.Empty<ConfigObjectBase>()
-                };
-
-                foreach (var dev in removed)
-                {
-                    switch (dev)
+                    // Result is used without checking IsSuccessful; a null result matches the default
+                    // arm and removes nothing.
+                    var resp = (await readConfiguration()).Result;
+                    // Items are matched with ConfigObjectBaseComparer, so removal depends on that
+                    // comparer's notion of identity, not on reference equality.
+                    IEnumerable<ConfigObjectBase> removed = resp switch
                     {
-                        case NetDevice nd:
-                            await RubiconConnection.RemoveConfiguration((FileID)nd.FileID);
-                            break;
-                        case TimeZone tz:
-                            await RubiconConnection.RemoveConfiguration((FileID)tz.FileID);
-                            break;
+                        RS485Settings rs485 => rs485.Devices.Except<ConfigObjectBase>((CFG as RS485Settings).Devices, new ConfigObjectBaseComparer()),
+                        Calendar calendar => calendar.TimeZones.Except<ConfigObjectBase>((CFG as Calendar).TimeZones, new ConfigObjectBaseComparer()),
+                        _ => Array.Empty<ConfigObjectBase>()
+                    };
+
+                    foreach (var dev in removed)
+                    {
+                        switch (dev)
+                        {
+                            case NetDevice nd:
+                                await RubiconConnection.RemoveConfiguration((FileID)nd.FileID);
+                                break;
+                            case TimeZone tz:
+                                await RubiconConnection.RemoveConfiguration((FileID)tz.FileID);
+                                break;
+                        }
+                    }
+
+                    // For RS485 settings a bridge device is placed at index 0 only for the duration of
+                    // the write, then removed so the local list stays unchanged.
+                    if (FileID == FileID.RS485_CONF)
+                    {
+                        var bridge = new NetDevice(new byte[] { 0x00, 0x00, 0x00, 0xF0 });
+                        (CFG as RS485Settings).Devices.Insert(0, bridge);
+                    }
+
+                    try
+                    {
+                        written = (await RubiconConnection.WriteConfiguration<TChild>(FileID, Configs)).IsSuccessful;
+                        written &= (await RubiconConnection.WriteConfiguration<T>(FileID, CFG)).IsSuccessful;
+                    }
+                    finally
+                    {
+                        // The bridge leaves the list whether the writes complete or throw.
+                        if (FileID == FileID.RS485_CONF)
+                        {
+                            (CFG as RS485Settings).Devices.RemoveAt(0);
+                        }
                     }
                 }
-
-                // For RS485 settings a bridge device is placed at index 0 only for the duration of
-                // the write, then removed so the local list stays unchanged.
-                if (FileID == FileID.RS485_CONF)
+                finally
                 {
-                    var bridge = new NetDevice(new byte[] { 0x00, 0x00, 0x00, 0xF0 });
-                    (CFG as RS485Settings).Devices.Insert(0, bridge);
+                    BusyFlag = false;
                 }
 
-                await RubiconConnection.WriteConfiguration<TChild>(FileID, Configs);
-                await RubiconConnection.WriteConfiguration<T>(FileID, CFG);
-                BusyFlag = false;
-
-                // This runs only after both writes complete; if a write throws, the inserted
-                // bridge stays in the list and BusyFlag stays set.
-                if (FileID == FileID.RS485_CONF)
-                {
-                    (CFG as RS485Settings).Devices.RemoveAt(0);
-                }
-
-                StateContext.ChangeState(ObjectState.SAVED_WRITED);
+                // Marked written only when the panel took both files.
+                if (written)
+                    StateContext.ChangeState(ObjectState.SAVED_WRITED);
             }
         }
 
