@@ -238,7 +238,8 @@ namespace ValreVia.UI.Models
         {
             // Pending changes of the devices are saved before Configs is sent to the panel.
             App.ChangedObjects.SaveChanges<IpDeviceVM>(PPKId);
-            await RubiconConnection.WriteConfiguration(FileID.IP_DEVICES, Configs);
+            if (!(await RubiconConnection.WriteConfiguration(FileID.IP_DEVICES, Configs)).IsSuccessful)
+                return;
             foreach (var child in Children)
             {
                 // Every device is marked written only after the whole list was sent.

@@ -251,15 +251,17 @@ namespace ValreVia.UI.Models
 
         /// <summary>
         /// The order matters: local changes are saved, the old SU_SETTINGS on the panel is removed,
-        /// and then the device list and the line settings are written. Only afterwards are
-        /// unwritten children marked as written.
+        /// and then the device list and the line settings are written. Only when the panel took
+        /// both are the unwritten children marked as written.
         /// </summary>
         private async void writeNetDevices()
         {
             App.ChangedObjects.SaveChanges(PPKId);
             await RubiconConnection.RemoveConfiguration(FileID.NET_DEVICES);
-            await RubiconConnection.WriteConfiguration(FileID.NET_DEVICES, Configs);
-            await RubiconConnection.WriteConfiguration(FileID.RS485_CONF, CFG);
+            var written = (await RubiconConnection.WriteConfiguration(FileID.NET_DEVICES, Configs)).IsSuccessful;
+            written &= (await RubiconConnection.WriteConfiguration(FileID.RS485_CONF, CFG)).IsSuccessful;
+            if (!written)
+                return;
             foreach (NetDeviceVM child in Children.Where(c => c.StateContext.NotWrited))
                 child.StateContext.ChangeState(ObjectState.SAVED_WRITED);
         }

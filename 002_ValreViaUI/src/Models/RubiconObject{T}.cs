@@ -94,6 +94,7 @@ namespace ValreVia.UI.Models
                 App.ChangedObjects.SaveChanges(PPKId);
             }
 
+            ICmdResponce written;
             switch (this)
             {
                 // Net devices are written together with the panel's RS485 configuration instead of
@@ -101,7 +102,7 @@ namespace ValreVia.UI.Models
                 case NetDeviceVM netDevice:
                 {
                     var rs485 = TreeHelper.GetRS485CFG(PPKId);
-                    await RubiconConnection.WriteNetDevice(netDevice.CFG, rs485);
+                    written = await RubiconConnection.WriteNetDevice(netDevice.CFG, rs485);
                     uint sn = TreeHelper.GetPPK(PPKId).SerialNumber;
                     // For KA2 devices progress is shown in 101 steps of 1.5 s, about 151 s, before
                     // the state is updated.
@@ -116,10 +117,13 @@ namespace ValreVia.UI.Models
                     break;
                 }
                 default:
-                    await RubiconConnection.WriteConfiguration<T>(FileID, CFG);
+                    written = await RubiconConnection.WriteConfiguration<T>(FileID, CFG);
                     break;
             }
             
+            // Marked written only when the panel took the file.
+            if (!written.IsSuccessful)
+                return;
             StateContext.ChangeState(ObjectState.SAVED_WRITED);
         }
 

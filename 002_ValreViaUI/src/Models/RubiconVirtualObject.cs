@@ -82,6 +82,7 @@ namespace ValreVia.UI.Models
                 App.ChangedObjects.SaveChanges(PPKId);
             }
             BusyFlag = true;
+            bool written;
             try
             {
                 var ch = await ReadChildrenConfigurations();
@@ -104,7 +105,7 @@ namespace ValreVia.UI.Models
                             break;
                     }
                 }
-                _ = await RubiconConnection.WriteConfiguration(FileID, Configs);
+                written = (await RubiconConnection.WriteConfiguration(FileID, Configs)).IsSuccessful;
             }
             finally
             {
@@ -112,6 +113,9 @@ namespace ValreVia.UI.Models
                 BusyFlag = false;
             }
             Save(false);
+            // Marked written only when the panel took the files.
+            if (!written)
+                return;
             StateContext.ChangeState(ObjectState.SAVED_WRITED);
             foreach (var child in Children)
             {

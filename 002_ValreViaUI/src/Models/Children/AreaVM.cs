@@ -364,11 +364,14 @@ namespace ValreVia.UI.Models.Children
         }
 
         /// <summary>
-        /// Children are marked saved only after the base write has finished.
+        /// Children are marked saved only after the base write has finished, and only when it
+        /// marked the area written.
         /// </summary>
         public override async Task WriteConfiguration()
         {
             await base.WriteConfiguration();
+            if (StateContext.NotWrited)
+                return;
             foreach(var tco in Children)
                 tco.StateContext.ChangeState(ObjectState.SAVED_WRITED);
         }

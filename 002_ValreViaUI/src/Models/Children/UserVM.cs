@@ -115,8 +115,10 @@ namespace ValreVia.UI.Models.Children
             }
 
             BusyFlag = true;
-            await RubiconConnection.WriteUser(CFG);
+            var written = await RubiconConnection.WriteUser(CFG);
             BusyFlag = false;
+            if (!written.IsSuccessful)
+                return;
             StateContext.ChangeState(ObjectState.SAVED_WRITED);
         }
 
