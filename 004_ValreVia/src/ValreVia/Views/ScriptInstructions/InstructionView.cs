@@ -351,9 +351,15 @@ namespace ValreVia.Views.ScriptInstructions {
                                 break;
                             }
                             case (ushort)CMDCODE.SCRIPTCODE_PAUSE: {
-                                // The validator allows an empty Label here, and uint.Parse throws
-                                // on an empty string instead of returning a failure.
-                                InstructionInstance.Time = TimeSpan.FromSeconds(uint.Parse(Label));
+                                // The validator lets an empty Label through, so a time that is not a
+                                // number of seconds is refused here.
+                                if (!uint.TryParse(Label, out var seconds)) {
+                                    return new ValidationResult(new List<ValidationFailure> {
+                                        new ValidationFailure("Label", ValidateErrors.TimeError)
+                                    });
+                                }
+
+                                InstructionInstance.Time = TimeSpan.FromSeconds(seconds);
                                 break;
                             }
                             case (ushort)CMDCODE.SCRIPTCODE_END: {
