@@ -409,9 +409,9 @@ namespace ValreVia.UI.Models
             }
             if (code == (CMDCODE)0)
                 return;
-            // Manual switch-on is refused for START_GOEVAK outputs; the operator is told instead
-            // of the command being sent.
-            if (code == CMDCODE.CMDCODE_TURN_ON && CFG.Usecase == TCUsecase.START_GOEVAK)
+            // Manual switch-on is refused for the extinguishing start output ("Пуск АУПТ") and for
+            // START_GOEVAK outputs; the operator is told instead of the command being sent.
+            if (code == CMDCODE.CMDCODE_TURN_ON && (CFG.Usecase == TCUsecase.EXTINGUISH_OUTPUT || CFG.Usecase == TCUsecase.START_GOEVAK))
             {
                 MessageBox.Show("Запрещен запуск АСПТ в ручном режиме!",
                     "Внимание!", MessageBoxButton.OK, MessageBoxImage.Error);
