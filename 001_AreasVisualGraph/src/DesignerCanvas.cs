@@ -99,12 +99,17 @@ namespace AreasVisualGraph
 			// The editor is reused across areas, so no vertex just leaves the canvas empty.
 			if (Vertex == null) return;
 
-			// The shown vertex becomes Base here, so ArrangeChildren places it in the middle.
+			// The shown vertex becomes Base here, so ArrangeChildren places it in the middle; its
+			// related vertices take their roles back, as one shown before may still be Base.
 			Vertex.Type = VertexType.Base;
 			var children = Vertex.Children;
 			_childrenCount = children.Count();
 			var parents = Vertex.Parents;
 			_parentsCount = parents.Count();
+			foreach (var child in children)
+				child.Type = VertexType.Child;
+			foreach (var parent in parents)
+				parent.Type = VertexType.Parent;
 
 			// The base view is added first, so ArrangeChildren meets it before its children and
 			// sets xChildSide before any child uses it.
