@@ -25,16 +25,16 @@ namespace ValreVia.UI.ViewModels
         }
 
         /// <summary>
-        /// Returns false while there are unsaved objects and leaves the exit handling to OnAppExit
-        /// with the dialog answer.
+        /// The result cancels the closing (MainWindow_OnClosing): false hands the exit to OnAppExit
+        /// (nothing unsaved, or the dialog's Yes/No), true keeps the window open on Cancel.
         /// </summary>
         public bool GetCanClose()
         {
             var result = _objectsTreeViewModel.CanExitApp();
             if (result != null)
             {
-                // Passes true to save or false to discard; a cancelled dialog returns true here,
-                // so closing goes ahead.
+                // Passes true to save or false to discard; a cancelled dialog returns true below,
+                // so closing is cancelled.
                 ApplicationCommands.OnAppExit.Execute(result);
                 return false;
             }
