@@ -212,6 +212,11 @@ namespace RubiconServer.Tests
             Assert.Equal(areas.Select(a => (ushort)a.GetFilePack().FileData.Length), listed.Select(f => f.FileDataSize));
             Assert.True(removed.IsSuccessful);
             Assert.Equal(new[] { (FileID)0x4002 }, (await Connection.ReadRubiconFiles(1, ushort.MaxValue)).Select(f => f.FileID));
+
+            // Removing the areas group leaves the panel's fire-alarm settings file (0x4000) alone.
+            _panel.Files[(ushort)FileID.ID_ALARM_FIRE_AREA] = new byte[81];
+            Assert.True((await Connection.RemoveConfiguration(FileID.AREAS)).IsSuccessful);
+            Assert.Equal(new[] { FileID.ID_ALARM_FIRE_AREA }, (await Connection.ReadRubiconFiles(1, ushort.MaxValue)).Select(f => f.FileID));
         }
 
         [Fact]

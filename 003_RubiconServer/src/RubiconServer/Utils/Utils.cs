@@ -1808,7 +1808,7 @@ namespace RubiconServer.Utils
             switch (request)
             {
                 case FileID.AREAS:
-                    return Tuple.Create((ushort)0x4000, (ushort)0x4FFF);
+                    return Tuple.Create(Area.FIRST_AREA_ID, Area.LAST_AREA_ID);
                 case FileID.ACCESSLEVELS:
                     return Tuple.Create(AccessLevel.FIRST_AL, AccessLevel.LAST_AL);
                 case FileID.SCRIPTS:
