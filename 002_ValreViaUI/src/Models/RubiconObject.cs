@@ -68,12 +68,6 @@ namespace ValreVia.UI.Models
                 return;
             }
 
-            // Pending unsaved changes are dropped before the panel's copy replaces them.
-            if (StateContext.IsDirty)
-            {
-                App.ChangedObjects.Remove(PPKId, this);
-            }
-
             BusyFlag = true;
             ICmdResponce<T> resp;
             try
@@ -94,6 +88,14 @@ namespace ValreVia.UI.Models
             {
                 return;
             }
+
+            // Pending unsaved changes, of this node and of the children that Update replaces, are
+            // dropped before the panel's copy replaces them.
+            if (StateContext.IsDirty)
+            {
+                App.ChangedObjects.Remove(PPKId, this);
+            }
+            App.ChangedObjects.Remove(PPKId, Children);
 
             Update(resp.Result);
             // State is set before saving so that Save's own state change is not used here;
