@@ -154,9 +154,11 @@ namespace ValreVia.UI.Models.Children
             if (emptyID is null)
                 return null;
 
-            // The copy is built from the raw data of this script under the new number and then
-            // unpacked, so its instructions are separate objects from the source's.
-            var cfg = new Script(emptyID.Value, CFG.GetData());
+            // The copy is built from a copy of the raw data of this script, brought up to date with
+            // its instructions first, under the new number and then unpacked, so its instructions
+            // and flags are separate from the source's.
+            CFG.SaveData();
+            var cfg = new Script(emptyID.Value, (byte[])CFG.GetData().Clone());
             cfg.LoadData();
             // The name is cleared so the copy does not carry the source's name.
             cfg.Name = string.Empty;
@@ -186,7 +188,14 @@ namespace ValreVia.UI.Models.Children
         /// <param name="instruction">Содержит ссылку на инструкцию: null - создается новая инструкция, не null - редактируется существующая</param>
         private void editInstructionCommand(Instruction instruction)
         {
-            DialogWindowService.ShowInstructionCreationDialog(PPKId, onClose, instruction);
+            // The dialog edits the instruction in place, so anything but OK puts its bytes back.
+            var data = (byte[])instruction?.GetData().Clone();
+            DialogWindowService.ShowInstructionCreationDialog(PPKId, res =>
+            {
+                if (res.Result != ButtonResult.OK && data != null)
+                    Array.Copy(data, instruction.GetData(), data.Length);
+                onClose(res);
+            }, instruction);
         }
 
         /// <summary>Показывает окно создания инструкции</summary>
